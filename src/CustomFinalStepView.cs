@@ -1,0 +1,6 @@
+/// <summary>
+/// Class: CustomFinalStepView
+/// </summary>
+public class CustomFinalStepView : CustomFinalStepView<CustomFinalRecipeStep>
+{
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Binds the final view to FinalRecipeStep; it adds nothing of its own.
+/// </summary>
+public class FinalStepView : FinalStepView<FinalRecipeStep> {
+}

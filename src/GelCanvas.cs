@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Revealing canvas used by gel steps.
+/// </summary>
+public class GelCanvas : RevealingCanvas
+{
+
+}

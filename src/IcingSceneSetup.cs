@@ -1,0 +1,6 @@
+using FullInspector;
+using FullSerializer;
+
+public class IcingSceneSetup : RevealingSceneSetup
+{
+}

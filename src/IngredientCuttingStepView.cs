@@ -1,0 +1,7 @@
+using UnityEngine;
+using FullInspector;
+using System.Security;
+
+public class IngredientCuttingStepView : IngredientCuttingStepView<IngredientCuttingRecipeStep>
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Dessert type with no behaviour beyond the Dessert base.
+/// </summary>
+public class MivilinHouseCake : Dessert
+{
+}
