@@ -1,22 +1,11 @@
-using System;
 using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>The flash that blenders, ovens and freezers play on failure: fade in, then out, with a callback after each.</summary>
-public class FlashTests : IDisposable
+public class FlashTests : EngineTest
 {
-	public FlashTests()
-	{
-		Engine.Reset();
-	}
-
-	public void Dispose()
-	{
-		Engine.Reset();
-	}
-
 	[Fact]
 	public void PlayFadesInThenOutAndCallsBackOnce()
 	{
@@ -34,6 +23,5 @@ public class FlashTests : IDisposable
 		Assert.Equal(1, fadedOut);
 		Assert.Equal(0f, flash.m_FlashAsset.material.color.a);
 		Assert.True(flash.m_FlashAsset.enabled);
-		Assert.Empty(Engine.Exceptions);
 	}
 }

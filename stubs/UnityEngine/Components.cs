@@ -128,6 +128,8 @@ namespace UnityEngine
 	{
 		[SerializeField]
 		internal float m_Length = 1f;
+
+		public float length { get { return m_Length; } }
 	}
 
 	public class AnimationEvent

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine: the host's part. Unity's player loop is not rebuilt; this class keeps the
-// scene's objects and runs their life cycle (Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy,
-// found by name), coroutines and end-of-frame destruction, one frame per Step call. The host sets the input,
-// the screen and the folders, and hands over prefabs as the editor would have authored them.
+// scene's objects and runs their life cycle (Awake, OnEnable, Start, FixedUpdate once a frame, Update,
+// LateUpdate, OnDisable, OnDestroy, found by name), coroutines and end-of-frame destruction, one frame per
+// Step call. The host sets the input, the screen and the folders, and hands over prefabs as the editor would
+// have authored them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -54,6 +55,7 @@ namespace UnityEngine
 					Call(c, "Start");
 				}
 			}
+			Message(components, "FixedUpdate");
 			Message(components, "Update");
 			foreach (Component c in components)
 			{

@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// A behaviour that observes the subjects of its own hierarchy: on Start it registers to each Subject
+/// below it, and unregisters when destroyed.
+/// </summary>
+public class Observer : MonoBehaviour, IObserver
+{
+	#region Members
+	/// <summary>
+	/// The subjects this observer registered to on Start.
+	/// </summary>
+	protected List<ISubject> m_SubjectsList = new List<ISubject>();
+	#endregion
+
+	#region MonoBehaviour
+	protected virtual void Start()
+	{
+		foreach (Subject subject in gameObject.GetComponentsInChildren<Subject>(true))
+		{
+			if (!m_SubjectsList.Contains(subject))
+			{
+				subject.RegisterObserver(this);
+				m_SubjectsList.Add(subject);
+			}
+		}
+	}
+
+	protected virtual void OnDestroy()
+	{
+		foreach (Subject subject in m_SubjectsList)
+		{
+			if (subject != null)
+			{
+				subject.UnregisterObserver(this);
+			}
+		}
+		m_SubjectsList.Clear();
+	}
+	#endregion
+
+	#region IObserver
+	public virtual void OnNotify(ISubject subject, object args)
+	{
+	}
+	#endregion
+}

@@ -1,0 +1,28 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+/// <summary>Each test starts the engine stand-in anew, with its own saved-data folder, and checks that the
+/// game threw nothing.</summary>
+public abstract class EngineTest : IDisposable
+{
+	protected EngineTest()
+	{
+		Engine.Reset();
+		Engine.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid());
+	}
+
+	public virtual void Dispose()
+	{
+		Exception[] thrown = Engine.Exceptions.ToArray();
+		Engine.Reset();
+		if (Directory.Exists(Engine.PersistentDataPath))
+		{
+			Directory.Delete(Engine.PersistentDataPath, true);
+		}
+		if (thrown.Length > 0)
+		{
+			throw thrown[0];
+		}
+	}
+}
