@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Globalization;
-using System.Security;
-using Mono.Xml;
 using UnityEngine;
 
 /// <summary>
@@ -13,9 +11,6 @@ public class ConfigurationManager : SingletonBehaviour<ConfigurationManager>
 {
 	#region Declarations
 	private const string CONFIGURATION_PATH = "XML/Configuration";
-	private const string VALUE_TAG = "value";
-	private const string KEY_ATTRIBUTE = "key";
-	private const string VALUE_ATTRIBUTE = "value";
 	#endregion
 
 	#region Members
@@ -57,22 +52,7 @@ public class ConfigurationManager : SingletonBehaviour<ConfigurationManager>
 			return;
 		}
 
-		SecurityParser parser = new SecurityParser();
-		parser.LoadXml(file.text);
-		SecurityElement root = parser.ToXml();
-		if (root == null || root.Children == null)
-		{
-			return;
-		}
-
-		foreach (SecurityElement element in root.Children)
-		{
-			string key = element.Attribute(KEY_ATTRIBUTE);
-			if (element.Tag == VALUE_TAG && !string.IsNullOrEmpty(key))
-			{
-				m_Values[key] = element.Attribute(VALUE_ATTRIBUTE);
-			}
-		}
+		m_Values = SaveManager.ReadValues(file.text);
 	}
 	#endregion
 }

@@ -7,9 +7,8 @@ using Mono.Xml;
 using UnityEngine;
 
 /// <summary>
-/// Keeps the game's saved values across runs, as PlayerPrefs would: values are set in memory and written
-/// to one file, save.xml under Application.persistentDataPath, when Save() is called. The file is read
-/// once, when a value is first needed: &lt;save&gt;&lt;value key="..." value="..."/&gt;&lt;/save&gt;.
+/// Keeps the game's saved values across runs in one file, save.xml under Application.persistentDataPath,
+/// written on each Save. The file is read once, when a value is first needed: &lt;save&gt;&lt;value key="..." value="..."/&gt;&lt;/save&gt;.
 /// Values of keys registered with AddEncryptedKey are stored Base64-encoded, the others as they are.
 /// </summary>
 public class SaveManager : SingletonBehaviour<SaveManager>
@@ -134,28 +133,39 @@ public class SaveManager : SingletonBehaviour<SaveManager>
 
 		try
 		{
-			SecurityParser parser = new SecurityParser();
-			parser.LoadXml(File.ReadAllText(FilePath));
-			SecurityElement root = parser.ToXml();
-			if (root == null || root.Children == null)
-			{
-				return;
-			}
-
-			foreach (SecurityElement element in root.Children)
-			{
-				string key = element.Attribute(KEY_ATTRIBUTE);
-				string value = element.Attribute(VALUE_ATTRIBUTE);
-				if (element.Tag == VALUE_TAG && !string.IsNullOrEmpty(key) && value != null)
-				{
-					m_Values[key] = value;
-				}
-			}
+			m_Values = ReadValues(File.ReadAllText(FilePath));
 		}
 		catch (Exception e)
 		{
 			Debug.LogError("SaveManager: cannot read " + FilePath + ": " + e.Message);
 		}
+	}
+
+	/// <summary>
+	/// The key and value attributes of the &lt;value&gt; elements under the root of the XML text, the format
+	/// of the save file and of the configuration file.
+	/// </summary>
+	public static Dictionary<string, string> ReadValues(string xml)
+	{
+		Dictionary<string, string> values = new Dictionary<string, string>();
+		SecurityParser parser = new SecurityParser();
+		parser.LoadXml(xml);
+		SecurityElement root = parser.ToXml();
+		if (root == null || root.Children == null)
+		{
+			return values;
+		}
+
+		foreach (SecurityElement element in root.Children)
+		{
+			string key = element.Attribute(KEY_ATTRIBUTE);
+			string value = element.Attribute(VALUE_ATTRIBUTE);
+			if (element.Tag == VALUE_TAG && !string.IsNullOrEmpty(key) && value != null)
+			{
+				values[key] = value;
+			}
+		}
+		return values;
 	}
 
 	private static string Encode(string text)
