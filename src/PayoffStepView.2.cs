@@ -47,6 +47,7 @@ public class PayoffStepView<T> : RecipeStepView<T> where T : PayoffRecipeStep
 	
 	protected bool m_IsSpecialOrderDisplayed;
 	protected eState m_State;
+	protected float m_TimeParameter;
 	
 	protected SpecialOrder m_SpecialOrder;
 	protected InterpolationAnimation m_CurrentAnimation;

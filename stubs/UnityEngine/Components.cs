@@ -113,6 +113,29 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
+		[SerializeField]
+		private TextureFormat m_Format;
+
+		internal Texture2D() { }
+
+		/// <summary>A blank image of the size (every channel 0); mipmaps are not kept.</summary>
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
+		{
+			m_Width = width;
+			m_Height = height;
+			m_Format = format;
+		}
+
+		/// <summary>Reads the rectangle of RenderTexture.active: nothing is drawn there, so the image stays blank.</summary>
+		public void ReadPixels(Rect source, int destX, int destY) { }
+
+		public void Apply() { }
+
+		/// <summary>The image as a PNG file: 8-bit RGB for RGB24, RGBA for the other formats.</summary>
+		public byte[] EncodeToPNG()
+		{
+			return PngEncoder.EncodeBlank(m_Width, m_Height, m_Format != TextureFormat.RGB24);
+		}
 	}
 
 	public class TextAsset : Object
@@ -493,6 +516,12 @@ namespace UnityEngine
 			float y = (position.y / Screen.height * 2f - 1f) * m_OrthographicSize;
 			return transform.position + transform.rotation * new Vector3(x, y, position.z);
 		}
+
+		/// <summary>The render target of Render (null: the screen).</summary>
+		public RenderTexture targetTexture { get; set; }
+
+		/// <summary>Renders the camera now: nothing is drawn, so the target keeps a blank image.</summary>
+		public void Render() { }
 	}
 
 	public class TextMesh : Component
