@@ -6,7 +6,8 @@ using UnityEngine;
 /// The narrator: plays voice-over lines one at a time through the AudioManager. A forced line cuts the
 /// one playing; a queued line waits behind the one playing and those queued before it; any other line
 /// plays only when no line is playing, and is dropped otherwise. m_OnQueuedVOsEnded is called when a line
-/// ends and none is left in the queue. The narrator's window is a GameObject shown or removed.
+/// ends and none is left in the queue. The narrator's window is a GameObject shown or removed; it holds
+/// the narrator's sprite, VOAnimation, whose frame each step sets.
 /// </summary>
 public class VOController : SingletonBehaviour<VOController>
 {
@@ -61,6 +62,11 @@ public class VOController : SingletonBehaviour<VOController>
 			return !m_IsPlaying && !IsAudioPlayingVO();
 		}
 	}
+
+	/// <summary>
+	/// The narrator's sprite, on the window; null while there is no window.
+	/// </summary>
+	public BudgeAnimatedSprite VOAnimation { get; private set; }
 	#endregion
 
 	#region MonoBehaviour
@@ -126,6 +132,7 @@ public class VOController : SingletonBehaviour<VOController>
 		if (m_Window == null)
 		{
 			m_Window = new GameObject(WINDOW_NAME);
+			VOAnimation = m_Window.AddComponent<BudgeAnimatedSprite>();
 			m_Window.transform.parent = transform;
 		}
 		m_Window.SetActive(show);
