@@ -215,7 +215,7 @@ public class AgeVerificationPopupView : View
         if(subject is UIButton)
         {
             // Handle event from Buttons of Numpad
-            if((int)args == 4 && m_NumPadBtns.Contains(subject as UIButton))
+            if((subject as UIButton).IsFired(subject, args) && m_NumPadBtns.Contains(subject as UIButton))
             {
                 // Leftover text longer than the answer is cleared before the new digit is added.
                 if(m_InputText.text.Length > m_Code.Length)

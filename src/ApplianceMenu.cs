@@ -70,7 +70,7 @@ public class ApplianceMenu : View
         base.OnNotify(subject, args);
 
         // Appliance click
-        if (subject is ApplianceButton && args is ButtonComponent.ButtonState && ((ButtonComponent.ButtonState)args) == ButtonComponent.ButtonState.HELD_END)
+        if (subject is ApplianceButton && args is ButtonComponent.ButtonState && ((ButtonComponent.ButtonState)args) == ButtonComponent.ButtonState.RELEASED)
         {
             OnValidApplianceButtonClicked(subject as ApplianceButton);
         }

@@ -125,7 +125,7 @@ public class ChooseIngredientStepView<T> : RecipeStepView<T> where T : ChooseIng
         base.OnNotify(subject, args);
 
         // Selection happens on release. The button ID maps straight to m_IngredientObjects.
-        if (subject is UIButton && args is ButtonComponent.ButtonState && ((ButtonComponent.ButtonState)args) == ButtonComponent.ButtonState.UP)
+        if (subject is UIButton && args is ButtonComponent.ButtonState && ((ButtonComponent.ButtonState)args) == ButtonComponent.ButtonState.RELEASED)
         {
             // Get Ingredient
             m_ChoosenIngredient = m_IngredientObjects[(subject as UIButton).m_UIButtonID];

@@ -263,7 +263,7 @@ public class CustomFinalStepView<T> : FinalStepView<T>
 
 	public override void OnNotify( ISubject subject, object args )
 	{
-		if( ( subject is UIButton ) && args is ButtonComponent.ButtonState && (ButtonComponent.ButtonState)args == ButtonComponent.ButtonState.TAP_COMPLETED )
+		if( ( subject is UIButton ) && args is ButtonComponent.ButtonState && (ButtonComponent.ButtonState)args == ButtonComponent.ButtonState.RELEASED )
 		{
 			switch((eStepButtons)(subject as UIButton).m_UIButtonID)
 			{

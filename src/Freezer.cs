@@ -258,7 +258,7 @@ public class Freezer : ApplianceTool
                 {
                     m_IsPressing = true;
                 }
-                else if ( (ButtonComponent.ButtonState) args == ButtonComponent.ButtonState.CANCELLED || (ButtonComponent.ButtonState) args == ButtonComponent.ButtonState.END || (ButtonComponent.ButtonState) args == ButtonComponent.ButtonState.OUTSIDE )
+                else if ( (ButtonComponent.ButtonState) args == ButtonComponent.ButtonState.CANCELLED || (ButtonComponent.ButtonState) args == ButtonComponent.ButtonState.RELEASED || (ButtonComponent.ButtonState) args == ButtonComponent.ButtonState.OUTSIDE )
                 {
                     m_IsPressing = false;
 

@@ -151,7 +151,7 @@ public class MivilinGelStepView<T> : GelStepView<T> where T : MivilinGelRecipeSt
 
         if (subject is UIToggleButton && args is ButtonComponent.ButtonState)
         {
-            if((ButtonComponent.ButtonState) args == ButtonComponent.ButtonState.ButtonFire)
+            if((ButtonComponent.ButtonState) args == ButtonComponent.ButtonState.RELEASED)
             {
                 ToggleEraser(!m_EraserIsActive);
             }

@@ -56,10 +56,10 @@ public class MivilinSprinklesStepView<T> : SprinklesStepView<T> where T : Sprink
 		if (subject is SprinklesCanvas && args is TouchableComponent.TouchableComponentState)
 		{
 
-			if (((TouchableComponent.TouchableComponentState)args) == TouchableComponent.TouchableComponentState.PRESSED)
+			if (((TouchableComponent.TouchableComponentState)args) == TouchableComponent.TouchableComponentState.TouchBegan)
 			{
-				// One touch sound per press; the flag is cleared only when the canvas returns to
-				// IDLE.
+				// One touch sound per press; the flag is cleared only when the canvas touch
+				// ends (TouchEnded).
 				if(!m_TouchSFXHasPlayed)
 				{
 					// Assumes at least one touch clip is assigned; an empty array would throw
@@ -75,15 +75,15 @@ public class MivilinSprinklesStepView<T> : SprinklesStepView<T> where T : Sprink
 				}
 				
 			}
-			else  if (((TouchableComponent.TouchableComponentState)args) == TouchableComponent.TouchableComponentState.PRESSED_STAY)
+			else  if (((TouchableComponent.TouchableComponentState)args) == TouchableComponent.TouchableComponentState.TouchMoved)
 			{
-				// Only one delayed loop start at a time; PRESSED_STAY repeats while held.
+				// Only one delayed loop start at a time; TouchMoved repeats while the finger moves.
 				if(m_SFXCoroutine == null)
 				{
 					m_SFXCoroutine = this.StartStoppableCoroutine(StartLoopingSFX(0.5f), true);
 				}
 			}
-			else  if (((TouchableComponent.TouchableComponentState)args) == TouchableComponent.TouchableComponentState.IDLE)
+			else  if (((TouchableComponent.TouchableComponentState)args) == TouchableComponent.TouchableComponentState.TouchEnded)
 			{
 				if(AudioManager.Instance.IsLoopingSFXPlaying(SPRINKLES_LOOP_SFX))
 				{

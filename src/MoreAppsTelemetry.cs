@@ -22,7 +22,7 @@ public class MoreAppsTelemetry : Observer
                 // throw.
                 ButtonComponent.ButtonState newState = (ButtonComponent.ButtonState)aArgs;
 
-                if (newState == ButtonComponent.ButtonState.ButtonFire)
+                if (newState == ButtonComponent.ButtonState.RELEASED)
                 {
                     Telemetry.CrossPromotionmoreapps_Button_Tapped(m_TelemetryLocation);
                 }

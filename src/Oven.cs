@@ -425,9 +425,9 @@ public class Oven : ApplianceTool
 			}
 			else if(subject is UIButton && args is ButtonComponent.ButtonState)
 			{
-				if((ButtonComponent.ButtonState)args == ButtonComponent.ButtonState.Tapped)
+				if((ButtonComponent.ButtonState)args == ButtonComponent.ButtonState.ON)
 				{
-					// m_IsTapped makes one press count once. A Keep, Released or MotionFreeze
+					// m_IsTapped makes one press count once. An OUTSIDE, RELEASED or CANCELLED
 					// state must arrive before the next tap counts.
 					if(!m_IsTapped)
 					{
@@ -439,9 +439,9 @@ public class Oven : ApplianceTool
 					}
 				}
 				
-				else if((ButtonComponent.ButtonState)args == ButtonComponent.ButtonState.Keep
-					|| (ButtonComponent.ButtonState)args == ButtonComponent.ButtonState.Released
-					|| (ButtonComponent.ButtonState)args == ButtonComponent.ButtonState.MotionFreeze)
+				else if((ButtonComponent.ButtonState)args == ButtonComponent.ButtonState.OUTSIDE
+					|| (ButtonComponent.ButtonState)args == ButtonComponent.ButtonState.RELEASED
+					|| (ButtonComponent.ButtonState)args == ButtonComponent.ButtonState.CANCELLED)
 				{
 					m_IsTapped = false;
 				}

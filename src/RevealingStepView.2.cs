@@ -408,7 +408,7 @@ public class RevealingStepView<T> : RecipeStepView<T>, ITrayListener where T : R
 		base.OnNotify(subject, args);
 		
 		// Activating a locked appliance opens the store instead of switching tools.
-		if(subject is ApplianceButton && (ApplianceButton.State)args == ApplianceButton.State.ACTIVATED)
+		if(subject is ApplianceButton && args is ButtonComponent.ButtonState && (ButtonComponent.ButtonState)args == ButtonComponent.ButtonState.RELEASED)
 		{
 			if(LockableItem.IsItemUnlocked((subject as ApplianceButton).m_ApplianceName))
 			{
@@ -429,11 +429,11 @@ public class RevealingStepView<T> : RecipeStepView<T>, ITrayListener where T : R
 			else if(args is TouchableComponent.TouchableComponentState)
 			{
 				TouchableComponent.TouchableComponentState state = (TouchableComponent.TouchableComponentState)args;
-				if(state == TouchableComponent.TouchableComponentState.BEGAN)
+				if(state == TouchableComponent.TouchableComponentState.TouchBegan)
 				{
 					OnCanvasTouched((RevealingCanvas) subject);
 				}
-				else if(state == TouchableComponent.TouchableComponentState.ENDED)
+				else if(state == TouchableComponent.TouchableComponentState.TouchEnded)
 				{
 					// The looping sound only starts when a loop clip exists, so it is only stopped
 					// under the same condition.

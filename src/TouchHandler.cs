@@ -27,13 +27,24 @@ public class TouchHandler
 	public bool m_HandleMultipleTouch = true;
 
 	private ITouchable m_Touchable;
+	private ITouchable m_Target;
 	private Priority m_Priority;
 	private List<int> m_Touches = new List<int>();
 	private int m_CancelCount = 0;
 
-	public TouchHandler(ITouchable touchable, Priority priority)
+	public TouchHandler(ITouchable touchable, Priority priority) : this(touchable, priority, touchable)
+	{
+	}
+
+	/// <summary>
+	/// A handler whose touch events go to a touchable that acts for the touched object, the target (as a
+	/// DraggableComponent acts for the object it drags): the target's collider is the touch area, and the
+	/// handler ends when the target is destroyed.
+	/// </summary>
+	public TouchHandler(ITouchable touchable, Priority priority, ITouchable target)
 	{
 		m_Touchable = touchable;
+		m_Target = target;
 		m_Priority = priority;
 	}
 
@@ -46,6 +57,17 @@ public class TouchHandler
 		}
 	}
 
+	/// <summary>
+	/// The touched object: the touchable itself, or the object a touchable acts for.
+	/// </summary>
+	public ITouchable Target
+	{
+		get
+		{
+			return m_Target;
+		}
+	}
+
 	public Priority TouchPriority
 	{
 		get
@@ -55,14 +77,14 @@ public class TouchHandler
 	}
 
 	/// <summary>
-	/// Whether the touchable is gone: null, or an engine object that was destroyed.
+	/// Whether the touched object is gone: null, or an engine object that was destroyed.
 	/// </summary>
 	public bool IsTouchableDestroyed
 	{
 		get
 		{
-			Object touchableObject = m_Touchable as Object;
-			return m_Touchable == null || (!ReferenceEquals(touchableObject, null) && touchableObject == null);
+			Object touchableObject = m_Target as Object;
+			return m_Target == null || (!ReferenceEquals(touchableObject, null) && touchableObject == null);
 		}
 	}
 

@@ -188,14 +188,14 @@ public class TouchManager : SingletonBehaviour<TouchManager>
 	}
 
 	/// <summary>
-	/// Whether a new touch lands on the handler's touchable: a touchable that is not a Component, or whose
+	/// Whether a new touch lands on the handler's touched object: an object that is not a Component, or whose
 	/// GameObject has no Collider, takes every touch; one with a collider takes the touches whose world point
 	/// lies within the collider's bounds in x and y, and none while the collider is disabled or its
 	/// GameObject inactive.
 	/// </summary>
 	private bool IsTouchOnHandler(TouchHandler handler, bool hasCamera, Vector3 worldPoint)
 	{
-		Component touchableComponent = handler.Touchable as Component;
+		Component touchableComponent = handler.Target as Component;
 		if (touchableComponent == null)
 		{
 			return true;
