@@ -170,6 +170,7 @@ namespace UnityEngine
 	public enum TextureFormat
 	{
 		RGB24 = 3,
+		ARGB32 = 5,
 	}
 
 	public enum RenderTextureFormat
