@@ -2,28 +2,25 @@ using UnityEngine;
 
 /// <summary>
 /// A layer of ingredient dropped into the blender jar. It is shown whole until the blending crumbs
-/// cover it, fades out as they fade in, and stays hidden until shown again; a layer past the top
-/// of the jar has its content removed and is never shown.
+/// cover it, fades out as they fade in, and stays hidden until shown again; blending mixes it as
+/// any special ingredient. A layer past the top of the jar has its content removed and is never
+/// shown.
 /// </summary>
 public class BlenderLayer : SpecialIngredient
 {
 	#region Members
-	protected float m_MixedRatio = 0f;
 	protected float m_HiddenRatio = 0f;
 	protected bool m_IsContentRemoved = false;
 	#endregion
 
 	#region Accessors
 	/// <summary>
-	/// How far the layer is blended into the mix, from 0 (a whole layer) to 1 (gone into the mix).
+	/// How far the layer is blended into the mix, from 0 (a whole layer) to 1 (gone into the mix), as
+	/// mixing the ingredient does.
 	/// </summary>
 	public float MixedRatio
 	{
-		set
-		{
-			m_MixedRatio = Mathf.Clamp01(value);
-			UpdateVisibility();
-		}
+		set { OnMixed(value); }
 	}
 	#endregion
 
@@ -52,9 +49,9 @@ public class BlenderLayer : SpecialIngredient
 
 	protected void UpdateVisibility()
 	{
-		float alpha = m_IsContentRemoved ? 0f : Mathf.Min(1f - m_HiddenRatio, 1f - m_MixedRatio);
+		float alpha = m_IsContentRemoved ? 0f : 1f - m_HiddenRatio;
 
-		foreach (Renderer layerRenderer in GetComponentsInChildren<Renderer>())
+		foreach (Renderer layerRenderer in gameObject.GetComponentsInChildren<Renderer>(true))
 		{
 			layerRenderer.enabled = alpha > 0f;
 			Color color = layerRenderer.material.color;
