@@ -1,23 +1,40 @@
 using UnityEngine;
 
 /// <summary>
-/// The canvas sprinkles are shaken onto. Besides the touch events of its base, observers receive
+/// The canvas sprinkles are shaken onto. Each touch on it is also measured by its CanvasEvaluation
+/// (on it or below it). Besides the touch events of its base, observers receive
 /// TouchableComponentState.PRESSED when a touch begins on it, PRESSED_STAY each frame the touch
 /// stays down, and IDLE when it is lifted.
 /// </summary>
 public class SprinklesCanvas : TouchableCanvas
 {
 	#region Members
+	protected CanvasEvaluation m_Evaluation;
 	protected bool m_IsPressed = false;
+	protected Vector3 m_LastTouchPosition = Vector3.zero;
 	#endregion
 
 	#region MonoBehaviour
+	protected override void Start()
+	{
+		base.Start();
+
+		m_Evaluation = GetComponentInChildren<CanvasEvaluation>();
+	}
+
 	protected virtual void Update()
 	{
 		if (m_IsPressed && !PauseManager.Instance.IsPaused)
 		{
 			NotifyObservers(TouchableComponent.TouchableComponentState.PRESSED_STAY);
 		}
+	}
+
+	protected override void OnDestroy()
+	{
+		base.OnDestroy();
+
+		m_Evaluation = null;
 	}
 	#endregion
 
@@ -28,9 +45,21 @@ public class SprinklesCanvas : TouchableCanvas
 		if (isUsed)
 		{
 			m_IsPressed = true;
+			m_LastTouchPosition = ToWorldPosition(evt.position);
+			TestHits(m_LastTouchPosition);
 			NotifyObservers(TouchableComponent.TouchableComponentState.PRESSED);
 		}
 		return isUsed;
+	}
+
+	public override void OnTouchMoved(TouchEvent evt)
+	{
+		base.OnTouchMoved(evt);
+
+		if (IsEnabled)
+		{
+			TestHits(ToWorldPosition(evt.position));
+		}
 	}
 
 	public override void OnTouchEnded(TouchEvent evt)
@@ -39,6 +68,20 @@ public class SprinklesCanvas : TouchableCanvas
 
 		m_IsPressed = false;
 		NotifyObservers(TouchableComponent.TouchableComponentState.IDLE);
+	}
+	#endregion
+
+	#region Helpers
+	/// <summary>
+	/// Measures the stroke from the last touch position to this one.
+	/// </summary>
+	private void TestHits(Vector3 touchPosition)
+	{
+		if (m_Evaluation != null)
+		{
+			m_Evaluation.TestHits(touchPosition, m_LastTouchPosition);
+		}
+		m_LastTouchPosition = touchPosition;
 	}
 	#endregion
 }

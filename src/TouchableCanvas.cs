@@ -74,6 +74,15 @@ public class TouchableCanvas : Canvas, ITouchable
 
 	#region Helpers
 	/// <summary>
+	/// A screen position in the world, through the main camera.
+	/// </summary>
+	protected Vector3 ToWorldPosition(Vector2 screenPosition)
+	{
+		Camera camera = CameraManager.Instance.MainCamera;
+		return camera != null ? camera.ScreenToWorldPoint(new Vector3(screenPosition.x, screenPosition.y, 0f)) : new Vector3(screenPosition.x, screenPosition.y, 0f);
+	}
+
+	/// <summary>
 	/// The texel under a screen position, through the main camera onto the canvas's renderer (or its
 	/// own scaled unit square); positions off the canvas are clamped to its edge.
 	/// </summary>
@@ -81,8 +90,7 @@ public class TouchableCanvas : Canvas, ITouchable
 	{
 		InitCanvas();
 
-		Camera camera = CameraManager.Instance.MainCamera;
-		Vector3 worldPosition = camera != null ? camera.ScreenToWorldPoint(new Vector3(screenPosition.x, screenPosition.y, 0f)) : new Vector3(screenPosition.x, screenPosition.y, 0f);
+		Vector3 worldPosition = ToWorldPosition(screenPosition);
 		Bounds bounds = m_Renderer != null ? m_Renderer.bounds : new Bounds(transform.position, transform.lossyScale);
 
 		isInside = worldPosition.x >= bounds.min.x && worldPosition.x <= bounds.max.x && worldPosition.y >= bounds.min.y && worldPosition.y <= bounds.max.y;
