@@ -234,7 +234,11 @@ public class Canvas : SubjectObserver
 		m_Cells[index] = cell;
 	}
 
-	private static float DistanceToSegment(Vector2 point, Vector2 start, Vector2 end)
+	/// <summary>
+	/// The distance from a point to the segment between two others (the canvas and its evaluation
+	/// measure strokes alike).
+	/// </summary>
+	internal static float DistanceToSegment(Vector2 point, Vector2 start, Vector2 end)
 	{
 		float dx = end.x - start.x, dy = end.y - start.y;
 		float lengthSquared = dx * dx + dy * dy;

@@ -92,8 +92,7 @@ public class CanvasEvaluation : Subject
 
 		Vector3 end = transform.InverseTransformPoint(position);
 		Vector3 start = transform.InverseTransformPoint(lastPosition);
-		float dx = end.x - start.x, dy = end.y - start.y;
-		if (Mathf.Sqrt(dx * dx + dy * dy) > m_HitRadius * MAX_STROKE_STEPS)
+		if (Vector2.Distance(start, end) > m_HitRadius * MAX_STROKE_STEPS)
 		{
 			start = end;
 		}
@@ -101,7 +100,7 @@ public class CanvasEvaluation : Subject
 
 		for (int i = 0; i < m_Checkpoints.Count; i++)
 		{
-			if (!m_Hits[i] && DistanceToSegment(m_Checkpoints[i], start, end) <= m_HitRadius)
+			if (!m_Hits[i] && Canvas.DistanceToSegment(m_Checkpoints[i], start, end) <= m_HitRadius)
 			{
 				m_Hits[i] = true;
 				m_HitCount++;
@@ -112,15 +111,6 @@ public class CanvasEvaluation : Subject
 		{
 			NotifyObservers(Percentage);
 		}
-	}
-
-	private static float DistanceToSegment(Vector3 point, Vector3 start, Vector3 end)
-	{
-		float dx = end.x - start.x, dy = end.y - start.y;
-		float lengthSquared = dx * dx + dy * dy;
-		float t = lengthSquared > 0f ? Mathf.Clamp01(((point.x - start.x) * dx + (point.y - start.y) * dy) / lengthSquared) : 0f;
-		float ox = start.x + t * dx - point.x, oy = start.y + t * dy - point.y;
-		return Mathf.Sqrt(ox * ox + oy * oy);
 	}
 	#endregion
 }
