@@ -2,9 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The canvas sprinkles are shaken onto. Each touch on it is also measured by its CanvasEvaluation
-/// (on it or below it). Besides the touch events of its base, observers receive
-/// TouchableComponentState.PRESSED when a touch begins on it, PRESSED_STAY each frame the touch
-/// stays down, and IDLE when it is lifted.
+/// (on it or below it). Besides the TouchBegan and TouchEnded of its base, observers receive
+/// TouchableComponentState.TouchMoved each frame the touch stays down.
 /// </summary>
 public class SprinklesCanvas : TouchableCanvas
 {
@@ -26,7 +25,7 @@ public class SprinklesCanvas : TouchableCanvas
 	{
 		if (m_IsPressed && !PauseManager.Instance.IsPaused)
 		{
-			NotifyObservers(TouchableComponent.TouchableComponentState.PRESSED_STAY);
+			NotifyObservers(TouchableComponent.TouchableComponentState.TouchMoved);
 		}
 	}
 
@@ -47,7 +46,6 @@ public class SprinklesCanvas : TouchableCanvas
 			m_IsPressed = true;
 			m_LastTouchPosition = ToWorldPosition(evt.position);
 			TestHits(m_LastTouchPosition);
-			NotifyObservers(TouchableComponent.TouchableComponentState.PRESSED);
 		}
 		return isUsed;
 	}
@@ -64,10 +62,9 @@ public class SprinklesCanvas : TouchableCanvas
 
 	public override void OnTouchEnded(TouchEvent evt)
 	{
-		base.OnTouchEnded(evt);
-
 		m_IsPressed = false;
-		NotifyObservers(TouchableComponent.TouchableComponentState.IDLE);
+
+		base.OnTouchEnded(evt);
 	}
 	#endregion
 

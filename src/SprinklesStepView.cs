@@ -107,7 +107,7 @@ public class SprinklesStepView<T> : RecipeStepView<T>, ITrayListener where T : S
 			ShowNextButton();
 		}
 		else if (subject is SprinklesCanvas && args is TouchableComponent.TouchableComponentState &&
-				 (TouchableComponent.TouchableComponentState)args == TouchableComponent.TouchableComponentState.PRESSED)
+				 (TouchableComponent.TouchableComponentState)args == TouchableComponent.TouchableComponentState.TouchBegan)
 		{
 			// The sprinkles in use are recorded once, as the step's added item.
 			if (!m_RecipeStep.AddedItems.ContainsKey(m_CurrentSprinklesItem))

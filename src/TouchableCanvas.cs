@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// A canvas painted by touch: a touch that begins on the enabled canvas paints a dot and then a
-/// line along its moves. Observers receive TouchableComponentState.BEGAN and ENDED.
+/// line along its moves. Observers receive TouchableComponentState.TouchBegan and TouchEnded.
 /// </summary>
 public class TouchableCanvas : Canvas, ITouchable
 {
@@ -49,7 +49,7 @@ public class TouchableCanvas : Canvas, ITouchable
 
 		RenderLine(texturePosition, texturePosition);
 		m_LastTexturePosition = texturePosition;
-		NotifyObservers(TouchableComponent.TouchableComponentState.BEGAN);
+		NotifyObservers(TouchableComponent.TouchableComponentState.TouchBegan);
 		return true;
 	}
 
@@ -68,7 +68,7 @@ public class TouchableCanvas : Canvas, ITouchable
 
 	public virtual void OnTouchEnded(TouchEvent evt)
 	{
-		NotifyObservers(TouchableComponent.TouchableComponentState.ENDED);
+		NotifyObservers(TouchableComponent.TouchableComponentState.TouchEnded);
 	}
 	#endregion
 
