@@ -78,7 +78,7 @@ public class AddGlassStepView<T> : AddToAnchorsStepView<T> where T : AddGlassRec
             if(m_Anchors[i] != null)
             {
                 // Assumes every non-null anchor holds an item; a null Item throws here.
-                m_Anchors[i].Item.transform.parent = null;
+                ((Component)m_Anchors[i].Item).transform.parent = null;
             }
         }
     }

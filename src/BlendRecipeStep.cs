@@ -1,5 +1,5 @@
 using UnityEngine;
-using BakingEnums;
+using static BakingEnums;
 
 /// <summary>
 /// A recipe step with no behaviour beyond the base step, built from the same XML element.

@@ -460,7 +460,7 @@ public class BowlTransferController : SubjectObserver
     /// <param name="bowlAnchor">New position of the bowl</param>
     /// <param name="ingredients">Ingredients that need to be added to the bowl</param>
     /// <param name="foodColoring">Food coloring ingredient that need to be added to the bowl</param>
-    public virtual void ResetBowl(Transform bowlAnchor, Dictionary<string, float> ingredients, Dictionary<string, float> foodColoring)
+    public virtual void ResetBowl(Transform bowlAnchor, Dictionary<string, float> ingredients, Dictionary<string, float> foodColoring = null)
     {
         // Snaps the transform in one frame, with no animation, and then stops any running
         // animation so no callback fires afterwards.

@@ -1,4 +1,5 @@
 using UnityEngine;
+using TelraTia.Math;
 
 /// <summary>
 /// Liquid bowl whose surface sprite tracks fill level and tilt along the reference path, and whose

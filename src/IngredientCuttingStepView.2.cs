@@ -249,7 +249,7 @@ public class IngredientCuttingStepView<T> : RecipeStepView<T>, ITrayListener
 
         if (CustomSceneSetup != null)
         {
-            RegisterRecipeItem(m_Bowl, CustomSceneSetup.m_BowlAnchor.position, CustomSceneSetup.m_BowlAnchor.localScale, display: true, hideOnUnregister: true);
+            RegisterRecipeItem(m_Bowl, CustomSceneSetup.m_BowlAnchor.position, CustomSceneSetup.m_BowlAnchor.localScale, fromLeftSide: true, shouldMove: true);
         }
     }
 

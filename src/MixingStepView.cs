@@ -157,7 +157,7 @@ public class MixingStepView<T> : RecipeStepView<T> where T : MixingRecipeStep
 
                 if (mixToolAnchor != null)
                 {
-                    RegisterRecipeItem(m_MixingTool, mixToolAnchor.position, mixToolAnchor.localScale, display: false);
+                    RegisterRecipeItem(m_MixingTool, mixToolAnchor.position, mixToolAnchor.localScale, fromLeftSide: false);
                 }
             }
 
@@ -180,7 +180,7 @@ public class MixingStepView<T> : RecipeStepView<T> where T : MixingRecipeStep
             Transform bowlAnchor = CustomSceneSetup.m_BowlAnchor;
             if (bowlAnchor != null)
             {
-                RegisterRecipeItem(m_Bowl, bowlAnchor.position, bowlAnchor.localScale, display: true, hideOnUnregister: CustomSceneSetup.m_MoveBowlIntoScene);
+                RegisterRecipeItem(m_Bowl, bowlAnchor.position, bowlAnchor.localScale, fromLeftSide: true, shouldMove: CustomSceneSetup.m_MoveBowlIntoScene);
             }
         }
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using BakingEnums;
+using static BakingEnums;
 using System.Xml;
 using System.Security;
 using Mono.Xml;

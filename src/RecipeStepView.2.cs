@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using BakingEnums;
+using static BakingEnums;
 using TelraTia.Extensions;
 
 [RequireComponent(typeof(StepItemPositionner))]

@@ -7,7 +7,7 @@ using UnityEngine;
 public class SpecialOrderRequestItem : MonoBehaviour
 {
     private const float PULSE_SIN_VELOCITY = 5f;
-    private readonly Vector3 PULSE_SCALE = new Vector3(0.05f, 0.05f, 0.05f);
+    private static readonly Vector3 PULSE_SCALE = new Vector3(0.05f, 0.05f, 0.05f);
     private const float MIN_PULSE_SCALE = 0.8f;
     protected const string SPRITE_DATA_PATH_PREFIX = "SpriteCollections/Tray/Icons/";
 
