@@ -74,15 +74,22 @@ namespace UnityEngine
 			return (T)AddComponent(typeof(T));
 		}
 
+		private readonly List<Type> m_TypesBeingAdded = new List<Type>();
+
+		/// <summary>
+		/// Adds the required components first; two components that require each other are each added once.
+		/// </summary>
 		internal Component AddComponent(Type type)
 		{
+			m_TypesBeingAdded.Add(type);
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				if (GetComponent(req.m_Type) == null)
+				if (GetComponent(req.m_Type) == null && !m_TypesBeingAdded.Exists(t => req.m_Type.IsAssignableFrom(t)))
 				{
 					AddComponent(req.m_Type);
 				}
 			}
+			m_TypesBeingAdded.Remove(type);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			Attach(c);
 			Engine.OnComponentAdded(c);
