@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// A behaviour that observes the subjects of its own hierarchy: on Start it registers to each Subject
-/// below it, and unregisters when destroyed.
+/// A behaviour that observes the subjects of its own hierarchy: on Start it registers to each subject
+/// (Subject or SubjectObserver) below it, and unregisters when destroyed.
 /// </summary>
 public class Observer : MonoBehaviour, IObserver
 {
@@ -17,9 +17,10 @@ public class Observer : MonoBehaviour, IObserver
 	#region MonoBehaviour
 	protected virtual void Start()
 	{
-		foreach (Subject subject in gameObject.GetComponentsInChildren<Subject>(true))
+		foreach (MonoBehaviour behaviour in gameObject.GetComponentsInChildren<MonoBehaviour>(true))
 		{
-			if (!m_SubjectsList.Contains(subject))
+			ISubject subject = behaviour as ISubject;
+			if (subject != null && behaviour != this && !m_SubjectsList.Contains(subject))
 			{
 				subject.RegisterObserver(this);
 				m_SubjectsList.Add(subject);
@@ -29,9 +30,9 @@ public class Observer : MonoBehaviour, IObserver
 
 	protected virtual void OnDestroy()
 	{
-		foreach (Subject subject in m_SubjectsList)
+		foreach (ISubject subject in m_SubjectsList)
 		{
-			if (subject != null)
+			if ((MonoBehaviour)subject != null)
 			{
 				subject.UnregisterObserver(this);
 			}

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The start: the first scene's object creates the managers, the flow opens the intro, the movie
-/// plays with the menu music, and its end sends the flow to the main menu.</summary>
+/// plays with the menu music, and its end opens the main menu.</summary>
 public class GameStartTests : EngineTest
 {
 	private readonly StringWriter m_Log = new StringWriter();
@@ -32,5 +32,6 @@ public class GameStartTests : EngineTest
 		Assert.Null(NativeMoviePlayer.PlayingMovie);
 		Assert.Empty(UnityEngine.Object.FindObjectsOfType(typeof(IntroView)));
 		Assert.Contains("Flow: GO_TO_MAIN_MENU", m_Log.ToString());
+		Assert.Equal(View.eStateId.OPENED, ((MainMenuView)UnityEngine.Object.FindObjectsOfType(typeof(MainMenuView))[0]).State);
 	}
 }

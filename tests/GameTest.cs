@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Security;
+using UnityEngine;
+
+/// <summary>A test that runs the game from its start: the host's camera and start object, the intro skipped,
+/// the main menu open. The log is kept; prefabs are what the editor would have authored.</summary>
+public abstract class GameTest : EngineTest
+{
+	protected readonly StringWriter m_Log = new StringWriter();
+	private readonly TextWriter m_Console = Console.Out;
+
+	protected GameTest()
+	{
+		Console.SetOut(m_Log);
+		new GameObject("Main Camera", typeof(Camera)).GetComponent<Camera>().orthographicSize = 384f;
+	}
+
+	public override void Dispose()
+	{
+		Console.SetOut(m_Console);
+		base.Dispose();
+	}
+
+	protected string Log { get { return m_Log.ToString(); } }
+
+	/// <summary>Starts the game and skips the intro movie: the main menu is open.</summary>
+	protected void StartGame()
+	{
+		new GameObject("GameStart", typeof(GameStart));
+		Engine.Step(0.1f);
+		NativeMoviePlayer.Skip();
+		Engine.Run(0.5f, 0.1f);
+	}
+
+	protected static T Find<T>() where T : UnityEngine.Object
+	{
+		UnityEngine.Object[] found = UnityEngine.Object.FindObjectsOfType(typeof(T));
+		return found.Length > 0 ? (T)found[0] : null;
+	}
+
+	protected static object Field(object target, string name)
+	{
+		Type type = target.GetType();
+		while (type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) == null)
+		{
+			type = type.BaseType;
+		}
+		return type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
+	}
+
+	/// <summary>A touch, held for a frame, at a world position seen through the 1024 x 768 main camera.</summary>
+	protected static void Touch(Vector3 world, bool pressed = true)
+	{
+		Engine.SetTouch(new Vector2(world.x + 512f, world.y + 384f), pressed);
+		Engine.Step(0.1f);
+	}
+
+	protected static void Tap(Component target)
+	{
+		Touch(target.transform.position);
+		Touch(target.transform.position, false);
+	}
+
+	/// <summary>An object with a 100 x 100 collider at a world position, holding the given components.</summary>
+	protected static GameObject Touchable(string name, Transform parent, float x, float y, params Type[] components)
+	{
+		GameObject item = new GameObject(name, components);
+		item.AddComponent<BoxCollider>();
+		item.transform.parent = parent;
+		item.transform.position = new Vector3(x, y, 0f);
+		item.transform.localScale = new Vector3(90f, 90f, 1f);
+		return item;
+	}
+}
