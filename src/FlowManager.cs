@@ -235,7 +235,20 @@ public class FlowManager : SingletonBehaviour<FlowManager>
 		Debug.Log("Flow: " + flowAction.m_ViewClass + " loaded");
 		m_Views.Add(view);
 		m_ViewNames.Add(flowAction.m_ViewName);
-		view.Open(parameters);
+		StartCoroutine(OpenWhenStarted(view, parameters));
+	}
+
+	/// <summary>
+	/// A view is opened on the frame after it is made, once its Start has registered it to the subjects of its
+	/// hierarchy (its opening sequence waits for their notifications).
+	/// </summary>
+	private IEnumerator OpenWhenStarted(View view, Dictionary<string, object> parameters)
+	{
+		yield return null;
+		if (view != null)
+		{
+			view.Open(parameters);
+		}
 	}
 
 	private void EndMove()

@@ -48,11 +48,13 @@ public class FlowManagerTests : EngineTest
 		RegisterView("IntroView");
 		RegisterView("ApplianceMenu");
 		FlowManager.Instance.TriggerAction("GO_TO_INTRO");
+		Engine.Step(0.1f);
 		RecordingView intro = Find("IntroView");
 		Assert.Equal(new[] { "loaded", "opened" }, intro.m_Events);
 		Assert.Equal(string.Empty, intro.Parameters["FROM"]);
 
 		FlowManager.Instance.TriggerAction("OPEN_APPLIANCE_MENU", new Dictionary<string, object> { { "ApplianceList", new List<string>() } });
+		Engine.Step(0.1f);
 		RecordingView menu = Find("ApplianceMenu");
 		Assert.Equal(View.eStateId.FOCUS_LOST, intro.State);
 		Assert.Equal("INTRO", menu.Parameters["FROM"]);
@@ -78,6 +80,7 @@ public class FlowManagerTests : EngineTest
 		RegisterView("MainMenuView");
 		RegisterView("AgeVerificationPopupView");
 		FlowManager.Instance.TriggerAction("GO_TO_INTRO");
+		Engine.Step(0.1f);
 		RecordingView intro = Find("IntroView");
 
 		FlowManager.Instance.TriggerAction("GO_TO_MAIN_MENU");
@@ -86,7 +89,7 @@ public class FlowManagerTests : EngineTest
 		Assert.Null(Find("MainMenuView"));
 
 		intro.FinishClosing();
-		Engine.Step(0.1f);
+		Engine.Run(0.3f, 0.1f);
 		Assert.Null(Find("IntroView"));
 		RecordingView menu = Find("MainMenuView");
 		Assert.Equal("INTRO", menu.Parameters["FROM"]);

@@ -22,7 +22,7 @@ public class GameStartTests : EngineTest
 		Console.SetOut(m_Log);
 		new GameObject("Main Camera", typeof(Camera));
 		new GameObject("GameStart", typeof(GameStart));
-		Engine.Step(0.1f);
+		Engine.Run(0.2f, 0.1f);
 		Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(IntroView)));
 		Assert.Equal("Intro", NativeMoviePlayer.PlayingMovie);
 		Assert.True(AudioManager.Instance.IsPlayingMusic);

@@ -30,9 +30,45 @@ public abstract class GameTest : EngineTest
 	protected void StartGame()
 	{
 		new GameObject("GameStart", typeof(GameStart));
-		Engine.Step(0.1f);
+		Engine.Run(0.2f, 0.1f);
 		NativeMoviePlayer.Skip();
 		Engine.Run(0.5f, 0.1f);
+	}
+
+	/// <summary>Starts the game with a view prefab for each step view of the flow (holding its Next button) and
+	/// the catalogue's ingredients, and loads the recipe as the main menu does: its first step opens.</summary>
+	protected void OpenRecipe(string recipe)
+	{
+		Prefabs.RegisterStepViews();
+		Prefabs.RegisterIngredients();
+		StartGame();
+		RecipeManager.Instance.LoadRecipe(recipe);
+		Engine.Run(1f, 0.1f);
+	}
+
+	/// <summary>The open step's view: the view below the popups.</summary>
+	protected static View StepView
+	{
+		get
+		{
+			foreach (View view in UnityEngine.Object.FindObjectsOfType(typeof(View)))
+			{
+				if (view.GetType().GetField("m_NextButton") != null && view.State != View.eStateId.CLOSING)
+				{
+					return view;
+				}
+			}
+			return null;
+		}
+	}
+
+	/// <summary>Moves on as the player does once a step is done: the Next button shows and is tapped.</summary>
+	protected static void Next()
+	{
+		View view = StepView;
+		view.GetType().GetMethod("ShowNextButton").Invoke(view, null);
+		Tap((UIButton)view.GetType().GetField("m_NextButton").GetValue(view));
+		Engine.Run(6f, 0.1f);
 	}
 
 	protected static T Find<T>() where T : UnityEngine.Object

@@ -79,7 +79,7 @@ namespace UnityEngine
 		/// <summary>
 		/// Adds the required components first; two components that require each other are each added once.
 		/// </summary>
-		internal Component AddComponent(Type type)
+		public Component AddComponent(Type type)
 		{
 			m_TypesBeingAdded.Add(type);
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))

@@ -1,0 +1,60 @@
+using System;
+using System.IO;
+using System.Security;
+using UnityEngine;
+
+/// <summary>The prefabs that the editor would have authored, registered with the engine stand-in under their
+/// Resources paths: only the components that the game's code reads from them.</summary>
+public static class Prefabs
+{
+	public const string GAME_SCENE = "Prefabs/GameScene/";
+
+	/// <summary>An ingredient of the catalogue: a draggable IngredientObject (or the given subclass).</summary>
+	public static GameObject Ingredient(string name, Type type = null)
+	{
+		GameObject prefab = new GameObject(name);
+		prefab.SetActive(false);
+		prefab.AddComponent<BoxCollider>();
+		prefab.AddComponent<TouchableObject>();
+		prefab.AddComponent(type ?? typeof(IngredientObject));
+		prefab.transform.localScale = new Vector3(90f, 90f, 1f);
+		prefab.GetComponent<IngredientObject>().m_TouchableObject = prefab.GetComponent<TouchableObject>();
+		Engine.RegisterPrefab(GAME_SCENE + name, prefab);
+		return prefab;
+	}
+
+	/// <summary>Each step view of the flow file: the view's class and its Next button (id 100).</summary>
+	public static void RegisterStepViews()
+	{
+		Mono.Xml.SecurityParser parser = new Mono.Xml.SecurityParser();
+		parser.LoadXml(File.ReadAllText(Path.Combine(Engine.ResourcesPath, "XML/Flow.xml")));
+		foreach (SecurityElement view in parser.ToXml().Children)
+		{
+			Type type = view.Attribute("class") == null ? null : typeof(FlowManager).Assembly.GetType(view.Attribute("class"));
+			if (type != null && type.GetField("m_NextButton") != null)
+			{
+				GameObject prefab = new GameObject(type.Name);
+				prefab.SetActive(false);
+				prefab.AddComponent(type);
+				GameObject next = new GameObject("Next", typeof(BoxCollider), typeof(UIButton));
+				next.transform.parent = prefab.transform;
+				next.transform.position = new Vector3(450f, -330f, 0f);
+				next.transform.localScale = new Vector3(90f, 90f, 1f);
+				next.GetComponent<UIButton>().m_UIButtonID = 100;
+				type.GetField("m_NextButton").SetValue(prefab.GetComponent<View>(), next.GetComponent<UIButton>());
+				Engine.RegisterPrefab("Views/" + type.Name, prefab);
+			}
+		}
+	}
+
+	/// <summary>Every ingredient of the catalogue, as a plain IngredientObject.</summary>
+	public static void RegisterIngredients()
+	{
+		Mono.Xml.SecurityParser parser = new Mono.Xml.SecurityParser();
+		parser.LoadXml(File.ReadAllText(Path.Combine(Engine.ResourcesPath, "XML/Recipes/Ingredients.xml")));
+		foreach (SecurityElement ingredient in parser.ToXml().Children)
+		{
+			Ingredient(ingredient.Attribute("name"));
+		}
+	}
+}
