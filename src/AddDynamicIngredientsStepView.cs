@@ -68,7 +68,7 @@ public class AddDynamicIngredientsStepView<T> : AddIngredientsStepView<T>, ITray
             TappableIngredientObject.eTappableIngredientAction action = (TappableIngredientObject.eTappableIngredientAction)args;
             switch (action)
             {
-                case TappableIngredientObject.eTappableIngredientAction.TAPPED:
+                case TappableIngredientObject.eTappableIngredientAction.Tapped:
                     SendEvent(AddDynamicIngredientsStepView<T>.EVENT_INGREDIENT_TAPPED, subject);
                     break;
             }

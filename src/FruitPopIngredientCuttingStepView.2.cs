@@ -153,7 +153,7 @@ public class FruitPopIngredientCuttingStepView<T> : RecipeStepView<T>, ITrayList
                 SlicingSequence.eSlicingEvent slicingEvent = (SlicingSequence.eSlicingEvent)args;
                 switch(slicingEvent)
                 {
-                    case SlicingSequence.eSlicingEvent.ON_SLICE_COMPLETED:
+                    case SlicingSequence.eSlicingEvent.SEQUENCE_FINISHED:
                         SendEvent(EVENT_ON_SLICING_COMPLETED);
                         UpdateToNextState();
                         break;

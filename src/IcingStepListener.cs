@@ -25,7 +25,7 @@ public class IcingStepListener : RecipeStepListener
 				if (parameter is IcingTool.eIcingTool)
 				{
 					IcingTool.eIcingTool tools = (IcingTool.eIcingTool)parameter;
-					if( tools == IcingTool.eIcingTool.Bag )
+					if( tools == IcingTool.eIcingTool.IcingBag )
 					{
 						// The "IcingSFX" key must match the key in ICING_STOP, or the loop never
 						// stops.

@@ -145,7 +145,7 @@ public class IngredientCuttingStepView<T> : RecipeStepView<T>, ITrayListener
         {
             switch ((SlicingSequence.eSlicingEvent)args)
             {
-                case SlicingSequence.eSlicingEvent.SlicingEnded:
+                case SlicingSequence.eSlicingEvent.SEQUENCE_FINISHED:
                     UpdateToNextState();
                     break;
             }

@@ -17,7 +17,7 @@ public class MixingStepListener : RecipeStepListener
 
         if( stepView != null && "MIXING_EVENT" == eventName && parameter != null && parameter is MixingToolController.eMixingEvent)
         {
-            if((MixingToolController.eMixingEvent)parameter == MixingToolController.eMixingEvent.StartMixing)
+            if((MixingToolController.eMixingEvent)parameter == MixingToolController.eMixingEvent.MixingBegan)
             {
                 // The two-second timer is armed only on the first start while zero; nothing shown
                 // decrements it.
@@ -31,7 +31,7 @@ public class MixingStepListener : RecipeStepListener
                     AudioManager.Instance.PlayLoopingSFX("Mixing", m_LoopSFXStart, m_LoopSFXLoop, m_LoopSFXEnd);
                 }
             }
-            else if((MixingToolController.eMixingEvent)parameter == MixingToolController.eMixingEvent.StopMixing)
+            else if((MixingToolController.eMixingEvent)parameter == MixingToolController.eMixingEvent.MixingEnd)
             {
                 if(null != m_LoopSFXLoop)
                 {
@@ -44,9 +44,9 @@ public class MixingStepListener : RecipeStepListener
                     stepView.PlayCustomVO("PROMPT_" + UnityEngine.Random.Range(2,4));
                 }
             }
-            else if((MixingToolController.eMixingEvent)parameter == MixingToolController.eMixingEvent.DoneMixing)
+            else if((MixingToolController.eMixingEvent)parameter == MixingToolController.eMixingEvent.MixingFinished)
             {
-                // Success VO plays once until a None event clears the flag.
+                // Success VO plays once until a Reset event clears the flag.
                 if(m_IsPlayingVOReaction == false)
                 {
                     m_IsPlayingVOReaction = true;
@@ -54,11 +54,11 @@ public class MixingStepListener : RecipeStepListener
                     stepView.PlayCustomVO("PROMPT_SUCCESS_" + UnityEngine.Random.Range(1,4));
                 }
             }
-            else if((MixingToolController.eMixingEvent)parameter == MixingToolController.eMixingEvent.None)
+            else if((MixingToolController.eMixingEvent)parameter == MixingToolController.eMixingEvent.Reset)
             {
                 m_IsPlayingVOReaction = false;
             }
-            else if((MixingToolController.eMixingEvent)parameter == MixingToolController.eMixingEvent.DoneMixingLongerPosition && RecipeStepTelemetry.IsTelemetryRecipe())
+            else if((MixingToolController.eMixingEvent)parameter == MixingToolController.eMixingEvent.MixingToolReadyToExit && RecipeStepTelemetry.IsTelemetryRecipe())
             {
                 Telemetry.InGameRecipe_SmurfberryIcePops_Step21_ChocolateStir();
             }

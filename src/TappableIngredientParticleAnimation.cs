@@ -27,14 +27,14 @@ public class TappableIngredientParticleAnimation : ParticleAnimation
 		if (subject is TappableIngredientObject && args is TappableIngredientObject.eTappableIngredientAction)
 		{
 			// The sequence is OnNotify => Adding => PlayingAnim
-			if ((TappableIngredientObject.eTappableIngredientAction)args == TappableIngredientObject.eTappableIngredientAction.Tap ||
-				(TappableIngredientObject.eTappableIngredientAction)args == TappableIngredientObject.eTappableIngredientAction.AllTapDone)
+			if ((TappableIngredientObject.eTappableIngredientAction)args == TappableIngredientObject.eTappableIngredientAction.Tapped ||
+				(TappableIngredientObject.eTappableIngredientAction)args == TappableIngredientObject.eTappableIngredientAction.AllIngredientTapped)
 			{
 				// Each tap re-enters ADDING; UpdateToNextState replays that state even when the
 				// state is already ADDING.
 				UpdateToNextState(eAddIngredientState.ADDING);
 			}
-			if ((TappableIngredientObject.eTappableIngredientAction)args == TappableIngredientObject.eTappableIngredientAction.AllTapDone)
+			if ((TappableIngredientObject.eTappableIngredientAction)args == TappableIngredientObject.eTappableIngredientAction.AllIngredientTapped)
 			{
 				m_AllTapDone = true;
 			}

@@ -17,7 +17,7 @@ public class TappableParticleIngredientObject : TappableIngredientObject
 		
 		if(subject is TappableIngredientParticleAnimation && 
 		   args is TappableIngredientParticleAnimation.eTappableIngredientParticleAnimationAction &&
-		   (TappableIngredientParticleAnimation.eTappableIngredientParticleAnimationAction)args == TappableIngredientParticleAnimation.eTappableIngredientParticleAnimationAction.Tapped)
+		   (TappableIngredientParticleAnimation.eTappableIngredientParticleAnimationAction)args == TappableIngredientParticleAnimation.eTappableIngredientParticleAnimationAction.AddAnimationEnded)
 		{
 			// The step advances only here, after the last particle animation, rather than in
 			// OnAllIngredientTapped.
