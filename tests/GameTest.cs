@@ -14,6 +14,7 @@ public abstract class GameTest : EngineTest
 
 	protected GameTest()
 	{
+		Restart();
 		Console.SetOut(m_Log);
 		new GameObject("Main Camera", typeof(Camera)).GetComponent<Camera>().orthographicSize = 384f;
 	}
@@ -25,6 +26,16 @@ public abstract class GameTest : EngineTest
 	}
 
 	protected string Log { get { return m_Log.ToString(); } }
+
+	/// <summary>A new run of the program: the engine's objects and the game's plain singletons are gone, the saved
+	/// data stays.</summary>
+	protected static void Restart()
+	{
+		string saved = Engine.PersistentDataPath;
+		Engine.Reset();
+		Engine.PersistentDataPath = saved;
+		typeof(SpecialOrderManager).GetField("m_Instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+	}
 
 	/// <summary>Starts the game and skips the intro movie: the main menu is open.</summary>
 	protected void StartGame()

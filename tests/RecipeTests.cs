@@ -1,0 +1,123 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Choosing, loading and moving through a recipe: the main menu's cards and order book, the recipe's
+/// items and totals, the steps' navigation and actions, the appliance menu, and the special orders.</summary>
+public class RecipeTests : GameTest
+{
+	private static MainMenuItemManager RegisterMainMenu(params string[] recipes)
+	{
+		GameObject prefab = new GameObject("MainMenuView");
+		prefab.SetActive(false);
+		MainMenuView view = prefab.AddComponent<MainMenuView>();
+		GameObject list = new GameObject("Recipes");
+		list.transform.parent = prefab.transform;
+		MainMenuItemManager manager = list.AddComponent<MainMenuItemManager>();
+		manager.m_MainMenuView = view;
+		for (int i = 0; i < recipes.Length; ++i)
+		{
+			Touchable(recipes[i], list.transform, -300f + i * 200f, 0f, typeof(ItemContainer)).GetComponent<ItemContainer>().m_ItemId = recipes[i];
+		}
+		Engine.RegisterPrefab("Views/MainMenuView", prefab);
+		return manager;
+	}
+
+	private static void TapCard(string recipe)
+	{
+		Tap(GameObject.Find(recipe).transform);
+		Engine.Run(1f, 0.1f);
+	}
+
+	[Fact]
+	public void MainMenuLoadsAnUnlockedRecipeAndSendsOneForSaleToTheStore()
+	{
+		RegisterMainMenu("MivilinHouseCake", "SmurfettePrincessCake");
+		Prefabs.RegisterStepViews();
+		Prefabs.RegisterIngredients();
+		StartGame();
+
+		TapCard("SmurfettePrincessCake");
+		Assert.Contains("Store: open \"SmurfettePrincessCake\" from Main Menu", Log);
+		Assert.Null(RecipeManager.Instance.Recipe);
+		Assert.Equal(View.eStateId.OPENED, Find<MainMenuView>().State);
+
+		TapCard("MivilinHouseCake");
+		Assert.Equal("MivilinHouseCake", RecipeManager.Instance.Recipe.RecipeName);
+		Assert.Contains("Flow: GO_TO_ADD_INGREDIENTS_RECIPE_STEP", Log);
+		Assert.Null(Find<MainMenuView>());
+	}
+
+	[Fact]
+	public void LoadedRecipeHoldsItsBowlsDessertAndIngredientTotals()
+	{
+		OpenRecipe("MivilinHouseCake");
+		RecipeManager recipes = RecipeManager.Instance;
+		Assert.Equal(new[] { "MixingBowl", "CakePan" }, recipes.BowlsInRecipe.Keys);
+		Assert.Equal(new[] { "HouseCake" }, recipes.DessertsInRecipe.Keys);
+		Assert.Equal(2f, recipes.CurrentRecipeIngredients["Flour"].Quantity);
+		Assert.Equal(0, recipes.CurrentRecipeStepIndex);
+		Assert.Equal(View.eStateId.OPENED, StepView.State);
+		Assert.IsType<AddIngredientsStepView>(StepView);
+	}
+
+	/// <summary>A popup over the step (as the pause menu is) returning the player's choice of navigation.</summary>
+	private static void ReturnFromPopup(string navigation)
+	{
+		FlowManager.Instance.TriggerAction("GO_TO_PHOTO_LIBRARY_POPUP");
+		Engine.Run(0.3f, 0.1f);
+		FlowManager.Instance.TriggerAction("CLOSE", new Dictionary<string, object> { { "STEP_NAVIGATION_KEY", navigation } });
+		Engine.Run(6f, 0.1f);
+	}
+
+	[Fact]
+	public void StepsGoNextBackAndQuitToTheMainMenu()
+	{
+		OpenRecipe("MivilinHouseCake");
+		Next();
+		Assert.Equal(1, RecipeManager.Instance.CurrentRecipeStepIndex);
+		Assert.Equal("AddWetIngredients", RecipeManager.Instance.GetCurrentRecipeStep().StepNickName);
+		Assert.Equal(View.eStateId.OPENED, StepView.State);
+
+		ReturnFromPopup("PREVIOUS_STEP");
+		Assert.Equal(0, RecipeManager.Instance.CurrentRecipeStepIndex);
+		Assert.Equal(View.eStateId.OPENED, StepView.State);
+
+		ReturnFromPopup("QUIT_STEP");
+		Assert.Contains("Flow: GO_TO_MAIN_MENU", Log.Substring(Log.IndexOf("GO_TO_ADD_INGREDIENTS")));
+		Assert.Equal(View.eStateId.OPENED, Find<MainMenuView>().State);
+		Assert.Null(RecipeManager.Instance.Recipe);
+		Assert.Null(StepView);
+	}
+
+	[Fact]
+	public void CompletedOrderIsSavedAndUnlocksTheNextAcrossRuns()
+	{
+		StartGame();
+		SpecialOrder first = FindOrder("MivilinHouseCake0");
+		Assert.True(FindOrder("MivilinHouseCake1").IsLocked);
+		first.IsCompleted = true;
+		Assert.False(FindOrder("MivilinHouseCake1").IsLocked);
+
+		Restart();
+		StartGame();
+		Assert.True(FindOrder("MivilinHouseCake0").IsCompleted);
+		Assert.False(FindOrder("MivilinHouseCake1").IsLocked);
+		Assert.True(FindOrder("MivilinHouseCake2").IsLocked);
+		Assert.NotEqual("MivilinHouseCake0", SpecialOrderManager.Instance.SpecialOrders[0].OrderName);
+		FindOrder("MivilinHouseCake0").IsCompleted = false;
+		Assert.True(FindOrder("MivilinHouseCake1").IsLocked);
+	}
+
+	private static SpecialOrder FindOrder(string name)
+	{
+		foreach (SpecialOrder order in SpecialOrderManager.Instance.SpecialOrders)
+		{
+			if (order.OrderName == name)
+			{
+				return order;
+			}
+		}
+		return null;
+	}
+}
