@@ -181,6 +181,20 @@ public class SpecialOrderPopup : View
             }
         }
 
+        // One row per special order, in the manager's order; each play button carries its order and only an
+        // unlocked order can be started.
+        foreach(SpecialOrder order in SpecialOrderManager.Instance.SpecialOrders)
+        {
+            SpecialOrderItem item = RecipeAssetsLoader.LoadAssetItem<SpecialOrderItem>("SpecialOrderItem", string.Empty);
+            item.transform.parent = m_ScrollData.transform;
+            item.UpdateItem(order);
+            foreach(SpecialOrderPlayButton button in item.gameObject.GetComponentsInChildren<SpecialOrderPlayButton>(true))
+            {
+                button.m_SpecialOrder = order;
+                button.SetEnabled(!order.IsLocked);
+            }
+        }
+
         m_ScrollData.FeedComponentList();
         m_ScrollItemController.ResetScrollController();
     }

@@ -22,7 +22,7 @@ public abstract class EngineTest : IDisposable
 		}
 		if (thrown.Length > 0)
 		{
-			throw thrown[0];
+			System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(thrown[0]).Throw();
 		}
 	}
 }
