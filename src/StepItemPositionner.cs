@@ -215,7 +215,8 @@ public class StepItemPositionner : SubjectObserver
         {
             item.gameObject.SetActive(true);
             Vector3 movementPosition = item.DisplayPosition;
-            movementPosition.x = GetScreenEdge(item.DisplayFromLeftSide) + (item.DisplayFromLeftSide ? -1 : 1) * (GetItemOffset(item.gameObject, item.DisplayFromLeftSide) + ITEM_HIDDEN_BUFFER);
+            // As when hiding, an item with no renderers to measure takes the fallback distance.
+            movementPosition.x = GetScreenEdge(item.DisplayFromLeftSide) + (item.DisplayFromLeftSide ? -1 : 1) * (item.gameObject.GetComponentsInChildren<Renderer>().Length > 0 ? GetItemOffset(item.gameObject, item.DisplayFromLeftSide) + ITEM_HIDDEN_BUFFER : ITEM_DEFAULT_OFFSET);
 
             item.transform.position = movementPosition;
         }
