@@ -498,6 +498,45 @@ public class StepsBowlTests : GameTest
 		Assert.Contains("Flow: GO_TO_MIXING_RECIPE_STEP", Log);
 	}
 
+	/// <summary>The pending order's card that slides in over a step able to meet one of its requests.</summary>
+	private static void RegisterOrderHint()
+	{
+		GameObject hint = Prefab("SpecialOrders/SpecialOrderHint", typeof(SpecialOrderHint));
+		hint.GetComponent<SpecialOrderHint>().m_DisplayedAnchor = Child(hint, "Anchor", 0f, 200f, 1f);
+		hint.GetComponent<SpecialOrderHint>().m_TouchBlocker = Child(hint, "Blocker", 0f, 0f, 1f).gameObject.AddComponent<UIButton>();
+		Prefab("SpecialOrderItem", typeof(MeshRenderer), typeof(SpecialOrderItem));
+	}
+
+	[Fact]
+	public void FoodColoringShowsThePendingOrdersHintBeforeItsIntroLine()
+	{
+		Open("MivilinHouseCake", () =>
+		{
+			RegisterBowl("Bowl");
+			RegisterFoodColoring();
+			RegisterOrderHint();
+		});
+		Next();
+		View previous = StepView;
+		previous.GetType().GetMethod("ShowNextButton").Invoke(previous, null);
+		Tap((UIButton)Field(previous, "m_NextButton"));
+		for (int frame = 0; frame < 60 && Find<SpecialOrderItem>() == null; ++frame)
+		{
+			Engine.Step(0.1f);
+		}
+		Assert.IsType<AddFoodColoringStepView>(StepView);
+		Assert.Same(StepView.transform, Find<SpecialOrderHint>().transform.parent);
+		Engine.Run(2f, 0.1f);
+		Assert.False(AudioManager.Instance.IsVOSFXPlaying());
+
+		for (int frame = 0; frame < 40 && !AudioManager.Instance.IsVOSFXPlaying(); ++frame)
+		{
+			Engine.Step(0.1f);
+		}
+		Assert.True(AudioManager.Instance.IsVOSFXPlaying());
+		Assert.Null(Find<SpecialOrderHint>());
+	}
+
 	[Fact]
 	public void MixingWithTheWhiskUntilMixedMovesOn()
 	{
