@@ -1,0 +1,329 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The step kinds that finish the dessert (dip, reveal, ice, grease, gel, sprinkles): each recipe is loaded
+/// from the start and moved through its earlier steps as the player does, with the prefabs its steps need; the
+/// player's touches then complete the step and its Next hands the flow the next step's action.</summary>
+public class StepsDessertTests : GameTest
+{
+	private readonly System.Collections.Generic.List<GameObject> m_Views = new System.Collections.Generic.List<GameObject>();
+
+	/// <summary>Loads the recipe as OpenRecipe does; the test's step views then stand over the plain ones.</summary>
+	private void Open(string recipe)
+	{
+		OpenRecipe(recipe);
+		foreach (GameObject view in m_Views)
+		{
+			Engine.RegisterPrefab("Views/" + view.name, view);
+		}
+	}
+
+	#region Prefabs
+	/// <summary>An inactive object holding the components: their Awake waits for its copies.</summary>
+	private static GameObject Prefab(string name, params Type[] components)
+	{
+		GameObject prefab = new GameObject(name);
+		prefab.SetActive(false);
+		foreach (Type component in components)
+		{
+			prefab.AddComponent(component);
+		}
+		return prefab;
+	}
+
+	private static Transform Child(GameObject parent, string name, float x, float y, float scale, params Type[] components)
+	{
+		Transform child = new GameObject(name).transform;
+		child.parent = parent.transform;
+		child.localPosition = new Vector3(x, y, 0f);
+		child.localScale = new Vector3(scale, scale, 1f);
+		foreach (Type component in components)
+		{
+			child.gameObject.AddComponent(component);
+		}
+		return child;
+	}
+
+	/// <summary>A step view's prefab: its Next button (id 100) and a child at its origin for each anchor field.</summary>
+	private GameObject StepViewPrefab(Type type)
+	{
+		GameObject prefab = Prefab(type.Name, type);
+		View view = prefab.GetComponent<View>();
+		UIButton next = Child(prefab, "Next", 450f, -330f, 90f, typeof(BoxCollider), typeof(UIButton)).GetComponent<UIButton>();
+		next.m_UIButtonID = 100;
+		type.GetField("m_NextButton").SetValue(view, next);
+		foreach (FieldInfo field in type.GetFields())
+		{
+			if (field.FieldType == typeof(Transform) && field.GetValue(view) == null)
+			{
+				field.SetValue(view, Child(prefab, field.Name, 0f, 0f, 1f));
+			}
+		}
+		m_Views.Add(prefab);
+		return prefab;
+	}
+
+	/// <summary>The view's scene setup of the given type, made its only one.</summary>
+	private static T SceneSetup<T>(GameObject view) where T : SceneSetup
+	{
+		T setup = Child(view, "SceneSetup", 0f, 0f, 1f, typeof(T)).GetComponent<T>();
+		view.GetComponent<View>().GetType().GetField("m_SceneSetups").SetValue(view.GetComponent<View>(), new SceneSetup[] { setup });
+		return setup;
+	}
+
+	/// <summary>A tray listing an entry of the given kind per id, 120 apart from (-300, -300).</summary>
+	private static GameObject Tray(string name, Type itemType, params string[] ids)
+	{
+		GameObject prefab = Prefab(name, typeof(TrayController));
+		prefab.GetComponent<TrayController>().m_OpenedLocalPosition = new Vector3(-300f, -300f, 0f);
+		Transform list = Child(prefab, "List", 0f, 0f, 1f, typeof(ScrollData), typeof(ScrollItemController));
+		list.GetComponent<ScrollItemController>().m_ItemSpacing = new Vector3(120f, 0f, 0f);
+		foreach (string id in ids)
+		{
+			Child(list.gameObject, id, 0f, 0f, 90f, typeof(BoxCollider), itemType).GetComponent<ScrollDataItem>().m_ItemId = id;
+		}
+		Engine.RegisterPrefab(Prefabs.GAME_SCENE + "Tray/" + name, prefab);
+		return prefab;
+	}
+
+	/// <summary>A painted canvas of the given kind with its evaluation, under the item, its box in the item's units.</summary>
+	private static T Canvas<T>(GameObject item, string name, float y, float height) where T : RevealingCanvas
+	{
+		Transform canvas = Child(item, name, 0f, y, 1f, typeof(MeshRenderer), typeof(T), typeof(CanvasEvaluation));
+		canvas.localScale = new Vector3(1f, height, 1f);
+		canvas.GetComponent<T>().m_Evaluation = canvas.GetComponent<CanvasEvaluation>();
+		return canvas.GetComponent<T>();
+	}
+
+	/// <summary>A dessert drawn as a 1 x 1 box, scaled where the step shows it.</summary>
+	private static GameObject Dessert(string name)
+	{
+		GameObject prefab = Prefab(name, typeof(MeshRenderer), typeof(Dessert));
+		Engine.RegisterPrefab(Prefabs.GAME_SCENE + name, prefab);
+		return prefab;
+	}
+
+	/// <summary>A revealing tool (bag, pen, butter, spatula) whose visual follows the finger.</summary>
+	private static RevealingTool RevealingTool(string name, Type type)
+	{
+		GameObject prefab = Prefab(name);
+		RevealingTool tool = (RevealingTool)prefab.AddComponent(type);
+		tool.m_ToolVisual = Child(prefab, "Visual", 0f, 0f, 80f, typeof(MeshRenderer));
+		tool.m_InLineBrushScale = 1f;
+		tool.m_OutLineBrushScale = 1f;
+		tool.ItemID = name;
+		Engine.RegisterPrefab(Prefabs.GAME_SCENE + name, prefab);
+		return tool;
+	}
+
+	/// <summary>A revealing step's view: its item shown 300 wide at the centre, the tool's visual at the right.</summary>
+	private GameObject RevealingView<TSetup>(Type view) where TSetup : RevealingSceneSetup
+	{
+		GameObject prefab = StepViewPrefab(view);
+		TSetup setup = SceneSetup<TSetup>(prefab);
+		setup.m_RecipeItemAnchor = Child(setup.gameObject, "RecipeItemAnchor", 0f, 0f, 300f);
+		setup.m_ToolAnchor = Child(setup.gameObject, "ToolAnchor", 350f, 0f, 1f);
+		setup.m_ApplianceButtonsAnchor = Child(setup.gameObject, "ApplianceButtonsAnchor", -420f, 0f, 1f, typeof(BoxCollider)).GetComponent<BoxCollider>();
+		return prefab;
+	}
+
+	/// <summary>The kitchen of the cakes: a bowl (a pan too, greased on its canvas) with its mixture, its pouring and
+	/// its mixing controller; the mixing tools and the butter; the scenes of colouring, mixing, greasing and pouring;
+	/// the appliance menu's buttons above the scene.</summary>
+	private void RegisterKitchen()
+	{
+		GameObject bowl = Prefab("Bowl", typeof(MeshRenderer), typeof(BoxCollider), typeof(Bowl));
+		bowl.GetComponent<Bowl>().m_DraggingZone = bowl.GetComponent<BoxCollider>();
+		bowl.GetComponent<Bowl>().m_AddIngredientAnchor = Child(bowl, "AddIngredientAnchor", 0f, 0.5f, 1f);
+		ScalableMixture mixture = Child(bowl, "Mixture", 0f, 0f, 1f, typeof(ScalableMixture)).GetComponent<ScalableMixture>();
+		mixture.m_LiquidVolume = Child(mixture.gameObject, "Liquid", 0f, 0f, 1f, typeof(Volume)).GetComponent<Volume>();
+		mixture.m_PowderVolume = Child(mixture.gameObject, "Powder", 0f, 0f, 1f, typeof(Volume)).GetComponent<Volume>();
+		mixture.m_MixedPowderVolume = Child(mixture.gameObject, "MixedPowder", 0f, 0f, 1f, typeof(Volume)).GetComponent<Volume>();
+		foreach (Volume volume in mixture.GetComponentsInChildren<Volume>())
+		{
+			volume.m_Volume = Child(volume.gameObject, "Visual", 0f, 0f, 1f, typeof(MeshRenderer));
+		}
+		bowl.GetComponent<BowlContentController>().m_BowlContents.Add(mixture);
+		bowl.AddComponent<MixingToolController>();
+		DynamicMixture pour = Child(bowl, "Pour", 0f, 0f, 1f, typeof(DynamicMixture)).GetComponent<DynamicMixture>();
+		pour.m_RefPath = Child(pour.gameObject, "RefPath", 0f, 0f, 1f, typeof(EdgeCollider2D)).GetComponent<EdgeCollider2D>();
+		pour.m_FacingPath = Child(pour.gameObject, "FacingPath", 0f, 0f, 1f, typeof(EdgeCollider2D)).GetComponent<EdgeCollider2D>();
+		pour.m_RotationComponent = pour.transform;
+		bowl.AddComponent<BowlTransferController>();
+		Canvas<GreaseCanvas>(bowl, "GreaseCanvas", 0f, 1f);
+		Engine.RegisterPrefab(Prefabs.GAME_SCENE + "Bowl", bowl);
+
+		foreach (string name in new[] { "WhiskMixingTool", "CustomAutomaticMixingTool" })
+		{
+			GameObject tool = Prefab(name, typeof(BoxCollider), typeof(TouchableObject), typeof(MixingTool));
+			tool.transform.localScale = new Vector3(60f, 200f, 1f);
+			tool.GetComponent<MixingTool>().m_TouchableObject = tool.GetComponent<TouchableObject>();
+			tool.GetComponent<MixingTool>().m_ToolSprite = Child(tool, "Sprite", 0f, 0f, 1f, typeof(MeshRenderer), typeof(BudgeSprite)).GetComponent<BudgeSprite>();
+			tool.GetComponent<MixingTool>().m_FadingStartAnchor = Child(tool, "FadingStart", 0f, 0.5f, 1f);
+			Engine.RegisterPrefab(Prefabs.GAME_SCENE + name, tool);
+		}
+		foreach (string name in new[] { "ApplianceButton", "ApplianceButtonEnhanced" })
+		{
+			GameObject button = Prefab(name, typeof(BoxCollider), typeof(ApplianceButton));
+			button.transform.localScale = new Vector3(90f, 90f, 1f);
+			Engine.RegisterPrefab(Prefabs.GAME_SCENE + name, button);
+		}
+		GameObject menu = Prefab("ApplianceMenu", typeof(ApplianceMenu));
+		menu.GetComponent<ApplianceMenu>().m_OffSet = new Vector3(0f, 300f, 0f);
+		Engine.RegisterPrefab("Views/ApplianceMenu", menu);
+
+		StepViewPrefab(typeof(AddFoodColoringStepView));
+		Tray("FoodColoringTray", typeof(DraggableScrollDataItem), "FoodColoringPink", "FoodColoringBlue");
+		GameObject mixing = StepViewPrefab(typeof(MixingStepView));
+		MixingSceneSetup mixingSetup = SceneSetup<MixingSceneSetup>(mixing);
+		mixingSetup.m_BowlAnchor = Child(mixingSetup.gameObject, "BowlAnchor", 0f, 0f, 300f);
+		mixingSetup.m_MixToolStartAnchor = Child(mixingSetup.gameObject, "MixToolStartAnchor", 350f, 0f, 1f);
+		GameObject transfer = StepViewPrefab(typeof(BowlTransferStepView));
+		transfer.GetComponent<BowlTransferStepView>().m_TransferButton = Child(transfer, "Transfer", 0f, -300f, 90f, typeof(BoxCollider), typeof(UIButton)).GetComponent<UIButton>();
+		BowlTransferSceneSetup transferSetup = SceneSetup<BowlTransferSceneSetup>(transfer);
+		transferSetup.m_BowlFromAnchor = Child(transferSetup.gameObject, "BowlFromAnchor", -250f, 100f, 250f);
+		transferSetup.m_BowlToAnchor = Child(transferSetup.gameObject, "BowlToAnchor", 200f, -100f, 250f);
+		StepViewPrefab(typeof(BakeStepView));
+		RevealingView<GreaseSceneSetup>(typeof(GreaseStepView));
+		((GreaseButter)RevealingTool("GreaseButter", typeof(GreaseButter))).m_MinLocalScale = 0.2f;
+	}
+	#endregion
+
+	#region Player
+	/// <summary>Moves on through the recipe as the player does (the first appliance chosen where a menu opens) until
+	/// the step of that view is playing.</summary>
+	private static void GoTo(Type view)
+	{
+		for (int steps = 0; steps < 20; ++steps)
+		{
+			ApplianceMenu menu = Find<ApplianceMenu>();
+			if (menu != null)
+			{
+				Tap(menu.GetComponentInChildren<ApplianceButton>());
+				Engine.Run(2f, 0.1f);
+			}
+			View step = StepView;
+			if (step.GetType() == view && step.State == View.eStateId.OPENED)
+			{
+				return;
+			}
+			Next();
+		}
+		throw new InvalidOperationException("The recipe did not reach " + view.Name);
+	}
+
+	/// <summary>Strokes the canvas's box row by row, as a finger does, in steps of a tenth of it.</summary>
+	private static void Paint(Component canvas, int rows = 10)
+	{
+		for (int row = 0; row < rows; ++row)
+		{
+			float y = (row + 0.5f) / rows - 0.5f;
+			for (int column = 0; column < 10; ++column)
+			{
+				Touch(canvas.transform.TransformPoint(new Vector3((column + 0.5f) / 10f - 0.5f, y, 0f)));
+			}
+			Touch(canvas.transform.TransformPoint(new Vector3(0.45f, y, 0f)), false);
+		}
+	}
+
+	private static ItemContainer TrayItem(string id)
+	{
+		foreach (ItemContainer container in UnityEngine.Object.FindObjectsOfType(typeof(ItemContainer)))
+		{
+			if (container.m_ItemId == id)
+			{
+				return container;
+			}
+		}
+		return null;
+	}
+
+	private static bool IsNextShown
+	{
+		get { return ((UIButton)StepView.GetType().GetField("m_NextButton").GetValue(StepView)).gameObject.activeSelf; }
+	}
+
+	private int Count(string text)
+	{
+		return Log.Split(new[] { text }, StringSplitOptions.None).Length - 1;
+	}
+	#endregion
+
+	[Fact]
+	public void GreaseCoversThePanShrinkingTheButterAndMovesOnByItself()
+	{
+		RegisterKitchen();
+		Open("MivilinHouseCake");
+		GoTo(typeof(GreaseStepView));
+		GreaseCanvas canvas = RecipeManager.Instance.BowlsInRecipe["CakePan"].GetComponentInChildren<GreaseCanvas>();
+		Transform butter = Find<GreaseButter>().m_ToolVisual;
+
+		Paint(canvas, 3);
+		Assert.True(butter.localScale.x < 80f, butter.localScale + " " + canvas.Evaluation.Percentage + " " + canvas.transform.position + canvas.transform.lossyScale + " " + canvas.IsEnabled + " " + RecipeManager.Instance.BowlsInRecipe["CakePan"].DisplayPosition + " " + Field(StepView, "m_TargetItem") + " " + StepView.State + Log);
+		Assert.True(canvas.Evaluation.Percentage < 0.8f);
+		Assert.DoesNotContain("Flow: GO_TO_BOWL_TRANSFER_RECIPE_STEP", Log);
+		Paint(canvas);
+		Engine.Run(6f, 0.1f);
+		Assert.Contains("Flow: GO_TO_BOWL_TRANSFER_RECIPE_STEP", Log);
+	}
+
+	[Fact]
+	public void IcingPaintsTheRoofInTheTrayColourWithTheBagSoundAndShowsNextAtItsThreshold()
+	{
+		RegisterKitchen();
+		RegisterIcing();
+		Open("MivilinHouseCake");
+		GoTo(typeof(IcingStepView));
+		IcingRecipeStep step = (IcingRecipeStep)RecipeManager.Instance.GetCurrentRecipeStep();
+		IcingCanvas roof = (IcingCanvas)GameObject.Find("RoofCanvas").GetComponent<IcingCanvas>();
+
+		Tap(TrayItem("IcingBlue"));
+		Touch(roof.transform.position);
+		Assert.True(AudioManager.Instance.IsLoopingSFXPlaying("IcingSFX"));
+		Touch(roof.transform.position, false);
+		Assert.False(AudioManager.Instance.IsLoopingSFXPlaying("IcingSFX"));
+		Assert.Equal(new[] { "IcingBlue" }, step.AddedItems.Keys);
+		Assert.False(IsNextShown);
+		Paint(roof);
+		Assert.True(roof.Evaluation.Percentage >= 0.7f);
+		Assert.True(IsNextShown);
+
+		foreach (ApplianceButton button in UnityEngine.Object.FindObjectsOfType(typeof(ApplianceButton)))
+		{
+			if (button.m_ApplianceName == "IcingPen")
+			{
+				Tap(button);
+			}
+		}
+		Assert.Equal(IcingTool.eIcingTool.IcingPen, ((IcingTool)Field(StepView, "m_RevealingTool")).m_IcingTool);
+		Touch(roof.transform.position);
+		Assert.False(AudioManager.Instance.IsLoopingSFXPlaying("IcingSFX"));
+		Touch(roof.transform.position, false);
+
+		Next();
+		Assert.Equal(2, Count("Flow: GO_TO_ICING_RECIPE_STEP"));
+		Assert.Equal("IcingWalls", RecipeManager.Instance.GetCurrentRecipeStep().StepNickName);
+	}
+
+	/// <summary>The house cake with its roof and walls canvases, the icing tools (the pen one its own appliance
+	/// button too; the bag's loop sound on the step's listener) and the tray of icing colours.</summary>
+	private void RegisterIcing()
+	{
+		GameObject cake = Dessert("MivilinHouseCake");
+		Canvas<IcingCanvas>(cake, "RoofCanvas", 0.25f, 0.5f);
+		Canvas<IcingCanvas>(cake, "WallsCanvas", -0.25f, 0.5f);
+		GameObject view = RevealingView<IcingSceneSetup>(typeof(IcingStepView));
+		IcingStepListener listener = view.AddComponent<IcingStepListener>();
+		listener.m_IcingBagSFXLoop = new AudioClip();
+		view.GetComponent<IcingStepView>().m_RecipeStepListener = listener;
+		RevealingTool("IcingBag", typeof(IcingTool));
+		IcingTool pen = (IcingTool)RevealingTool("IcingPen", typeof(IcingTool));
+		pen.m_IcingTool = IcingTool.eIcingTool.IcingPen;
+		pen.gameObject.AddComponent<BoxCollider>();
+		pen.gameObject.AddComponent<ApplianceButton>().m_ApplianceName = "IcingPen";
+		GameObject tray = Tray("IcingTray", typeof(IcingScrollDataItem), "IcingPink", "IcingBlue");
+		tray.GetComponentsInChildren<IcingScrollDataItem>()[1].m_InlineColor = new Color(0f, 0f, 1f, 1f);
+	}
+}
