@@ -214,12 +214,12 @@ public class StepsDessertTests : GameTest
 		throw new InvalidOperationException("The recipe did not reach " + view.Name);
 	}
 
-	/// <summary>Strokes the canvas's box row by row, as a finger does, in steps of a tenth of it.</summary>
+	/// <summary>Strokes the canvas's box from its bottom, a row of tenths at a time, as a finger does.</summary>
 	private static void Paint(Component canvas, int rows = 10)
 	{
 		for (int row = 0; row < rows; ++row)
 		{
-			float y = (row + 0.5f) / rows - 0.5f;
+			float y = (row + 0.5f) / 10f - 0.5f;
 			for (int column = 0; column < 10; ++column)
 			{
 				Touch(canvas.transform.TransformPoint(new Vector3((column + 0.5f) / 10f - 0.5f, y, 0f)));
@@ -325,5 +325,110 @@ public class StepsDessertTests : GameTest
 		pen.gameObject.AddComponent<ApplianceButton>().m_ApplianceName = "IcingPen";
 		GameObject tray = Tray("IcingTray", typeof(IcingScrollDataItem), "IcingPink", "IcingBlue");
 		tray.GetComponentsInChildren<IcingScrollDataItem>()[1].m_InlineColor = new Color(0f, 0f, 1f, 1f);
+	}
+
+	[Fact]
+	public void RevealingFrostsThePrincessCakeWithTheSpatulaAndShowsNextAtItsThreshold()
+	{
+		RegisterKitchen();
+		RegisterPrincessCake();
+		Open("SmurfettePrincessCake");
+		GoTo(typeof(RevealingStepView));
+		RevealingCanvas frosting = GameObject.Find("FrostingCanvas").GetComponent<RevealingCanvas>();
+		Assert.True(frosting.m_Hint.material.color.a > 0f);
+
+		Paint(frosting, 3);
+		Assert.Equal(0f, frosting.m_Hint.material.color.a);
+		Assert.False(IsNextShown);
+		Paint(frosting);
+		Assert.True(frosting.Evaluation.Percentage >= 0.75f);
+		Assert.True(IsNextShown);
+
+		Next();
+		Assert.Contains("Flow: GO_TO_GEL_RECIPE_STEP", Log);
+	}
+
+	[Fact]
+	public void GelPlacesTheTappedPatternOnTheCakeGlidesTheToolToItAndShowsNext()
+	{
+		RegisterKitchen();
+		RegisterPrincessCake();
+		Open("SmurfettePrincessCake");
+		GoTo(typeof(GelStepView));
+		GelRecipeStep step = (GelRecipeStep)RecipeManager.Instance.GetCurrentRecipeStep();
+		RecipeItemAnchor anchor = GameObject.Find("PatternAnchor").GetComponent<RecipeItemAnchor>();
+		Assert.False(IsNextShown);
+
+		Tap(TrayItem("DressStars"));
+		Engine.Run(2f, 0.1f);
+		Assert.Equal("DressStars", anchor.ItemId);
+		GameObject pattern = (GameObject)anchor.Item;
+		Assert.Equal(anchor.transform.position, pattern.transform.position);
+		Assert.Equal("DressStars", step.SelectedItem);
+		Assert.Equal(pattern.GetComponent<GelPattern>().m_ApplianceStartAnchor.position, ((RevealingTool)Field(StepView, "m_RevealingTool")).m_ToolVisual.position);
+		Assert.True(IsNextShown);
+		GelCanvas canvas = GameObject.Find("GelCanvas").GetComponent<GelCanvas>();
+		Paint(canvas);
+		Assert.True(canvas.Evaluation.Percentage >= 0.6f);
+
+		Next();
+		Assert.Contains("Flow: GO_TO_ADD_STICK_CANDY_APPLE_RECIPE_STEP", Log);
+	}
+
+	/// <summary>The princess cake's desserts (the cake with its layers to assemble, its frosting and gel canvases and its
+	/// pattern anchor; the candy apple with its glaze, leaf and stick anchor, dipped by dragging it), the tools, the
+	/// trays of patterns and sticks, and the scenes of its steps.</summary>
+	private void RegisterPrincessCake()
+	{
+		Dessert("CrispySquaresPan");
+		GameObject cake = Dessert("MivilinPrincessCake");
+		RevealingCanvas frosting = Canvas<RevealingCanvas>(cake, "FrostingCanvas", -0.2f, 0.6f);
+		frosting.m_Hint = Child(frosting.gameObject, "Hint", 0f, 0f, 1f, typeof(MeshRenderer)).GetComponent<MeshRenderer>();
+		Canvas<GelCanvas>(cake, "GelCanvas", 0.3f, 0.4f);
+		Anchor(cake, "PatternAnchor", "GelPattern", -0.2f, 0.25f);
+		AssembleController layers = Child(cake, "Layers", 0f, 0f, 1f, typeof(AssembleController)).GetComponent<AssembleController>();
+		layers.m_TopLayer = Child(layers.gameObject, "TopLayer", 0f, 0.7f, 1f, typeof(BoxCollider), typeof(TouchableObject), typeof(Assemblable)).gameObject;
+		layers.m_TopLayer.transform.localScale = new Vector3(1f, 0.2f, 1f);
+		layers.m_TopLayer.GetComponent<Assemblable>().m_touchableObject = layers.m_TopLayer.GetComponent<TouchableObject>();
+		layers.m_TopLayerSeparatedAnchor = Child(layers.gameObject, "Separated", 0f, 0.7f, 1f).gameObject;
+		layers.m_TopLayerAssembledAnchor = Child(layers.gameObject, "Assembled", 0f, 0.55f, 1f).gameObject;
+		GameObject assembling = StepViewPrefab(typeof(AssemblingStepView));
+		assembling.GetComponent<AssemblingStepView>().m_Hint = Child(assembling, "Hint", 0f, 0f, 1f, typeof(LineHintAnimation)).GetComponent<LineHintAnimation>();
+		SceneSetup<AssembleSceneSetup>(assembling).m_DessertAnchor = Child(assembling, "DessertAnchor", 0f, 0f, 300f);
+		RevealingView<RevealingSceneSetup>(typeof(RevealingStepView));
+		RevealingTool("IcingSpatula", typeof(RevealingTool));
+
+		GameObject gel = RevealingView<GelSceneSetup>(typeof(GelStepView));
+		gel.GetComponent<GelStepView>().m_ContainerAnchor = ((GelSceneSetup)gel.GetComponent<GelStepView>().m_SceneSetups[0]).m_RecipeItemAnchor;
+		RevealingTool("GelTool", typeof(GelTool));
+		Tray("GelPatternTray", typeof(GelScrollDataItem), "DressHearts", "DressStars");
+		foreach (string pattern in new[] { "DressHearts", "DressStars" })
+		{
+			GameObject prefab = Prefab(pattern, typeof(MeshRenderer), typeof(GelPattern));
+			prefab.GetComponent<GelPattern>().m_ApplianceStartAnchor = Child(prefab, "Start", 0.1f, 0f, 1f);
+			Engine.RegisterPrefab(Prefabs.GAME_SCENE + "GelPatterns/Dress/" + pattern, prefab);
+		}
+
+		GameObject apple = Prefab("CandyApple", typeof(MeshRenderer), typeof(BoxCollider), typeof(TouchableObject), typeof(CandyApple), typeof(DippingController));
+		CandyApple candyApple = apple.GetComponent<CandyApple>();
+		candyApple.m_AppleGlazedLayers.Add(Child(apple, "Glaze", 0f, 0f, 1f, typeof(MeshRenderer)).GetComponent<MeshRenderer>());
+		candyApple.m_ReflectionLayer = Child(apple, "Reflection", 0f, 0f, 1f, typeof(MeshRenderer), typeof(BudgeSprite)).GetComponent<BudgeSprite>();
+		candyApple.m_AppleLeaf = Child(apple, "Leaf", 0f, 0.5f, 0.3f, typeof(MeshRenderer)).GetComponent<MeshRenderer>();
+		Anchor(apple, "StickAnchor", "CandyAppleStick", 0f, 0.5f);
+		Engine.RegisterPrefab(Prefabs.GAME_SCENE + "CandyApple", apple);
+		GameObject stick = StepViewPrefab(typeof(AddStickCandyAppleStepView));
+		SceneSetup<AddToAnchorsSceneSetup>(stick).m_AnchorContainerAnchor = Child(stick, "AppleAnchor", 0f, 0f, 200f);
+		Tray("StickTray", typeof(DraggableScrollDataItem), "WoodStick");
+		Engine.RegisterPrefab(Prefabs.GAME_SCENE + "Sticks/WoodStick", Prefab("WoodStick", typeof(MeshRenderer)));
+		DippingSceneSetup dipping = SceneSetup<DippingSceneSetup>(StepViewPrefab(typeof(DippingStepView)));
+		dipping.m_DessertAnchor = Child(dipping.gameObject, "DessertAnchor", -250f, 0f, 150f);
+		dipping.m_BowlAnchor = Child(dipping.gameObject, "BowlAnchor", 200f, -100f, 250f);
+	}
+
+	/// <summary>An anchor of the given type, a tenth of the item, at a point of its box.</summary>
+	private static void Anchor(GameObject item, string name, string type, float x, float y)
+	{
+		RecipeItemAnchor anchor = Child(item, name, x, y, 0.1f, typeof(RecipeItemAnchor)).GetComponent<RecipeItemAnchor>();
+		typeof(RecipeItemAnchor).GetField("m_AnchorType", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(anchor, type);
 	}
 }
