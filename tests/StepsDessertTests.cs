@@ -375,6 +375,31 @@ public class StepsDessertTests : GameTest
 		Assert.Contains("Flow: GO_TO_ADD_STICK_CANDY_APPLE_RECIPE_STEP", Log);
 	}
 
+	[Fact]
+	public void DippingTheCandyAppleInTheBowlGlazesItInTheBowlsColourAndMovesOn()
+	{
+		RegisterKitchen();
+		RegisterPrincessCake();
+		Open("SmurfettePrincessCake");
+		GoTo(typeof(DippingStepView));
+		CandyApple apple = Find<CandyApple>();
+		Bowl bowl = RecipeManager.Instance.BowlsInRecipe["CandyBowl"] as Bowl;
+		Assert.False(apple.IsDipped());
+		Assert.DoesNotContain("Flow: GO_TO_DECORATING_RECIPE_STEP", Log);
+
+		Vector3 from = apple.transform.position;
+		Touch(from);
+		for (int i = 1; i <= 10; ++i)
+		{
+			Touch(Vector3.Lerp(from, bowl.transform.position, i / 10f));
+		}
+		Touch(bowl.transform.position, false);
+		Engine.Run(5f, 0.1f);
+		Assert.True(apple.IsDipped());
+		Assert.Equal(bowl.GetAverageTint(), apple.m_AppleGlazedLayers[0].material.GetColor("_BaseColor"));
+		Assert.Contains("Flow: GO_TO_DECORATING_RECIPE_STEP", Log);
+	}
+
 	/// <summary>The princess cake's desserts (the cake with its layers to assemble, its frosting and gel canvases and its
 	/// pattern anchor; the candy apple with its glaze, leaf and stick anchor, dipped by dragging it), the tools, the
 	/// trays of patterns and sticks, and the scenes of its steps.</summary>
@@ -420,6 +445,11 @@ public class StepsDessertTests : GameTest
 		SceneSetup<AddToAnchorsSceneSetup>(stick).m_AnchorContainerAnchor = Child(stick, "AppleAnchor", 0f, 0f, 200f);
 		Tray("StickTray", typeof(DraggableScrollDataItem), "WoodStick");
 		Engine.RegisterPrefab(Prefabs.GAME_SCENE + "Sticks/WoodStick", Prefab("WoodStick", typeof(MeshRenderer)));
+		cake.GetComponent<Dessert>().DecorativeAnchor = Child(cake, "Decorations", 0f, 0f, 1f).gameObject;
+		DecoratingSceneSetup decorating = SceneSetup<DecoratingSceneSetup>(StepViewPrefab(typeof(DecoratingStepView)));
+		decorating.m_DessertAnchor = Child(decorating.gameObject, "DessertAnchor", 0f, 0f, 300f);
+		decorating.m_OnStageManager = Child(decorating.gameObject, "Stage", 0f, 0f, 1f, typeof(StickerOnStageManager)).GetComponent<StickerOnStageManager>();
+		Tray("DecorationsTray", typeof(DraggableScrollDataItem), "Crown");
 		DippingSceneSetup dipping = SceneSetup<DippingSceneSetup>(StepViewPrefab(typeof(DippingStepView)));
 		dipping.m_DessertAnchor = Child(dipping.gameObject, "DessertAnchor", -250f, 0f, 150f);
 		dipping.m_BowlAnchor = Child(dipping.gameObject, "BowlAnchor", 200f, -100f, 250f);
