@@ -228,6 +228,16 @@ public class StepsDessertTests : GameTest
 		}
 	}
 
+	/// <summary>A finger pressed on a point, moved to another in ten steps and lifted there.</summary>
+	private static void Drag(Vector3 from, Vector3 to)
+	{
+		for (int i = 0; i <= 10; ++i)
+		{
+			Touch(Vector3.Lerp(from, to, i / 10f));
+		}
+		Touch(to, false);
+	}
+
 	private static ItemContainer TrayItem(string id)
 	{
 		foreach (ItemContainer container in UnityEngine.Object.FindObjectsOfType(typeof(ItemContainer)))
@@ -387,13 +397,7 @@ public class StepsDessertTests : GameTest
 		Assert.False(apple.IsDipped());
 		Assert.DoesNotContain("Flow: GO_TO_DECORATING_RECIPE_STEP", Log);
 
-		Vector3 from = apple.transform.position;
-		Touch(from);
-		for (int i = 1; i <= 10; ++i)
-		{
-			Touch(Vector3.Lerp(from, bowl.transform.position, i / 10f));
-		}
-		Touch(bowl.transform.position, false);
+		Drag(apple.transform.position, bowl.transform.position);
 		Engine.Run(5f, 0.1f);
 		Assert.True(apple.IsDipped());
 		Assert.Equal(bowl.GetAverageTint(), apple.m_AppleGlazedLayers[0].material.GetColor("_BaseColor"));
@@ -460,5 +464,78 @@ public class StepsDessertTests : GameTest
 	{
 		RecipeItemAnchor anchor = Child(item, name, x, y, 0.1f, typeof(RecipeItemAnchor)).GetComponent<RecipeItemAnchor>();
 		typeof(RecipeItemAnchor).GetField("m_AnchorType", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(anchor, type);
+	}
+
+	[Fact]
+	public void MivilinDippingDipsTheBallWithTheSpoonDropsItAsTheHeadAndKeepsTheSpoonForTheHat()
+	{
+		RegisterCakePops();
+		Open("MivilinHeadCakePops");
+		GoTo(typeof(MivilinDippingStepView));
+		CakePop cakePop = (CakePop)RecipeManager.Instance.DessertsInRecipe["CakePop"];
+		DippingTool spoon = Find<DippingTool>();
+		GameObject head = cakePop.m_PartsContainer.Find("Head").gameObject;
+		Assert.False(head.activeSelf);
+
+		Drag(spoon.transform.position, RecipeManager.Instance.BowlsInRecipe["Blender"].transform.position);
+		Engine.Run(8f, 0.1f);
+		Assert.True(head.activeSelf);
+		Assert.False(cakePop.m_PartsContainer.Find("Hat").gameObject.activeSelf);
+		Assert.Equal(2, Count("Flow: GO_TO_MIVILIN_DIPPING_RECIPE_STEP"));
+		Assert.Equal("DipHat", RecipeManager.Instance.GetCurrentRecipeStep().StepNickName);
+		Assert.Same(spoon, Find<DippingTool>());
+		Assert.Same(StepView.transform, spoon.transform.parent);
+	}
+
+	/// <summary>The cake pops' kitchen: the blender (its spoon anchor under its crumbs' animation) on its bases, the
+	/// cake pop with its parts, the spoon that dips the ball, the trays and the scenes of the steps.</summary>
+	private void RegisterCakePops()
+	{
+		GameObject blender = Prefab("Bowl", typeof(MeshRenderer), typeof(BoxCollider), typeof(CakePopsBlenderContentController), typeof(Bowl));
+		CakePopsBlenderContentController content = blender.GetComponent<CakePopsBlenderContentController>();
+		blender.GetComponent<Bowl>().m_DraggingZone = blender.GetComponent<BoxCollider>();
+		blender.GetComponent<Bowl>().m_AddIngredientAnchor = Child(blender, "AddIngredientAnchor", 0f, 0.5f, 1f);
+		content.m_BlenderLayerController = Child(blender, "Layers", 0f, 0f, 1f, typeof(BlenderLayerController)).GetComponent<BlenderLayerController>();
+		content.m_CrumbsAnimation = Child(blender, "Crumbs", 0f, 0f, 1f, typeof(Animation)).GetComponent<Animation>();
+		Child(Child(Child(content.m_CrumbsAnimation.gameObject, "ROOT", 0f, 0f, 1f).gameObject, "ROOT_child", 0f, 0f, 1f).gameObject, "nul_cuillere", 0f, 0.2f, 1f);
+		content.m_SpoonAnchor = Child(blender, "SpoonAnchor", 0f, 0.6f, 1f);
+		content.m_BlendingStartAnimationName = "blending_start";
+		content.m_BlendingEndAnimationName = "blending_end";
+		Engine.RegisterPrefab(Prefabs.GAME_SCENE + "Bowl", blender);
+		foreach (string name in new[] { "ApplianceButton", "ApplianceButtonEnhanced" })
+		{
+			GameObject button = Prefab(name, typeof(BoxCollider), typeof(ApplianceButton));
+			button.transform.localScale = new Vector3(90f, 90f, 1f);
+			Engine.RegisterPrefab(Prefabs.GAME_SCENE + name, button);
+		}
+		GameObject menu = Prefab("ApplianceMenu", typeof(ApplianceMenu));
+		menu.GetComponent<ApplianceMenu>().m_OffSet = new Vector3(0f, 300f, 0f);
+		Engine.RegisterPrefab("Views/ApplianceMenu", menu);
+
+		foreach (string name in new[] { "CustomManualBlender", "CustomAutomaticBlender" })
+		{
+			GameObject prefab = Prefab(name, typeof(MeshRenderer), name == "CustomManualBlender" ? typeof(CustomManualBlender) : typeof(CustomAutomaticBlender));
+			BlenderBase blenderBase = prefab.GetComponent<BlenderBase>();
+			blenderBase.m_BlenderAnchor = Child(prefab, "BlenderAnchor", 0f, 1f, 1f);
+			blenderBase.m_CapAnchor = Child(prefab, "CapAnchor", 0f, 2f, 1f);
+			blenderBase.m_BlenderCap = Child(prefab, "Cap", 0f, 2f, 1f, typeof(MeshRenderer)).gameObject;
+			Engine.RegisterPrefab(Prefabs.GAME_SCENE + name, prefab);
+		}
+		StepViewPrefab(typeof(BlendStepView));
+
+		GameObject cakePop = Prefab("CakePop", typeof(MeshRenderer), typeof(CakePop));
+		cakePop.GetComponent<CakePop>().m_CakeBall = Child(cakePop, "CakeBall", 0f, 0.2f, 0.6f, typeof(MeshRenderer)).gameObject;
+		cakePop.GetComponent<CakePop>().m_PartsContainer = Child(cakePop, "Parts", 0f, 0f, 1f);
+		Child(cakePop.GetComponent<CakePop>().m_PartsContainer.gameObject, "Head", 0f, 0.2f, 0.6f, typeof(MeshRenderer)).gameObject.SetActive(false);
+		Child(cakePop.GetComponent<CakePop>().m_PartsContainer.gameObject, "Hat", 0f, 0.45f, 0.4f, typeof(MeshRenderer)).gameObject.SetActive(false);
+		Engine.RegisterPrefab(Prefabs.GAME_SCENE + "CakePop", cakePop);
+		GameObject spoon = Prefab("CakePopSmallSpoon", typeof(MeshRenderer), typeof(BoxCollider), typeof(TouchableObject), typeof(DippingTool), typeof(CakePopDippingController));
+		spoon.GetComponent<DippingTool>().m_Chunk = Child(spoon, "Chunk", 0f, 0.5f, 0.5f, typeof(MeshRenderer), typeof(BudgeSprite)).GetComponent<BudgeSprite>();
+		spoon.GetComponent<CakePopDippingController>().m_CakePopBall = Child(spoon, "Ball", 0f, 0.5f, 0.5f);
+		Engine.RegisterPrefab(Prefabs.GAME_SCENE + "CakePopSmallSpoon", spoon);
+		DippingSceneSetup dipping = SceneSetup<DippingSceneSetup>(StepViewPrefab(typeof(MivilinDippingStepView)));
+		dipping.m_DessertAnchor = Child(dipping.gameObject, "DessertAnchor", -250f, 0f, 200f);
+		dipping.m_BowlAnchor = Child(dipping.gameObject, "BowlAnchor", 200f, -50f, 250f);
+		dipping.m_ApplianceAnchor = Child(dipping.gameObject, "ApplianceAnchor", -250f, -250f, 100f);
 	}
 }
