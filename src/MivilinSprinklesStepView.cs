@@ -77,7 +77,7 @@ public class MivilinSprinklesStepView<T> : SprinklesStepView<T> where T : Sprink
 			}
 			else  if (((TouchableComponent.TouchableComponentState)args) == TouchableComponent.TouchableComponentState.TouchMoved)
 			{
-				// Only one delayed loop start at a time; TouchMoved repeats while the finger moves.
+				// Only one delayed loop start at a time; TouchMoved repeats each frame the touch stays down.
 				if(m_SFXCoroutine == null)
 				{
 					m_SFXCoroutine = this.StartStoppableCoroutine(StartLoopingSFX(0.5f), true);

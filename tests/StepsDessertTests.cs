@@ -129,6 +129,20 @@ public class StepsDessertTests : GameTest
 		return prefab;
 	}
 
+	/// <summary>The appliance menu, its buttons in a row above the scene.</summary>
+	private static void RegisterApplianceMenu()
+	{
+		foreach (string name in new[] { "ApplianceButton", "ApplianceButtonEnhanced" })
+		{
+			GameObject button = Prefab(name, typeof(BoxCollider), typeof(ApplianceButton));
+			button.transform.localScale = new Vector3(90f, 90f, 1f);
+			Engine.RegisterPrefab(Prefabs.GAME_SCENE + name, button);
+		}
+		GameObject menu = Prefab("ApplianceMenu", typeof(ApplianceMenu));
+		menu.GetComponent<ApplianceMenu>().m_OffSet = new Vector3(0f, 300f, 0f);
+		Engine.RegisterPrefab("Views/ApplianceMenu", menu);
+	}
+
 	/// <summary>The kitchen of the cakes: a bowl (a pan too, greased on its canvas) with its mixture, its pouring and
 	/// its mixing controller; the mixing tools and the butter; the scenes of colouring, mixing, greasing and pouring;
 	/// the appliance menu's buttons above the scene.</summary>
@@ -164,15 +178,7 @@ public class StepsDessertTests : GameTest
 			tool.GetComponent<MixingTool>().m_FadingStartAnchor = Child(tool, "FadingStart", 0f, 0.5f, 1f);
 			Engine.RegisterPrefab(Prefabs.GAME_SCENE + name, tool);
 		}
-		foreach (string name in new[] { "ApplianceButton", "ApplianceButtonEnhanced" })
-		{
-			GameObject button = Prefab(name, typeof(BoxCollider), typeof(ApplianceButton));
-			button.transform.localScale = new Vector3(90f, 90f, 1f);
-			Engine.RegisterPrefab(Prefabs.GAME_SCENE + name, button);
-		}
-		GameObject menu = Prefab("ApplianceMenu", typeof(ApplianceMenu));
-		menu.GetComponent<ApplianceMenu>().m_OffSet = new Vector3(0f, 300f, 0f);
-		Engine.RegisterPrefab("Views/ApplianceMenu", menu);
+		RegisterApplianceMenu();
 
 		StepViewPrefab(typeof(AddFoodColoringStepView));
 		Tray("FoodColoringTray", typeof(DraggableScrollDataItem), "FoodColoringPink", "FoodColoringBlue");
@@ -193,8 +199,8 @@ public class StepsDessertTests : GameTest
 
 	#region Player
 	/// <summary>Moves on through the recipe as the player does (the first appliance chosen where a menu opens) until
-	/// the step of that view is playing.</summary>
-	private static void GoTo(Type view)
+	/// the step of that view (and nickname) is open.</summary>
+	private static void GoTo(Type view, string nickName = null)
 	{
 		for (int steps = 0; steps < 20; ++steps)
 		{
@@ -205,7 +211,7 @@ public class StepsDessertTests : GameTest
 				Engine.Run(2f, 0.1f);
 			}
 			View step = StepView;
-			if (step.GetType() == view && step.State == View.eStateId.OPENED)
+			if (step.GetType() == view && step.State == View.eStateId.OPENED && (nickName == null || nickName == RecipeManager.Instance.GetCurrentRecipeStep().StepNickName))
 			{
 				return;
 			}
@@ -271,7 +277,7 @@ public class StepsDessertTests : GameTest
 		Transform butter = Find<GreaseButter>().m_ToolVisual;
 
 		Paint(canvas, 3);
-		Assert.True(butter.localScale.x < 80f, butter.localScale + " " + canvas.Evaluation.Percentage + " " + canvas.transform.position + canvas.transform.lossyScale + " " + canvas.IsEnabled + " " + RecipeManager.Instance.BowlsInRecipe["CakePan"].DisplayPosition + " " + Field(StepView, "m_TargetItem") + " " + StepView.State + Log);
+		Assert.True(butter.localScale.x < 80f);
 		Assert.True(canvas.Evaluation.Percentage < 0.8f);
 		Assert.DoesNotContain("Flow: GO_TO_BOWL_TRANSFER_RECIPE_STEP", Log);
 		Paint(canvas);
@@ -287,7 +293,7 @@ public class StepsDessertTests : GameTest
 		Open("MivilinHouseCake");
 		GoTo(typeof(IcingStepView));
 		IcingRecipeStep step = (IcingRecipeStep)RecipeManager.Instance.GetCurrentRecipeStep();
-		IcingCanvas roof = (IcingCanvas)GameObject.Find("RoofCanvas").GetComponent<IcingCanvas>();
+		IcingCanvas roof = GameObject.Find("RoofCanvas").GetComponent<IcingCanvas>();
 
 		Tap(TrayItem("IcingBlue"));
 		Touch(roof.transform.position);
@@ -487,8 +493,68 @@ public class StepsDessertTests : GameTest
 		Assert.Same(StepView.transform, spoon.transform.parent);
 	}
 
-	/// <summary>The cake pops' kitchen: the blender (its spoon anchor under its crumbs' animation) on its bases, the
-	/// cake pop with its parts, the spoon that dips the ball, the trays and the scenes of the steps.</summary>
+	[Fact]
+	public void MivilinGelShowsTheChosenEyesOnItsTrayPlacesEyebrowsAndErasesWithItsToggle()
+	{
+		RegisterCakePops();
+		Open("MivilinHeadCakePops");
+		GoTo(typeof(AddToAnchorsStepView), "CakePopAddEyesStep");
+		Tap(TrayItem("EyesSmall"));
+		GoTo(typeof(MivilinGelStepView));
+		UnityEngine.Object[] trayItems = UnityEngine.Object.FindObjectsOfType(typeof(GelScrollDataItem));
+		Assert.Equal(2, trayItems.Length);
+		foreach (GelScrollDataItem item in trayItems)
+		{
+			Assert.Equal("EyesSmall", item.m_ToBeDisplayed.transform.Find("Eyes").GetComponent<BudgeSprite>().SpriteName);
+		}
+		RecipeItemAnchor anchor = GameObject.Find("EyebrowsAnchor").GetComponent<RecipeItemAnchor>();
+		SmoothieIcingCanvas canvas = GameObject.Find("GelCanvas").GetComponent<SmoothieIcingCanvas>();
+		Assert.False(IsNextShown);
+
+		Tap(TrayItem("EyebrowsSad"));
+		Assert.Equal("EyebrowsSad", anchor.ItemId);
+		Assert.True(IsNextShown);
+		Paint(canvas);
+		Assert.Equal(global::Canvas.eBrushMode.BLEND, canvas.m_BrushMode);
+		Tap(((MivilinGelStepView)StepView).m_EraserButton);
+		Assert.Equal(global::Canvas.eBrushMode.ERASE, canvas.m_BrushMode);
+		Assert.Equal("gel_eraser", Find<EraseableGelTool>().m_ToolSprite.SpriteName);
+
+		Next();
+		Assert.Equal(2, Count("Flow: GO_TO_MIVILIN_GEL_RECIPE_STEP"));
+		Assert.Equal("GelMouth", RecipeManager.Instance.GetCurrentRecipeStep().StepNickName);
+	}
+
+	[Fact]
+	public void SprinklesShakenOnTheCakePopRecordTheTraysSprinklesLoopTheirSoundWhileHeldAndShowNext()
+	{
+		RegisterCakePops();
+		Open("MivilinHeadCakePops");
+		GoTo(typeof(MivilinSprinklesStepView));
+		SprinklesCanvas canvas = Find<SprinklesCanvas>();
+		Assert.False(IsNextShown);
+
+		Tap(TrayItem("SprinklesChocolate"));
+		Touch(canvas.transform.position);
+		Engine.Run(0.3f, 0.1f);
+		Assert.False(AudioManager.Instance.IsLoopingSFXPlaying("SprinklesLoop"));
+		Engine.Run(0.5f, 0.1f);
+		Assert.True(AudioManager.Instance.IsLoopingSFXPlaying("SprinklesLoop"));
+		Touch(canvas.transform.position, false);
+		Engine.Run(1f, 0.1f);
+		Assert.False(AudioManager.Instance.IsLoopingSFXPlaying("SprinklesLoop"));
+		Assert.Equal(new[] { "SprinklesChocolate" }, RecipeManager.Instance.GetCurrentRecipeStep().AddedItems.Keys);
+		Assert.True(canvas.GetComponent<CanvasEvaluation>().Percentage > 0f);
+		Assert.True(IsNextShown);
+
+		Next();
+		Assert.Contains("Flow: GO_TO_PAYOFF_RECIPE_STEP", Log);
+	}
+
+	/// <summary>The cake pops' kitchen: the blender (its spoon anchor under its crumbs' animation) and its bases; the cake
+	/// pop with its hidden parts and the spoon that dips its ball; the close-up pop with its anchors (eyes, eyebrows),
+	/// its gel and sprinkles canvases and the targets of its ears and nose, and the plate they are placed from; the
+	/// trays, the confetti and the scenes of the steps.</summary>
 	private void RegisterCakePops()
 	{
 		GameObject blender = Prefab("Bowl", typeof(MeshRenderer), typeof(BoxCollider), typeof(CakePopsBlenderContentController), typeof(Bowl));
@@ -502,33 +568,26 @@ public class StepsDessertTests : GameTest
 		content.m_BlendingStartAnimationName = "blending_start";
 		content.m_BlendingEndAnimationName = "blending_end";
 		Engine.RegisterPrefab(Prefabs.GAME_SCENE + "Bowl", blender);
-		foreach (string name in new[] { "ApplianceButton", "ApplianceButtonEnhanced" })
+		RegisterApplianceMenu();
+		foreach (Type type in new[] { typeof(CustomManualBlender), typeof(CustomAutomaticBlender) })
 		{
-			GameObject button = Prefab(name, typeof(BoxCollider), typeof(ApplianceButton));
-			button.transform.localScale = new Vector3(90f, 90f, 1f);
-			Engine.RegisterPrefab(Prefabs.GAME_SCENE + name, button);
-		}
-		GameObject menu = Prefab("ApplianceMenu", typeof(ApplianceMenu));
-		menu.GetComponent<ApplianceMenu>().m_OffSet = new Vector3(0f, 300f, 0f);
-		Engine.RegisterPrefab("Views/ApplianceMenu", menu);
-
-		foreach (string name in new[] { "CustomManualBlender", "CustomAutomaticBlender" })
-		{
-			GameObject prefab = Prefab(name, typeof(MeshRenderer), name == "CustomManualBlender" ? typeof(CustomManualBlender) : typeof(CustomAutomaticBlender));
-			BlenderBase blenderBase = prefab.GetComponent<BlenderBase>();
+			GameObject prefab = Prefab(type.Name, typeof(MeshRenderer));
+			BlenderBase blenderBase = (BlenderBase)prefab.AddComponent(type);
 			blenderBase.m_BlenderAnchor = Child(prefab, "BlenderAnchor", 0f, 1f, 1f);
 			blenderBase.m_CapAnchor = Child(prefab, "CapAnchor", 0f, 2f, 1f);
 			blenderBase.m_BlenderCap = Child(prefab, "Cap", 0f, 2f, 1f, typeof(MeshRenderer)).gameObject;
-			Engine.RegisterPrefab(Prefabs.GAME_SCENE + name, prefab);
+			Engine.RegisterPrefab(Prefabs.GAME_SCENE + type.Name, prefab);
 		}
 		StepViewPrefab(typeof(BlendStepView));
+		AddToAnchorsSceneSetup anchors = SceneSetup<AddToAnchorsSceneSetup>(StepViewPrefab(typeof(AddToAnchorsStepView)));
+		anchors.m_AnchorContainerAnchor = Child(anchors.gameObject, "AnchorContainerAnchor", 0f, 0f, 300f);
 
-		GameObject cakePop = Prefab("CakePop", typeof(MeshRenderer), typeof(CakePop));
-		cakePop.GetComponent<CakePop>().m_CakeBall = Child(cakePop, "CakeBall", 0f, 0.2f, 0.6f, typeof(MeshRenderer)).gameObject;
-		cakePop.GetComponent<CakePop>().m_PartsContainer = Child(cakePop, "Parts", 0f, 0f, 1f);
-		Child(cakePop.GetComponent<CakePop>().m_PartsContainer.gameObject, "Head", 0f, 0.2f, 0.6f, typeof(MeshRenderer)).gameObject.SetActive(false);
-		Child(cakePop.GetComponent<CakePop>().m_PartsContainer.gameObject, "Hat", 0f, 0.45f, 0.4f, typeof(MeshRenderer)).gameObject.SetActive(false);
-		Engine.RegisterPrefab(Prefabs.GAME_SCENE + "CakePop", cakePop);
+		CakePop cakePop = Prefab("CakePop", typeof(MeshRenderer), typeof(CakePop)).GetComponent<CakePop>();
+		cakePop.m_CakeBall = Child(cakePop.gameObject, "CakeBall", 0f, 0.2f, 0.6f, typeof(MeshRenderer)).gameObject;
+		cakePop.m_PartsContainer = Child(cakePop.gameObject, "Parts", 0f, 0f, 1f);
+		Child(cakePop.m_PartsContainer.gameObject, "Head", 0f, 0.2f, 0.6f, typeof(MeshRenderer)).gameObject.SetActive(false);
+		Child(cakePop.m_PartsContainer.gameObject, "Hat", 0f, 0.45f, 0.4f, typeof(MeshRenderer)).gameObject.SetActive(false);
+		Engine.RegisterPrefab(Prefabs.GAME_SCENE + "CakePop", cakePop.gameObject);
 		GameObject spoon = Prefab("CakePopSmallSpoon", typeof(MeshRenderer), typeof(BoxCollider), typeof(TouchableObject), typeof(DippingTool), typeof(CakePopDippingController));
 		spoon.GetComponent<DippingTool>().m_Chunk = Child(spoon, "Chunk", 0f, 0.5f, 0.5f, typeof(MeshRenderer), typeof(BudgeSprite)).GetComponent<BudgeSprite>();
 		spoon.GetComponent<CakePopDippingController>().m_CakePopBall = Child(spoon, "Ball", 0f, 0.5f, 0.5f);
@@ -537,5 +596,69 @@ public class StepsDessertTests : GameTest
 		dipping.m_DessertAnchor = Child(dipping.gameObject, "DessertAnchor", -250f, 0f, 200f);
 		dipping.m_BowlAnchor = Child(dipping.gameObject, "BowlAnchor", 200f, -50f, 250f);
 		dipping.m_ApplianceAnchor = Child(dipping.gameObject, "ApplianceAnchor", -250f, -250f, 100f);
+
+		CakePopZoomIn zoomIn = Prefab("CakePopZoomIn", typeof(MeshRenderer), typeof(CakePopZoomIn)).GetComponent<CakePopZoomIn>();
+		zoomIn.m_ChocolateLayer = new BudgeSprite[0];
+		Anchor(zoomIn.gameObject, "EyesAnchor", "Eyes", 0f, 0.05f);
+		Anchor(zoomIn.gameObject, "EyebrowsAnchor", "GelPattern", 0f, 0.2f);
+		Canvas<SmoothieIcingCanvas>(zoomIn.gameObject, "GelCanvas", 0.1f, 0.4f);
+		zoomIn.m_SprinkleRenderer = Child(zoomIn.gameObject, "SprinklesCanvas", 0f, 0.2f, 0.6f, typeof(MeshRenderer), typeof(SprinklesCanvas), typeof(CanvasEvaluation)).GetComponent<MeshRenderer>();
+		foreach (string part in new[] { "LeftEarTarget", "RightEarTarget", "NoseTarget" })
+		{
+			Child(zoomIn.gameObject, part, 0f, 0f, 0.1f);
+		}
+		Engine.RegisterPrefab(Prefabs.GAME_SCENE + "CakePopZoomIn", zoomIn.gameObject);
+		Tray("EyesTray", typeof(DraggableScrollDataItem), "EyesBig", "EyesSmall");
+		BudgeSpriteAtlasData eyes = new BudgeSpriteAtlasData();
+		foreach (string name in new[] { "EyesBig", "EyesSmall" })
+		{
+			eyes.SpriteDataList.Add(new BudgeSpriteData { name = name });
+			Engine.RegisterPrefab(Prefabs.GAME_SCENE + "Eyes/" + name, Prefab(name, typeof(MeshRenderer)));
+		}
+		CakePopForPlacing plate = Prefab("CakePopForPlacing", typeof(MeshRenderer), typeof(CakePopForPlacing)).GetComponent<CakePopForPlacing>();
+		plate.m_LeftEar = Child(plate.gameObject, "LeftEar", -0.3f, 0f, 0.2f, typeof(MeshRenderer), typeof(BoxCollider), typeof(TouchableObject), typeof(PlacingController)).GetComponent<PlacingController>();
+		plate.m_RightEar = Child(plate.gameObject, "RightEar", 0f, 0f, 0.2f, typeof(MeshRenderer), typeof(BoxCollider), typeof(TouchableObject), typeof(PlacingController)).GetComponent<PlacingController>();
+		plate.m_Nose = Child(plate.gameObject, "Nose", 0.3f, 0f, 0.2f, typeof(MeshRenderer), typeof(BoxCollider), typeof(TouchableObject), typeof(PlacingController)).GetComponent<PlacingController>();
+		Engine.RegisterPrefab(Prefabs.GAME_SCENE + "CakePopForPlacing", plate.gameObject);
+		PlacingSceneSetup placing = SceneSetup<PlacingSceneSetup>(StepViewPrefab(typeof(MivilinPlaceStepView)));
+		placing.m_DessertAnchor = Child(placing.gameObject, "DessertAnchor", 0f, 50f, 300f);
+		placing.m_PlateAnchor = Child(placing.gameObject, "PlateAnchor", 0f, -250f, 300f);
+
+		GameObject gel = StepViewPrefab(typeof(MivilinGelStepView));
+		SceneSetup[] setups = new SceneSetup[5];
+		for (int i = 0; i < setups.Length; ++i)
+		{
+			GelSceneSetup setup = Child(gel, "SceneSetup" + i, 0f, 0f, 1f, typeof(GelSceneSetup)).GetComponent<GelSceneSetup>();
+			setup.m_RecipeItemAnchor = Child(setup.gameObject, "RecipeItemAnchor", 0f, i == 4 ? 100f : -100f, 400f);
+			setup.m_ToolAnchor = Child(setup.gameObject, "ToolAnchor", 350f, 0f, 1f);
+			setups[i] = setup;
+		}
+		gel.GetComponent<MivilinGelStepView>().m_SceneSetups = setups;
+		gel.GetComponent<MivilinGelStepView>().m_EraserButton = Child(gel, "Eraser", -420f, 200f, 90f, typeof(BoxCollider), typeof(UIToggleButton)).GetComponent<UIToggleButton>();
+		EraseableGelTool gelTool = (EraseableGelTool)RevealingTool("EraseableGelTool", typeof(EraseableGelTool));
+		gelTool.m_ToolSprite = Child(gelTool.gameObject, "Sprite", 0f, 0f, 1f, typeof(MeshRenderer), typeof(BudgeSprite)).GetComponent<BudgeSprite>();
+		gelTool.m_NormalSpriteName = "gel_pen";
+		gelTool.m_ErasingSpriteName = "gel_eraser";
+		foreach (string tray in new[] { "Eyebrows", "Mouth" })
+		{
+			foreach (GelScrollDataItem item in Tray(tray + "Tray", typeof(GelScrollDataItem), tray + "Happy", tray + "Sad").GetComponentsInChildren<GelScrollDataItem>())
+			{
+				item.m_ToBeDisplayed = Child(item.gameObject, "Display", 0f, 0f, 1f, typeof(MeshRenderer)).gameObject;
+				BudgeSprite trayEyes = Child(item.m_ToBeDisplayed, "Eyes", 0f, 0.3f, 0.5f, typeof(MeshRenderer), typeof(BudgeSprite)).GetComponent<BudgeSprite>();
+				typeof(BudgeSprite).GetField("m_AtlasData", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(trayEyes, eyes);
+				GameObject pattern = Prefab(item.m_ItemId, typeof(MeshRenderer), typeof(GelPattern));
+				pattern.GetComponent<GelPattern>().m_ApplianceStartAnchor = Child(pattern, "Start", -0.5f, 0f, 1f);
+				Engine.RegisterPrefab(Prefabs.GAME_SCENE + "GelPatterns/" + tray + "/" + item.m_ItemId, pattern);
+			}
+		}
+
+		MivilinSprinklesStepView sprinkles = StepViewPrefab(typeof(MivilinSprinklesStepView)).GetComponent<MivilinSprinklesStepView>();
+		sprinkles.m_DessertAnchor.localScale = new Vector3(400f, 400f, 1f);
+		sprinkles.m_SprinkleTouchSFX = new[] { new AudioClip() };
+		sprinkles.m_SprinkleLoopSFX = new AudioClip();
+		Tray("SprinklesTray", typeof(ScrollDataItem), "SprinklesRainbow", "SprinklesChocolate");
+		GameObject confetti = Prefab("ConfettiMaker", typeof(ConfettiMaker));
+		confetti.GetComponent<ConfettiMaker>().m_ConfettiPrefabs = new Confetti[0];
+		Engine.RegisterPrefab(Prefabs.GAME_SCENE + "Confetti/ConfettiMaker", confetti);
 	}
 }
