@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -8,7 +9,7 @@ using Xunit;
 /// player's touches then complete the step and its Next hands the flow the next step's action.</summary>
 public class StepsDessertTests : GameTest
 {
-	private readonly System.Collections.Generic.List<GameObject> m_Views = new System.Collections.Generic.List<GameObject>();
+	private readonly List<GameObject> m_Views = new List<GameObject>();
 
 	/// <summary>Loads the recipe as OpenRecipe does; the test's step views then stand over the plain ones.</summary>
 	private void Open(string recipe)
@@ -301,6 +302,7 @@ public class StepsDessertTests : GameTest
 		Touch(roof.transform.position, false);
 		Assert.False(AudioManager.Instance.IsLoopingSFXPlaying("IcingSFX"));
 		Assert.Equal(new[] { "IcingBlue" }, step.AddedItems.Keys);
+		Assert.Equal(new Color(0f, 0f, 1f, 1f), (Color)Field(roof, "m_InlineColor"));
 		Assert.False(IsNextShown);
 		Paint(roof);
 		Assert.True(roof.Evaluation.Percentage >= 0.7f);
