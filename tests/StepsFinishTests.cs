@@ -389,10 +389,13 @@ public class StepsFinishTests : GameTest
 		Assert.Contains("Flow: GO_TO_REVEALING_RECIPE_STEP", Log);
 	}
 
-	[Fact]
-	public void PlaceDragsTheEarsAndNoseOntoTheirTargetsAndEndsTheStep()
+	private static readonly string[] PARTS = { "LeftEar", "RightEar", "Nose" };
+
+	/// <summary>The head cake pops up to the place step: the close-up pop holds a target for each part, the
+	/// plate the parts themselves.</summary>
+	private void OpenHeadCakePopsToPlace()
 	{
-		string[] parts = { "LeftEar", "RightEar", "Nose" };
+		string[] parts = PARTS;
 		RegisterCommon();
 		RegisterBowl(true);
 		RegisterCakePop();
@@ -414,7 +417,35 @@ public class StepsFinishTests : GameTest
 		placing.m_DessertAnchor = Child(view, "DessertAnchor", -200f, 0f).transform;
 		placing.m_PlateAnchor = Child(view, "PlateAnchor", 250f, 0f).transform;
 		RegisterView(view);
+	}
 
+	[Fact]
+	public void CloseUpCakePopCopiesTheDipOfTheDippedPop()
+	{
+		OpenHeadCakePopsToPlace();
+		Color dip = new Color(0.6f, 0.2f, 0.4f, 1f);
+		CakePop cakePop = (CakePop)RecipeManager.Instance.DessertsInRecipe["CakePop"];
+		Dessert closeUp = RecipeManager.Instance.DessertsInRecipe["CakePopZoomIn"];
+		cakePop.m_ChocolateDip = new BudgeSprite[] { Child(cakePop.gameObject, "Dip", 0f, 0f, typeof(MeshRenderer), typeof(BudgeSprite)).GetComponent<BudgeSprite>() };
+		cakePop.m_ChocolateDip[0].renderer.material.SetColor("_BaseColor", dip);
+		((CakePopZoomIn)closeUp).m_ChocolateLayer = new BudgeSprite[0];
+		GameObject view = StepViewPrefab(typeof(AddToAnchorsStepView), typeof(AddToAnchorsSceneSetup));
+		view.GetComponentsInChildren<AddToAnchorsSceneSetup>(true)[0].m_AnchorContainerAnchor = Child(view, "AnchorContainerAnchor", 0f, 50f).transform;
+		RegisterView(view);
+		Assert.NotEqual(dip, closeUp.DessertMainColor);
+
+		PassUntil<AddToAnchorsStepView>();
+		Next();
+		PassUntil<AddToAnchorsStepView>();
+		Assert.Equal("CakePopAddEyesStep", RecipeManager.Instance.GetCurrentRecipeStep().StepNickName);
+		Assert.Equal(dip, closeUp.DessertMainColor);
+	}
+
+	[Fact]
+	public void PlaceDragsTheEarsAndNoseOntoTheirTargetsAndEndsTheStep()
+	{
+		string[] parts = PARTS;
+		OpenHeadCakePopsToPlace();
 		PassUntil<MivilinPlaceStepView>();
 		CakePopZoomIn dessert = Find<CakePopZoomIn>();
 		foreach (string part in parts)
