@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// A behaviour that observes the subjects of its own hierarchy: on Start it registers to each subject
-/// (Subject or SubjectObserver) below it, and unregisters when destroyed.
+/// (Subject or SubjectObserver) below it, and unregisters when destroyed. m_SubjectsList holds the Subjects (the
+/// buttons and touchables its callers enable); the SubjectObservers are kept apart.
 /// </summary>
 public class Observer : MonoBehaviour, IObserver
 {
@@ -12,6 +13,7 @@ public class Observer : MonoBehaviour, IObserver
 	/// The subjects this observer registered to on Start.
 	/// </summary>
 	protected List<ISubject> m_SubjectsList = new List<ISubject>();
+	private List<ISubject> m_OtherSubjects = new List<ISubject>();
 	#endregion
 
 	#region MonoBehaviour
@@ -20,16 +22,17 @@ public class Observer : MonoBehaviour, IObserver
 		foreach (MonoBehaviour behaviour in gameObject.GetComponentsInChildren<MonoBehaviour>(true))
 		{
 			ISubject subject = behaviour as ISubject;
-			if (subject != null && behaviour != this && !m_SubjectsList.Contains(subject))
+			if (subject != null && behaviour != this && !m_SubjectsList.Contains(subject) && !m_OtherSubjects.Contains(subject))
 			{
 				subject.RegisterObserver(this);
-				m_SubjectsList.Add(subject);
+				(subject is Subject ? m_SubjectsList : m_OtherSubjects).Add(subject);
 			}
 		}
 	}
 
 	protected virtual void OnDestroy()
 	{
+		m_SubjectsList.AddRange(m_OtherSubjects);
 		foreach (ISubject subject in m_SubjectsList)
 		{
 			if ((MonoBehaviour)subject != null)
@@ -38,6 +41,7 @@ public class Observer : MonoBehaviour, IObserver
 			}
 		}
 		m_SubjectsList.Clear();
+		m_OtherSubjects.Clear();
 	}
 	#endregion
 
