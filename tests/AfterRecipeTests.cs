@@ -10,9 +10,11 @@ using Xunit;
 /// the final recipe card and the album, sharing, telemetry and low-end devices.</summary>
 public class AfterRecipeTests : GameTest
 {
-	private readonly Xunit.Abstractions.ITestOutputHelper m_Out;
-	public AfterRecipeTests(Xunit.Abstractions.ITestOutputHelper o) { m_Out = o; typeof(SpecialOrderManager).GetField("m_Instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null); }
-	public override void Dispose() { m_Out.WriteLine(Log); foreach (Exception e in Engine.Exceptions) m_Out.WriteLine("EXC " + e); base.Dispose(); }
+	/// <summary>The special orders are read anew, as at a start of the program (they are kept in a plain singleton).</summary>
+	public AfterRecipeTests()
+	{
+		typeof(SpecialOrderManager).GetField("m_Instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+	}
 
 	#region prefabs
 	/// <summary>Authors a component's inspector references as the editor would: each empty public field of a component
@@ -277,15 +279,19 @@ public class AfterRecipeTests : GameTest
 	#endregion
 
 	#region playing
-	/// <summary>Starts the game and plays the recipe up to the given step's view: the player picks the orange juice,
-	/// pours each ingredient into the bowl and picks the first appliance offered; the other steps are passed with
-	/// Next().</summary>
-	private void PlayTo(string recipe, Type stepView)
+	/// <summary>Starts the game with the recipe items registered and loads the recipe as the main menu does.</summary>
+	private void Play(string recipe)
 	{
 		RegisterRecipeItems();
 		StartGame();
 		RecipeManager.Instance.LoadRecipe(recipe);
 		Engine.Run(3f, 0.1f);
+	}
+
+	/// <summary>Plays the recipe up to the given step's view, open: the player picks the orange juice, pours each
+	/// ingredient into the bowl and picks the first appliance offered; the other steps are passed with Next().</summary>
+	private static void PlayTo(Type stepView)
+	{
 		while (!stepView.IsInstanceOfType(StepView))
 		{
 			View view = StepView;
@@ -356,7 +362,9 @@ public class AfterRecipeTests : GameTest
 	[Fact]
 	public void PayoffPhotographsTheDessertAndCompletesTheOrderWhoseRequestsWereMet()
 	{
-		PlayTo("MivilinShake", typeof(PayoffStepView));
+		Play("MivilinShake");
+		PlayTo(typeof(PayoffStepView));
+		Assert.Equal("Brainy's Order", Find<SpecialOrderItem>().m_OrderName.m_TextMesh.text);
 		Assert.True(Find<SpecialOrderItem>().m_Star.activeSelf);
 		Assert.Equal(512, RecipeManager.Instance.DessertPhoto.width);
 		byte[] png = File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "SpecialOrders", "MivilinShake0.PNG"));
@@ -386,7 +394,8 @@ public class AfterRecipeTests : GameTest
 	[Fact]
 	public void FinalCardShowsWhatThePlayerMadeAndIsSavedToTheAlbum()
 	{
-		PlayTo("MivilinShake", typeof(FinalStepView));
+		Play("MivilinShake");
+		PlayTo(typeof(FinalStepView));
 		Engine.Run(1f, 0.1f);
 		FinalStepView card = (FinalStepView)StepView;
 
@@ -419,7 +428,8 @@ public class AfterRecipeTests : GameTest
 	/// <summary>Plays the shake and leaves it from its card: the main menu is open and the card is in the album.</summary>
 	private void PlayShakeAndLeave()
 	{
-		PlayTo("MivilinShake", typeof(FinalStepView));
+		Play("MivilinShake");
+		PlayTo(typeof(FinalStepView));
 		Tap(((FinalStepView)StepView).m_ExitButton);
 		Engine.Run(3f, 0.1f);
 		Assert.Equal(View.eStateId.OPENED, Find<MainMenuView>().State);
@@ -473,15 +483,40 @@ public class AfterRecipeTests : GameTest
 	}
 
 	[Fact]
-	public void ScratchWalk()
+	public void CustomFinalCardShowsWhatThePlayerMadeAndSendsTheCompletion()
 	{
-		PlayTo("MivilinHeadCakePops", typeof(CustomFinalStepView));
+		Play("MivilinHeadCakePops");
+		PlayTo(typeof(CustomFinalStepView));
 		Engine.Run(1f, 0.1f);
 		CustomFinalStepView card = (CustomFinalStepView)StepView;
-		m_Out.WriteLine("TITLE " + card.m_TitleText.m_TextMesh.text);
-		m_Out.WriteLine("WING " + Words(card.m_IngredientListText));
-		m_Out.WriteLine("WINS " + Words(card.m_InstructionsListText));
-		m_Out.WriteLine("PHOTO " + RecipeManager.Instance.RecipePhoto.width + "x" + RecipeManager.Instance.RecipePhoto.height);
-		foreach (string f in Directory.GetFiles(Application.persistentDataPath, "*", SearchOption.AllDirectories)) m_Out.WriteLine("FILE " + f);
+
+		Assert.Equal("Smurf Head Cake Pops", card.m_TitleText.m_TextMesh.text);
+		Assert.StartsWith("• cake crumbs, frosting • candy melts", Words(card.m_IngredientListText));
+		Assert.StartsWith("1. Put the cake crumbs, frosting in the blender. 2. Blend", Words(card.m_InstructionsListText));
+		Assert.Contains("9. Shake some sprinkles on top.", Words(card.m_InstructionsListText));
+		Assert.Equal("Smurf Head Cake Pops", new CompletedRecipeData(Path.Combine(Application.persistentDataPath, "Gallery", "GalleryItem_0.xml")).RecipeTitle);
+		Assert.Contains("Telemetry: InGameRecipe_MivilinHeadCakePops_Ingredients = • @cake @crumbs, @frosting", Log);
+		Assert.Contains("Telemetry: InGameRecipe_MivilinHeadCakePops_Complete", Log);
+	}
+
+	[Fact]
+	public void LowEndDeviceDrawsTheGelFaceSmallerAndRendersTheCardSmaller()
+	{
+		SystemInfo.DeviceModel = "iPhone3,1";
+		SystemInfo.SystemMemorySize = 512;
+		try
+		{
+			Play("MivilinHeadCakePops");
+			PlayTo(typeof(MivilinGelStepView));
+			Assert.Equal(2.4f, RecipeManager.Instance.DessertsInRecipe["CakePopZoomIn"].transform.localScale.x, 3);
+			PlayTo(typeof(CustomFinalStepView));
+			Engine.Run(1f, 0.1f);
+			Assert.Equal(512, RecipeManager.Instance.RecipePhoto.height);
+		}
+		finally
+		{
+			SystemInfo.DeviceModel = "PC";
+			SystemInfo.SystemMemorySize = 4096;
+		}
 	}
 }
