@@ -347,6 +347,8 @@ public class AfterRecipeTests : GameTest
 	}
 	#endregion
 
+	#region reading, the album
+	/// <summary>The special order of the given name.</summary>
 	private static SpecialOrder Order(string name)
 	{
 		foreach (SpecialOrder order in SpecialOrderManager.Instance.SpecialOrders)
@@ -358,6 +360,38 @@ public class AfterRecipeTests : GameTest
 		}
 		return null;
 	}
+
+	/// <summary>The words of a text as the player reads them, in order.</summary>
+	private static string Words(Component text)
+	{
+		List<string> words = new List<string>();
+		foreach (TextMesh mesh in text.GetComponentsInChildren<TextMesh>())
+		{
+			words.Add(mesh.text);
+		}
+		return string.Join(" ", words);
+	}
+
+	/// <summary>Opens the first card of the album as the album does: the card read back from its file, the dessert's
+	/// photo, the kid or parent version.</summary>
+	private static CustomFinalStepView OpenAlbumCard(string version, Texture2D photo)
+	{
+		CompletedRecipeData card = new CompletedRecipeData(Path.Combine(Application.persistentDataPath, "Gallery", "GalleryItem_0.xml"));
+		FlowManager.Instance.TriggerAction("GO_TO_CUSTOM_FINAL_RECIPE_STEP", new Dictionary<string, object> { { "recipe", card }, { "dessertPhoto", photo }, { "GalleryVersionKey", version } });
+		Engine.Run(3f, 0.1f);
+		return Find<CustomFinalStepView>();
+	}
+
+	/// <summary>Plays the shake and leaves it from its card: the main menu is open and the card is in the album.</summary>
+	private void PlayShakeAndLeave()
+	{
+		Play("MivilinShake");
+		PlayTo(typeof(FinalStepView));
+		Tap(((FinalStepView)StepView).m_ExitButton);
+		Engine.Run(3f, 0.1f);
+		Assert.Equal(View.eStateId.OPENED, Find<MainMenuView>().State);
+	}
+	#endregion
 
 	[Fact]
 	public void PayoffPhotographsTheDessertAndCompletesTheOrderWhoseRequestsWereMet()
@@ -379,16 +413,6 @@ public class AfterRecipeTests : GameTest
 
 		Engine.Run(10f, 0.1f);
 		Assert.Contains("Flow: GO_TO_DRINK_RECIPE_STEP", Log);
-	}
-
-	private static string Words(Component text)
-	{
-		List<string> words = new List<string>();
-		foreach (TextMesh mesh in text.GetComponentsInChildren<TextMesh>())
-		{
-			words.Add(mesh.text);
-		}
-		return string.Join(" ", words);
 	}
 
 	[Fact]
@@ -413,26 +437,6 @@ public class AfterRecipeTests : GameTest
 		Assert.Equal("Smurf Shake", saved.RecipeTitle);
 		Assert.StartsWith("1. Pour the @orange @juice into the blender.", saved.Instructions);
 		Assert.Equal("brainy", saved.SpecialOrderFriend);
-	}
-
-	/// <summary>Opens the first card of the album as the album does: the card read back from its file, the dessert's
-	/// photo, the kid or parent version.</summary>
-	private static CustomFinalStepView OpenAlbumCard(string version, Texture2D photo)
-	{
-		CompletedRecipeData card = new CompletedRecipeData(Path.Combine(Application.persistentDataPath, "Gallery", "GalleryItem_0.xml"));
-		FlowManager.Instance.TriggerAction("GO_TO_CUSTOM_FINAL_RECIPE_STEP", new Dictionary<string, object> { { "recipe", card }, { "dessertPhoto", photo }, { "GalleryVersionKey", version } });
-		Engine.Run(3f, 0.1f);
-		return Find<CustomFinalStepView>();
-	}
-
-	/// <summary>Plays the shake and leaves it from its card: the main menu is open and the card is in the album.</summary>
-	private void PlayShakeAndLeave()
-	{
-		Play("MivilinShake");
-		PlayTo(typeof(FinalStepView));
-		Tap(((FinalStepView)StepView).m_ExitButton);
-		Engine.Run(3f, 0.1f);
-		Assert.Equal(View.eStateId.OPENED, Find<MainMenuView>().State);
 	}
 
 	[Fact]
