@@ -382,7 +382,8 @@ public class AfterRecipeTests : GameTest
 		return Find<CustomFinalStepView>();
 	}
 
-	/// <summary>Plays the shake and leaves it from its card: the main menu is open and the card is in the album.</summary>
+	/// <summary>Plays the shake and leaves it from its card, its last step: the recipe ends, the main menu is open
+	/// and the card is in the album.</summary>
 	private void PlayShakeAndLeave()
 	{
 		Play("MivilinShake");
@@ -390,6 +391,8 @@ public class AfterRecipeTests : GameTest
 		Tap(((FinalStepView)StepView).m_ExitButton);
 		Engine.Run(3f, 0.1f);
 		Assert.Equal(View.eStateId.OPENED, Find<MainMenuView>().State);
+		Assert.Null(RecipeManager.Instance.Recipe);
+		Assert.Empty(RecipeManager.Instance.DessertsInRecipe);
 	}
 	#endregion
 
