@@ -211,11 +211,9 @@ public class FruitPopIngredientCuttingStepView<T> : RecipeStepView<T>, ITrayList
                 m_CurrentState = eCuttingIngredientState.DROPPING;
                 break;
 
-            // Nothing here ever reaches DROPPING's successor: OnDropCompleted loops back by its
-            // own call, so EXIT is reached only when the drop completes without the maximum
-            // reached.
+            // A completed drop below the maximum goes back to choosing the next fruit.
             case eCuttingIngredientState.DROPPING:
-                m_CurrentState = eCuttingIngredientState.EXIT;
+                m_CurrentState = eCuttingIngredientState.CHOOSING_INGREDIENT;
                 break;
         }
 
@@ -351,7 +349,7 @@ public class FruitPopIngredientCuttingStepView<T> : RecipeStepView<T>, ITrayList
         // A max of -1 means unlimited, so the loop continues until the player presses next.
         if(!MaxIngredientReached())
         {
-            // From DROPPING this moves to EXIT, not back to choosing.
+            // From DROPPING this moves back to choosing.
             UpdateToNextState();
         }
         else
