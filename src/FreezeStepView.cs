@@ -13,8 +13,8 @@ public class FreezeStepView<T> : RecipeStepView<T> where T : FreezeRecipeStep
 
     protected const float WAIT_TIME_BEFORE_SHOWING_RESET_BUTTON = 1f;
 	public const string EVENT_FREEZER_FREEZING = "FREEZER_FREEZING";
-	public const string EVENT_FREEZER_FAIL = "FREEZER_FAIL";
-	public const string EVENT_FREEZER_SUCCESS = "FREEZER_SUCCESS";
+	public const string EVENT_FREEZER_FAIL = "FREEZE_FAIL";
+	public const string EVENT_FREEZER_SUCCESS = "FREEZE_SUCCESS";
 	protected const float DESSERT_RESCALING_THRESHOLD = 0.9f;
 	protected const string DEFAULT_TARGET_TAG = "TargetItem";
 

@@ -58,12 +58,13 @@ public class StepsBowlWorkTests : GameTest
 	}
 
 	/// <summary>A bowl with one content part whose bottom is its position.</summary>
-	private static void Bowl(string name, Type type)
+	private static GameObject Bowl(string name, Type type)
 	{
 		GameObject bowl = Prefab(name, type, typeof(MeshRenderer));
 		bowl.transform.localScale = new Vector3(90f, 90f, 1f);
 		GameObject content = Child(bowl, "Content", 0f, 0f, typeof(BowlContent));
 		bowl.GetComponent<BowlContentController>().m_BowlContents.Add(content.GetComponent<BowlContent>());
+		return bowl;
 	}
 
 	/// <summary>A tray whose items (ids) sit in a row at y -300 once it is open.</summary>
@@ -148,6 +149,22 @@ public class StepsBowlWorkTests : GameTest
 		{
 			type.GetField("m_AnimationToHide").SetValue(bellows, new GameObject[0]);
 		}
+	}
+
+	/// <summary>The blend step's prefabs, to pass it: the blender jar, the first base of the menu and the
+	/// view's base anchor.</summary>
+	private static void Blending()
+	{
+		BlenderContentController jar = Bowl("Bowl", typeof(BlenderContentController)).GetComponent<BlenderContentController>();
+		jar.m_CrumbsAnimation = Child(jar.gameObject, "Crumbs", 0f, 0f, typeof(Animation)).GetComponent<Animation>();
+		jar.m_BlenderLayerController = Child(jar.gameObject, "Layers", 0f, 0f, typeof(BlenderLayerController)).GetComponent<BlenderLayerController>();
+		GameObject blender = Prefab("CustomManualBlender", typeof(MeshRenderer), typeof(CustomManualBlender));
+		CustomManualBlender blenderBase = blender.GetComponent<CustomManualBlender>();
+		blenderBase.m_BlenderAnchor = Child(blender, "JarAnchor", 0f, 100f).transform;
+		blenderBase.m_CapAnchor = Child(blender, "CapAnchor", 0f, 200f).transform;
+		blenderBase.m_BlenderCap = Child(blender, "Cap", 0f, 250f);
+		blenderBase.m_RandomBlendSFX = new AudioClip[0];
+		StepViewPrefab(typeof(BlendStepView)).GetComponent<BlendStepView>().m_BlenderBaseAnchor = Child(Resources.Load("Views/BlendStepView") as GameObject, "BaseAnchor", 0f, -100f).transform;
 	}
 	#endregion
 
@@ -242,5 +259,47 @@ public class StepsBowlWorkTests : GameTest
 		Engine.Run(3f, 0.1f);
 		Assert.Contains("Telemetry: InGameRecipe_SmurfberryIcePops_Step6_BellowsAction", Log);
 		Assert.Contains("Flow: GO_TO_ADD_TO_ANCHORS_RECIPE_STEP", Log);
+	}
+
+	[Fact]
+	public void FreezeSucceedsWhenTheThermometerIsReleasedInTheOkBand()
+	{
+		AudioClip success = new AudioClip();
+		Open("MivilinHeadCakePops", () =>
+		{
+			ApplianceButtons();
+			Blending();
+			GameObject freezer = Prefab("Freezer", typeof(Freezer));
+			Freezer cold = freezer.GetComponent<Freezer>();
+			cold.m_Thermometer = Child(freezer, "Thermometer", 0f, -200f, typeof(BoxCollider), typeof(UIButton)).GetComponent<UIButton>();
+			cold.m_Thermometer.transform.localScale = new Vector3(90f, 90f, 1f);
+			cold.m_Bottom = Child(freezer, "Bottom", 300f, -100f).transform;
+			cold.m_Top = Child(freezer, "Top", 300f, 100f).transform;
+			cold.m_FrontRenderer = Child(freezer, "Meter", 300f, 0f, typeof(MeshRenderer)).GetComponent<MeshRenderer>();
+			cold.m_MiniCheckmark_On = Child(freezer, "Checkmark", 300f, 150f, typeof(MeshRenderer)).GetComponent<MeshRenderer>();
+			cold.m_DessertAnchor = Child(freezer, "DessertAnchor", 0f, 50f).transform;
+			GameObject view = StepViewPrefab(typeof(FreezeStepView));
+			FreezeStepListener listener = view.AddComponent<FreezeStepListener>();
+			listener.m_SuccessClip = success;
+			view.GetComponent<FreezeStepView>().m_RecipeStepListener = listener;
+		});
+		Next();
+		TapAt(-100f, 0f);
+		Next();
+		Next();
+		FreezeStepView freezing = (FreezeStepView)StepView;
+		TapAt(-100f, 0f);
+		Assert.IsType<Freezer>(freezing.SelectedFreezer);
+		Assert.Same(RecipeManager.Instance.GetDessert("CakePop").transform.parent, freezing.SelectedFreezer.m_DessertAnchor);
+
+		Touch(freezing.SelectedFreezer.m_Thermometer.transform.position);
+		Engine.Run(2.4f, 0.1f);
+		Touch(freezing.SelectedFreezer.m_Thermometer.transform.position, false);
+		for (int i = 0; i < 50 && !Log.Contains("Flow: GO_TO_MIVILIN_DIPPING_RECIPE_STEP"); i++)
+		{
+			Engine.Step(0.1f);
+		}
+		Assert.Contains("Flow: GO_TO_MIVILIN_DIPPING_RECIPE_STEP", Log);
+		Assert.True(AudioManager.Instance.IsSFXPlaying(success));
 	}
 }
