@@ -302,4 +302,33 @@ public class StepsBowlWorkTests : GameTest
 		Assert.Contains("Flow: GO_TO_MIVILIN_DIPPING_RECIPE_STEP", Log);
 		Assert.True(AudioManager.Instance.IsSFXPlaying(success));
 	}
+
+	[Fact]
+	public void IngredientCuttingDropsTheCutFruitInTheBlenderThenOffersNext()
+	{
+		Open("MivilinShake", () =>
+		{
+			CuttingView(typeof(IngredientCuttingStepView));
+			Bowl("Bowl", typeof(Bowl));
+			Tray("FruitTray", "Banana");
+			ApplianceButtons();
+			Knife(typeof(FineKnife));
+			Fruit("Banana");
+		});
+		TapAt(0f, 0f);
+		Next();
+		Assert.IsType<IngredientCuttingStepView>(StepView);
+
+		TapAt(-300f, -300f);
+		TapAt(100f, 0f);
+		Engine.Run(1f, 0.1f);
+		Drag(new Vector3(-100f, 100f, 0f), new Vector3(150f, 100f, 0f));
+		Engine.Run(5f, 0.1f);
+
+		Bowl blender = (Bowl)RecipeManager.Instance.BowlsInRecipe["Blender"];
+		Assert.Equal(1f, blender.CurrentIngredientsInBowl["Banana"]);
+		Assert.True(((UIButton)Field(StepView, "m_NextButton")).gameObject.activeSelf);
+		Next();
+		Assert.Contains("Flow: GO_TO_SMOOTHIE_DYNAMIC_INGREDIENTS_RECIPE_STEP", Log);
+	}
 }
