@@ -120,8 +120,8 @@ public class Bowl : GenericBowl
 	}
 
 	/// <summary>
-	/// Hands the content controller the fill of liquids and of solids, each a share of what the whole
-	/// recipe holds of that category, with the average tint.
+	/// Hands the content controller (and the pouring mixture) the fill of liquids and of solids, each a
+	/// share of what the whole recipe holds of that category, with the average tint.
 	/// </summary>
 	public virtual void UpdateAverageTint()
 	{
@@ -133,6 +133,14 @@ public class Bowl : GenericBowl
 		float liquidRatio = GetFillRatio(BakingEnums.eIngredientCategory.LIQUID);
 		float solidRatio = GetFillRatio(BakingEnums.eIngredientCategory.SOLID);
 		ContentController.UpdateContentAverageTint(liquidRatio, solidRatio, GetAverageTint());
+
+		// The mixture the bowl pours with (its transfer controller's), when it is not one of the
+		// content parts (a mixing bowl's), follows the same fill.
+		DynamicMixture pouring = GetComponentInChildren<DynamicMixture>();
+		if (pouring != null && !ContentController.m_BowlContents.Contains(pouring))
+		{
+			pouring.UpdateContentAverageTint(liquidRatio, solidRatio, GetAverageTint());
+		}
 	}
 	#endregion
 

@@ -33,7 +33,9 @@ public class SlicingStepView<T> : RecipeStepView<T> where T : SlicingRecipeStep
 		if (m_RecipeStep != null)
 		{
 			m_Dessert = RecipeManager.Instance.DessertsInRecipe[m_RecipeStep.RecipeStepDessert(string.Empty)];
-			m_SlicingSequence = m_Dessert.GetComponentInChildren<SlicingSequence>();
+			// The dessert is still hidden here, so its sequence is looked for among inactive children too.
+			SlicingSequence[] sequences = m_Dessert.gameObject.GetComponentsInChildren<SlicingSequence>(true);
+			m_SlicingSequence = sequences.Length > 0 ? sequences[0] : null;
 			if (m_SlicingSequence != null)
 			{
 				m_SlicingSequence.RegisterObserver(this);

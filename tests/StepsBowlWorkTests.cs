@@ -67,17 +67,19 @@ public class StepsBowlWorkTests : GameTest
 		return bowl;
 	}
 
-	/// <summary>A tray whose items (ids) sit in a row at y -300 once it is open.</summary>
+	/// <summary>A tray whose items (ids) sit in a row at y -300 once it is open, from x -300 on.</summary>
 	private static void Tray(string name, params string[] items)
 	{
-		GameObject tray = Prefab("Tray/" + name, typeof(TrayController));
+		GameObject tray = Prefab("Tray/" + name, typeof(TrayController), typeof(ScrollItemController));
 		tray.GetComponent<TrayController>().m_OpenedLocalPosition = new Vector3(0f, -300f, 0f);
 		tray.GetComponent<TrayController>().m_ClosedLocalPosition = new Vector3(0f, -600f, 0f);
-		for (int i = 0; i < items.Length; i++)
+		tray.GetComponent<ScrollItemController>().m_ItemSpacing = new Vector3(150f, 0f, 0f);
+		GameObject list = Child(tray, "List", -300f, 0f, typeof(ScrollData));
+		foreach (string id in items)
 		{
-			GameObject item = Child(tray, items[i], -300f + 150f * i, 0f, typeof(BoxCollider), typeof(ItemContainer));
+			GameObject item = Child(list, id, 0f, 0f, typeof(BoxCollider), id.StartsWith("FoodColoring") ? typeof(DraggableScrollDataItem) : typeof(ScrollDataItem));
 			item.transform.localScale = new Vector3(90f, 90f, 1f);
-			item.GetComponent<ItemContainer>().m_ItemId = items[i];
+			item.GetComponent<ScrollDataItem>().m_ItemId = id;
 		}
 	}
 
@@ -96,6 +98,10 @@ public class StepsBowlWorkTests : GameTest
 		GameObject knife = Prefab(type.Name, typeof(BoxCollider), typeof(TouchableObject), type);
 		knife.transform.localScale = new Vector3(90f, 90f, 1f);
 		knife.GetComponent<CuttingTool>().m_TouchableObject = knife.GetComponent<TouchableObject>();
+		if (knife.GetComponent<RegularKnife>() != null)
+		{
+			knife.GetComponent<RegularKnife>().m_ToolObject = Child(knife, "Blade", 0f, 0f, typeof(MeshRenderer)).transform;
+		}
 	}
 
 	/// <summary>A fruit to cut with one horizontal slice from x -100 to 100 of the fruit, and the pieces that
@@ -166,6 +172,190 @@ public class StepsBowlWorkTests : GameTest
 		blenderBase.m_RandomBlendSFX = new AudioClip[0];
 		StepViewPrefab(typeof(BlendStepView)).GetComponent<BlendStepView>().m_BlenderBaseAnchor = Child(Resources.Load("Views/BlendStepView") as GameObject, "BaseAnchor", 0f, -100f).transform;
 	}
+
+	/// <summary>The cake steps before the bowl transfer, to pass them: the food colouring view's bowl
+	/// anchor and tray, the mixing view's anchors and its first tool (a whisk), and the bowls: each can be
+	/// stirred (a mixture of three volumes), dragged and poured (a liquid over a two-segment wall).</summary>
+	private static void Cake()
+	{
+		GameObject colouring = StepViewPrefab(typeof(AddFoodColoringStepView));
+		colouring.GetComponent<AddFoodColoringStepView>().m_BowlAnchor = Child(colouring, "BowlAnchor", 0f, -100f).transform;
+		Tray("FoodColoringTray", "FoodColoringPink", "FoodColoringBlue");
+
+		GameObject mixing = StepViewPrefab(typeof(MixingStepView));
+		MixingSceneSetup mixingSetup = Child(mixing, "Setup", 0f, 0f, typeof(MixingSceneSetup)).GetComponent<MixingSceneSetup>();
+		mixingSetup.m_BowlAnchor = Child(mixingSetup.gameObject, "BowlAnchor", 0f, -100f).transform;
+		mixingSetup.m_MixToolStartAnchor = Child(mixingSetup.gameObject, "ToolAnchor", 350f, 0f).transform;
+		mixing.GetComponent<MixingStepView>().m_SceneSetups = new SceneSetup[] { mixingSetup };
+		GameObject whisk = Prefab("WhiskMixingTool", typeof(BoxCollider), typeof(TouchableObject), typeof(MeshRenderer), typeof(WhiskMixingTool));
+		whisk.transform.localScale = new Vector3(40f, 90f, 1f);
+		whisk.GetComponent<MixingTool>().m_TouchableObject = whisk.GetComponent<TouchableObject>();
+		whisk.GetComponent<MixingTool>().m_FadingStartAnchor = Child(whisk, "FadeStart", 0f, 0.5f).transform;
+
+		GameObject bowl = Prefab("Bowl", typeof(BoxCollider), typeof(TouchableObject), typeof(MeshRenderer), typeof(Bowl), typeof(MixingToolController), typeof(BowlTransferController));
+		bowl.transform.localScale = new Vector3(90f, 90f, 1f);
+		bowl.GetComponent<Bowl>().m_AddIngredientAnchor = Child(bowl, "AddAnchor", 0f, 1f).transform;
+		bowl.GetComponent<BowlTransferController>().m_TouchableObject = bowl.GetComponent<TouchableObject>();
+		Set(bowl.GetComponent<TouchableObject>(), "m_IsActive", false);
+		bowl.GetComponent<Bowl>().m_DraggingZone = bowl.GetComponent<BoxCollider>();
+		ScalableMixture mixture = Child(bowl, "Mixture", 0f, 0f, typeof(ScalableMixture)).GetComponent<ScalableMixture>();
+		mixture.m_LiquidVolume = Volume(mixture.gameObject, "Liquid");
+		mixture.m_PowderVolume = Volume(mixture.gameObject, "Powder");
+		mixture.m_MixedPowderVolume = Volume(mixture.gameObject, "MixedPowder");
+		Set(mixture, "m_TransferAnchor", Child(bowl, "TransferAnchor", -1.5f, 1.5f).transform);
+		bowl.GetComponent<BowlContentController>().m_BowlContents.Add(mixture);
+		DynamicLiquidMixture pouring = Child(bowl, "Pouring", 0f, 0f, typeof(DynamicLiquidMixture)).GetComponent<DynamicLiquidMixture>();
+		pouring.m_RotationComponent = bowl.transform;
+		pouring.m_RefPath = Path(pouring.gameObject, "Wall", new Vector2(0.5f, 0.5f), new Vector2(0.4f, -0.4f), new Vector2(0f, -0.5f));
+		pouring.m_FacingPath = Path(pouring.gameObject, "FacingWall", new Vector2(-0.5f, 0.5f), new Vector2(-0.4f, -0.4f), new Vector2(0f, -0.5f));
+		pouring.m_LiquidTopObject = Child(pouring.gameObject, "Top", 0f, 0f);
+		pouring.m_LiquidTopAsset = Child(pouring.m_LiquidTopObject, "TopSprite", 0f, 0f, typeof(MeshRenderer), typeof(BudgeSprite)).GetComponent<BudgeSprite>();
+		pouring.m_LiquidAsset = Child(pouring.gameObject, "Liquid", 0f, 0f, typeof(MeshRenderer), typeof(BudgeSprite)).GetComponent<BudgeSprite>();
+		pouring.m_PouringAnimation = Child(bowl, "Tilting", 0f, 0f, typeof(Animation)).GetComponent<Animation>();
+		pouring.m_PouringInAnimation = "in";
+		pouring.m_PouringOutAnimation = "out";
+		pouring.m_PouringTilt = Child(bowl, "Tilt", 0f, 0f, typeof(PouringTilt)).GetComponent<PouringTilt>();
+		pouring.m_FullRatio = 1f;
+		TiltClips clips = pouring.m_PouringAnimation.gameObject.AddComponent<TiltClips>();
+		clips.m_Animation = pouring.m_PouringAnimation;
+		clips.m_Bowl = bowl.transform;
+	}
+
+	private static Volume Volume(GameObject mixture, string name)
+	{
+		Volume volume = Child(mixture, name, 0f, 0f, typeof(Volume)).GetComponent<Volume>();
+		volume.m_Volume = Child(volume.gameObject, name + "Visual", 0f, 0f, typeof(MeshRenderer)).transform;
+		return volume;
+	}
+
+	private static EdgeCollider2D Path(GameObject parent, string name, params Vector2[] points)
+	{
+		EdgeCollider2D path = Child(parent, name, 0f, 0f, typeof(EdgeCollider2D)).GetComponent<EdgeCollider2D>();
+		Set(path, "m_Points", points);
+		return path;
+	}
+
+	/// <summary>The add-ingredients view with its ingredients in a row at y -250 and the bowl above, and
+	/// the ingredients, each dropped in the bowl when dragged onto it.</summary>
+	private static void Ingredients(params string[] names)
+	{
+		GameObject view = StepViewPrefab(typeof(AddIngredientsStepView));
+		AddIngredientsSceneSetup setup = Child(view, "Setup", 0f, 0f, typeof(AddIngredientsSceneSetup)).GetComponent<AddIngredientsSceneSetup>();
+		setup.m_IngredientAnchor = Child(setup.gameObject, "IngredientAnchor", 0f, -250f).transform;
+		setup.m_IngredientPositioner = Child(setup.gameObject, "Positioner", 0f, 0f, typeof(IngredientPositioner)).GetComponent<IngredientPositioner>();
+		setup.m_BowlAnchor = Child(setup.gameObject, "BowlAnchor", 0f, 100f).transform;
+		setup.m_BowlAnchor.localScale = new Vector3(90f, 90f, 1f);
+		view.GetComponent<View>().GetType().GetField("m_SceneSetups").SetValue(view.GetComponent<View>(), new SceneSetup[] { setup });
+		foreach (string name in names)
+		{
+			GameObject ingredient = Prefabs.Ingredient(name);
+			ingredient.AddComponent<MeshRenderer>();
+			ingredient.AddComponent<Animation>();
+			ingredient.AddComponent<GenericDropIngredientAnimation>();
+		}
+	}
+
+	/// <summary>Drags each ingredient of the open add-ingredients step into its bowl.</summary>
+	private static void AddAll()
+	{
+		View view = StepView;
+		Bowl bowl = (Bowl)Field(view, "m_Bowl");
+		foreach (IngredientObject ingredient in new List<IngredientObject>((List<IngredientObject>)Field(view, "m_IngredientObjects")))
+		{
+			Drag(ingredient.transform.position, bowl.transform.position);
+			Engine.Run(4f, 0.1f);
+		}
+	}
+
+	/// <summary>The princess cake from its start to its bowl transfer: the batter added, a colour picked and
+	/// the batter mixed with the whisk (passed with Next).</summary>
+	private void OpenCakeAtTransfer(Action prefabs)
+	{
+		Open("SmurfettePrincessCake", () =>
+		{
+			ApplianceButtons();
+			Cake();
+			Ingredients("Flour", "Sugar", "Egg", "Butter", "Vanilla");
+			prefabs();
+		});
+		AddAll();
+		Next();
+		TapAt(-300f, -300f);
+		Next();
+		TapAt(-100f, 0f);
+		Next();
+	}
+
+	/// <summary>The transfer view: its pour button, the source bowl's anchor at (-250, -100) and the
+	/// destination's at (150, -100).</summary>
+	private static void TransferView(Type view)
+	{
+		GameObject prefab = StepViewPrefab(view);
+		view.GetField("m_TransferButton").SetValue(prefab.GetComponent<View>(), Child(prefab, "Pour", 450f, 0f, typeof(BoxCollider), typeof(UIButton)).GetComponent<UIButton>());
+		BowlTransferSceneSetup setup = Child(prefab, "Setup", 0f, 0f, typeof(BowlTransferSceneSetup)).GetComponent<BowlTransferSceneSetup>();
+		setup.m_BowlFromAnchor = Child(setup.gameObject, "FromAnchor", -250f, -100f).transform;
+		setup.m_BowlToAnchor = Child(setup.gameObject, "ToAnchor", 150f, -100f).transform;
+		setup.m_BowlFromAnchor.localScale = setup.m_BowlToAnchor.localScale = new Vector3(90f, 90f, 1f);
+		prefab.GetComponent<View>().GetType().GetField("m_SceneSetups").SetValue(prefab.GetComponent<View>(), new SceneSetup[] { setup });
+	}
+
+	/// <summary>The clips of a bowl's tilt as authored: "in" turns the bowl to 90 degrees over its length,
+	/// "out" turns it back (the engine stand-in plays clips as time only).</summary>
+	public class TiltClips : MonoBehaviour
+	{
+		public Animation m_Animation;
+		public Transform m_Bowl;
+
+		private void Update()
+		{
+			foreach (string clip in new string[] { "in", "out" })
+			{
+				if (m_Animation.IsPlaying(clip))
+				{
+					float share = m_Animation[clip].time / m_Animation[clip].length;
+					m_Bowl.localEulerAngles = new Vector3(0f, 0f, 90f * (clip == "in" ? share : 1f - share));
+				}
+			}
+		}
+	}
+
+	/// <summary>The pan of squares: its slicing sequence of one vertical then one horizontal slice across
+	/// it, each with the knife's insertion point above its start.</summary>
+	private static void Pan()
+	{
+		GameObject pan = Prefab("CrispySquaresPan", typeof(MeshRenderer), typeof(CrispySquaresPan));
+		GameObject sequence = Child(pan, "Slicing", 0f, 0f, typeof(PanSlicingSequence));
+		sequence.GetComponent<PanSlicingSequence>().m_VerticalDessert = Child(pan, "CutDown", 0f, 0f, typeof(MeshRenderer));
+		sequence.GetComponent<PanSlicingSequence>().m_HorizontalDessert = Child(pan, "CutAcross", 0f, 0f, typeof(MeshRenderer));
+		foreach (bool horizontal in new bool[] { false, true })
+		{
+			GameObject section = Child(sequence, horizontal ? "Across" : "Down", 0f, 0f, typeof(PanSliceSection));
+			PanSliceSection slice = section.GetComponent<PanSliceSection>();
+			Vector3 start = horizontal ? new Vector3(-150f, 0f, 0f) : new Vector3(0f, 150f, 0f);
+			slice.m_StartTip = Child(section, "Start", start.x, start.y).transform;
+			slice.m_EndTip = Child(section, "End", -start.x, -start.y).transform;
+			slice.m_InsertionAnchor = Child(section, "Insertion", start.x, start.y + 100f).transform;
+			slice.m_LineLayer = Child(section, "Line", 0f, 0f, typeof(MeshRenderer)).GetComponent<Renderer>();
+			slice.m_DepthTransform = section.transform;
+			Set(slice, "m_IsHorizontal", horizontal);
+			Child(section, "HintPath", 0f, 0f, typeof(iTweenPath)).GetComponent<iTweenPath>().nodes.AddRange(new Vector3[] { start, -start });
+			sequence.GetComponent<PanSlicingSequence>().m_SliceSections.Add(slice);
+		}
+		GameObject view = StepViewPrefab(typeof(SlicingStepView));
+		view.GetComponent<SlicingStepView>().m_DessertAnchor = Child(view, "DessertAnchor", 0f, 0f).transform;
+		view.GetComponent<SlicingStepView>().m_ToolAnchor = Child(view, "ToolAnchor", 350f, 0f).transform;
+	}
+
+	/// <summary>Taps the bellows of the open oven step as fast as the player can to bring the heat in the
+	/// OK zone, then every half second to hold it there.</summary>
+	private static void Bellows(UIButton bellows)
+	{
+		for (int i = 0; i < 14; i++)
+		{
+			Tap(bellows);
+			Engine.Run(i < 11 ? 0f : 0.3f, 0.1f);
+		}
+	}
 	#endregion
 
 	#region Player
@@ -197,6 +387,16 @@ public class StepsBowlWorkTests : GameTest
 		}
 		Touch(to, false);
 	}
+
+	/// <summary>Runs until the flow is given the action, and no further (the next view is not opened).</summary>
+	private bool RunUntilFlow(string action)
+	{
+		for (int i = 0; i < 100 && !Log.Contains("Flow: " + action); i++)
+		{
+			Engine.Step(0.1f);
+		}
+		return Log.Contains("Flow: " + action);
+	}
 	#endregion
 
 	[Fact]
@@ -213,10 +413,8 @@ public class StepsBowlWorkTests : GameTest
 		});
 		Assert.IsType<FruitPopIngredientCuttingStepView>(StepView);
 
-		System.IO.File.WriteAllText("/tmp/s8b0.log", StepView.State + " " + Field(StepView, "m_CurrentState") + " tray " + ((Component)Field(StepView, "m_TrayController")).transform.position+ " " + Field(StepView, "m_StepState"));
 		TapAt(-300f, -300f);
 		TapAt(100f, 0f);
-		System.IO.File.WriteAllText("/tmp/s8b.log", Log);
 		Assert.Contains("Flow: CLOSE", Log);
 		Engine.Run(1f, 0.1f);
 		Drag(new Vector3(-100f, 100f, 0f), new Vector3(150f, 100f, 0f));
@@ -224,7 +422,6 @@ public class StepsBowlWorkTests : GameTest
 
 		FruitPopMold mold = (FruitPopMold)RecipeManager.Instance.BowlsInRecipe["FruitPopMold"];
 		Assert.Equal(new List<string> { "Strawberry" }, mold.FruitLayers);
-		System.IO.File.WriteAllText("/tmp/s8b0.log", "" + Field(StepView, "m_CurrentState"));
 		Assert.True(((UIButton)Field(StepView, "m_NextButton")).gameObject.activeSelf);
 		Next();
 		Assert.Contains("Flow: GO_TO_ADD_DYNAMIC_INGREDIENTS_RECIPE_STEP", Log);
@@ -250,11 +447,7 @@ public class StepsBowlWorkTests : GameTest
 		TapAt(-100f, 0f);
 		Assert.IsType<MivilinFreezerRustic>(freezing.SelectedOven);
 
-		for (int i = 0; i < 14; i++)
-		{
-			Tap(freezing.SelectedOven.m_Tool);
-			Engine.Run(i < 11 ? 0f : 0.3f, 0.1f);
-		}
+		Bellows(freezing.SelectedOven.m_Tool);
 		Assert.DoesNotContain("Flow: GO_TO_ADD_TO_ANCHORS_RECIPE_STEP", Log);
 		Engine.Run(3f, 0.1f);
 		Assert.Contains("Telemetry: InGameRecipe_SmurfberryIcePops_Step6_BellowsAction", Log);
@@ -330,5 +523,75 @@ public class StepsBowlWorkTests : GameTest
 		Assert.True(((UIButton)Field(StepView, "m_NextButton")).gameObject.activeSelf);
 		Next();
 		Assert.Contains("Flow: GO_TO_SMOOTHIE_DYNAMIC_INGREDIENTS_RECIPE_STEP", Log);
+	}
+
+	[Fact]
+	public void BowlTransferPoursTheBatterInThePanWhenTheBowlIsTilted()
+	{
+		OpenCakeAtTransfer(() => TransferView(typeof(BowlTransferStepView)));
+		Bowl bowl = (Bowl)RecipeManager.Instance.BowlsInRecipe["MixingBowl"];
+		Bowl pan = (Bowl)RecipeManager.Instance.BowlsInRecipe["CakePan"];
+		Assert.IsType<BowlTransferStepView>(StepView);
+		Assert.Empty(pan.CurrentIngredientsInBowl);
+
+		Drag(bowl.transform.position, pan.transform.position);
+		Engine.Run(2f, 0.1f);
+		Assert.Empty(pan.CurrentIngredientsInBowl);
+		Engine.Acceleration = new Vector3(-0.6f, 0f, 0f);
+		Engine.Run(2f, 0.1f);
+
+		Assert.Equal(new Dictionary<string, float> { { "Flour", 2f }, { "Sugar", 1f }, { "Egg", 2f }, { "Butter", 1f }, { "Vanilla", 1f } }, pan.CurrentIngredientsInBowl);
+		Assert.Empty(bowl.CurrentIngredientsInBowl);
+		Engine.Run(4f, 0.1f);
+		Assert.Contains("Flow: GO_TO_BAKE_RECIPE_STEP", Log);
+	}
+
+	[Fact]
+	public void BakeBakesThePanOnceTheBellowsHoldTheOkZone()
+	{
+		OpenCakeAtTransfer(() =>
+		{
+			TransferView(typeof(BowlTransferStepView));
+			Oven(typeof(MivilinOven));
+		});
+		Next();
+		BakeStepView baking = (BakeStepView)StepView;
+		TapAt(-100f, 0f);
+		Assert.IsType<MivilinOven>(baking.SelectedOven);
+		Assert.Same(baking.SelectedOven.m_DessertAnchor, RecipeManager.Instance.BowlsInRecipe["CakePan"].transform.parent);
+
+		Bellows(baking.SelectedOven.m_Tool);
+		Assert.DoesNotContain("Flow: GO_TO_SLICING_RECIPE_STEP", Log);
+		Engine.Run(3f, 0.1f);
+		Assert.Contains("Flow: GO_TO_SLICING_RECIPE_STEP", Log);
+	}
+
+	[Fact]
+	public void SlicingCutsThePanAlongEachSliceWithTheKnife()
+	{
+		OpenCakeAtTransfer(() =>
+		{
+			TransferView(typeof(BowlTransferStepView));
+			Oven(typeof(MivilinOven));
+			Pan();
+			Knife(typeof(RegularKnife));
+		});
+		Next();
+		TapAt(-100f, 0f);
+		Next();
+		Assert.IsType<SlicingStepView>(StepView);
+		Dessert pan = RecipeManager.Instance.GetDessert("CakeSheet");
+		CuttingTool knife = (CuttingTool)Field(StepView, "m_CuttingTool");
+		Assert.Equal(new Vector3(0f, 150f, 0f), knife.transform.position);
+
+		Drag(knife.transform.position, new Vector3(0f, -250f, 0f));
+		Engine.Run(3f, 0.1f);
+		Assert.False(pan.transform.Find("CutDown").gameObject.activeSelf);
+		Assert.True(pan.transform.Find("CutAcross").gameObject.activeSelf);
+		Assert.Equal(new Vector3(-150f, 0f, 0f), knife.transform.position);
+		Assert.DoesNotContain("Flow: GO_TO_ASSEMBLING_RECIPE_STEP", Log);
+
+		Drag(knife.transform.position, new Vector3(250f, 0f, 0f));
+		Assert.True(RunUntilFlow("GO_TO_ASSEMBLING_RECIPE_STEP"));
 	}
 }
