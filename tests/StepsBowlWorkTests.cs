@@ -159,11 +159,12 @@ public class StepsBowlWorkTests : GameTest
 
 	/// <summary>The blend step's prefabs, to pass it: the blender jar, the first base of the menu and the
 	/// view's base anchor.</summary>
-	private static void Blending()
+	private static BlenderContentController Blending()
 	{
 		BlenderContentController jar = Bowl("Bowl", typeof(BlenderContentController)).GetComponent<BlenderContentController>();
 		jar.m_CrumbsAnimation = Child(jar.gameObject, "Crumbs", 0f, 0f, typeof(Animation)).GetComponent<Animation>();
 		jar.m_BlenderLayerController = Child(jar.gameObject, "Layers", 0f, 0f, typeof(BlenderLayerController)).GetComponent<BlenderLayerController>();
+		jar.GetComponent<Bowl>().m_AddIngredientAnchor = Child(jar.gameObject, "AddAnchor", 0f, 1f).transform;
 		GameObject blender = Prefab("CustomManualBlender", typeof(MeshRenderer), typeof(CustomManualBlender));
 		CustomManualBlender blenderBase = blender.GetComponent<CustomManualBlender>();
 		blenderBase.m_BlenderAnchor = Child(blender, "JarAnchor", 0f, 100f).transform;
@@ -171,6 +172,7 @@ public class StepsBowlWorkTests : GameTest
 		blenderBase.m_BlenderCap = Child(blender, "Cap", 0f, 250f);
 		blenderBase.m_RandomBlendSFX = new AudioClip[0];
 		StepViewPrefab(typeof(BlendStepView)).GetComponent<BlendStepView>().m_BlenderBaseAnchor = Child(Resources.Load("Views/BlendStepView") as GameObject, "BaseAnchor", 0f, -100f).transform;
+		return jar;
 	}
 
 	/// <summary>The cake steps before the bowl transfer, to pass them: the food colouring view's bowl
@@ -192,18 +194,24 @@ public class StepsBowlWorkTests : GameTest
 		whisk.GetComponent<MixingTool>().m_TouchableObject = whisk.GetComponent<TouchableObject>();
 		whisk.GetComponent<MixingTool>().m_FadingStartAnchor = Child(whisk, "FadeStart", 0f, 0.5f).transform;
 
-		GameObject bowl = Prefab("Bowl", typeof(BoxCollider), typeof(TouchableObject), typeof(MeshRenderer), typeof(Bowl), typeof(MixingToolController), typeof(BowlTransferController));
+		GameObject bowl = Prefab("Bowl", typeof(BoxCollider), typeof(MeshRenderer), typeof(Bowl), typeof(MixingToolController));
 		bowl.transform.localScale = new Vector3(90f, 90f, 1f);
 		bowl.GetComponent<Bowl>().m_AddIngredientAnchor = Child(bowl, "AddAnchor", 0f, 1f).transform;
-		bowl.GetComponent<BowlTransferController>().m_TouchableObject = bowl.GetComponent<TouchableObject>();
-		Set(bowl.GetComponent<TouchableObject>(), "m_IsActive", false);
-		bowl.GetComponent<Bowl>().m_DraggingZone = bowl.GetComponent<BoxCollider>();
+		Pourable(bowl);
 		ScalableMixture mixture = Child(bowl, "Mixture", 0f, 0f, typeof(ScalableMixture)).GetComponent<ScalableMixture>();
 		mixture.m_LiquidVolume = Volume(mixture.gameObject, "Liquid");
 		mixture.m_PowderVolume = Volume(mixture.gameObject, "Powder");
 		mixture.m_MixedPowderVolume = Volume(mixture.gameObject, "MixedPowder");
 		Set(mixture, "m_TransferAnchor", Child(bowl, "TransferAnchor", -1.5f, 1.5f).transform);
 		bowl.GetComponent<BowlContentController>().m_BowlContents.Add(mixture);
+		Pouring(bowl);
+	}
+
+
+	/// <summary>The liquid a bowl pours with (tilted by its clips), over a wall of two segments from the
+	/// bowl's bottom to its right rim; it shows the whole bowl when full.</summary>
+	private static DynamicLiquidMixture Pouring(GameObject bowl)
+	{
 		DynamicLiquidMixture pouring = Child(bowl, "Pouring", 0f, 0f, typeof(DynamicLiquidMixture)).GetComponent<DynamicLiquidMixture>();
 		pouring.m_RotationComponent = bowl.transform;
 		pouring.m_RefPath = Path(pouring.gameObject, "Wall", new Vector2(0.5f, 0.5f), new Vector2(0.4f, -0.4f), new Vector2(0f, -0.5f));
@@ -219,6 +227,17 @@ public class StepsBowlWorkTests : GameTest
 		TiltClips clips = pouring.m_PouringAnimation.gameObject.AddComponent<TiltClips>();
 		clips.m_Animation = pouring.m_PouringAnimation;
 		clips.m_Bowl = bowl.transform;
+		return pouring;
+	}
+
+	/// <summary>Makes a bowl prefab draggable to another bowl and able to pour in it.</summary>
+	private static void Pourable(GameObject bowl)
+	{
+		BoxCollider zone = bowl.GetComponent<BoxCollider>() != null ? bowl.GetComponent<BoxCollider>() : bowl.AddComponent<BoxCollider>();
+		TouchableObject touchable = bowl.AddComponent<TouchableObject>();
+		Set(touchable, "m_IsActive", false);
+		bowl.AddComponent<BowlTransferController>().m_TouchableObject = touchable;
+		bowl.GetComponent<Bowl>().m_DraggingZone = zone;
 	}
 
 	private static Volume Volume(GameObject mixture, string name)
@@ -265,6 +284,45 @@ public class StepsBowlWorkTests : GameTest
 			Drag(ingredient.transform.position, bowl.transform.position);
 			Engine.Run(4f, 0.1f);
 		}
+	}
+
+
+	/// <summary>The shake from its start to its pour: the blender jar pours its liquid, the glass of the
+	/// glass step receives it; the base is chosen and dragged in the blender, the next steps passed with
+	/// Next (the cut fruit, the extras, the blend with the first base, the glass).</summary>
+	private void OpenShakeAtTransfer()
+	{
+		Open("MivilinShake", () =>
+		{
+			ApplianceButtons();
+			Ingredients("Milk", "Yogurt", "OrangeJuice", "AppleJuice");
+			CuttingView(typeof(IngredientCuttingStepView));
+			Tray("FruitTray", "Banana");
+			Tray("SmoothieExtrasTray", "Honey", "Flax");
+			GameObject jar = Blending().gameObject;
+			jar.GetComponent<BowlContentController>().m_BowlContents.Clear();
+			jar.GetComponent<BowlContentController>().m_BowlContents.Add(Pouring(jar));
+			Pourable(jar);
+			jar.GetComponent<Bowl>().m_Shadow = Child(jar, "Shadow", 0f, -0.5f, typeof(MeshRenderer), typeof(Shadow)).GetComponent<Shadow>();
+			Child(jar, "Container", 0f, 0f, typeof(MeshRenderer), typeof(WorldSpaceMask));
+			GameObject glassView = StepViewPrefab(typeof(AddGlassStepView));
+			Set(Child(glassView, "GlassAnchor", 150f, -100f, typeof(RecipeItemAnchor)).GetComponent<RecipeItemAnchor>(), "m_AnchorType", "Glass");
+			Tray("GlassTray", "Glass_1", "Glass_2");
+			GameObject glass = Bowl("GlassBowl", typeof(GlassBowl));
+			glass.AddComponent<BoxCollider>();
+			glass.AddComponent<BowlTransferController>();
+			Set(glass.GetComponent<BowlContentController>().m_BowlContents[0], "m_TransferAnchor", Child(glass, "TransferAnchor", -1.5f, 1.5f).transform);
+			TransferView(typeof(SmoothieTransferStepView));
+		});
+		TapAt(0f, 0f);
+		Engine.Run(3f, 0.1f);
+		AddAll();
+		Next();
+		Next();
+		TapAt(-100f, 0f);
+		Next();
+		Next();
+		Engine.Run(1f, 0.1f);
 	}
 
 	/// <summary>The princess cake from its start to its bowl transfer: the batter added, a colour picked and
@@ -593,5 +651,24 @@ public class StepsBowlWorkTests : GameTest
 
 		Drag(knife.transform.position, new Vector3(250f, 0f, 0f));
 		Assert.True(RunUntilFlow("GO_TO_ASSEMBLING_RECIPE_STEP"));
+	}
+
+	[Fact]
+	public void SmoothieTransferPoursTheShakeInTheGlassWhenTheBlenderIsTilted()
+	{
+		OpenShakeAtTransfer();
+		Assert.IsType<SmoothieTransferStepView>(StepView);
+		Bowl blender = (Bowl)RecipeManager.Instance.BowlsInRecipe["Blender"];
+		Bowl glass = (Bowl)RecipeManager.Instance.BowlsInRecipe["SmoothieBowl"];
+		Renderer container = blender.transform.Find("Container").GetComponent<Renderer>();
+		Assert.Equal("Landano Studios/Liquid Clip Height", container.material.shader.name);
+		Assert.False(container.enabled);
+
+		Drag(blender.transform.position, glass.transform.position);
+		Engine.Run(2f, 0.1f);
+		Engine.Acceleration = new Vector3(-0.6f, 0f, 0f);
+		Engine.Run(2f, 0.1f);
+		Assert.Equal(new Dictionary<string, float> { { "Milk", 1f } }, glass.CurrentIngredientsInBowl);
+		Assert.True(RunUntilFlow("GO_TO_ADD_STRAW_RECIPE_STEP"));
 	}
 }
