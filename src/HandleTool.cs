@@ -28,8 +28,10 @@ public abstract class HandleTool : SubjectObserver, ITouchable
 
 			if(!m_IsEnabled && m_DraggableComponent != null)
 			{
-				// Disabling cancels touches in progress, so a drag cannot go on painting.
+				// Disabling cancels touches in progress and releases them (a cancelled touch sends no
+				// end), so a drag cannot go on painting.
 				m_DraggableComponent.getTouchHandler().CancelAllTouches();
+				OnTouchEnded(null);
 			}
 		}
 	}
@@ -134,8 +136,9 @@ public abstract class HandleTool : SubjectObserver, ITouchable
 	{
 		if (pause)
 		{
-			// Touches are cancelled on pause so a drag does not stay active after resume.
+			// Touches are cancelled and released on pause so a drag does not stay active after resume.
 			m_DraggableComponent.getTouchHandler().CancelAllTouches();
+			OnTouchEnded(null);
 		}
 	}
 }

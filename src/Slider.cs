@@ -95,12 +95,13 @@ public class Slider : Subject, ITouchable
 		tempPosition.x =  Mathf.Clamp(transform.position.x, m_StartBound.position.x, m_EndBound.position.x);
 		transform.position = tempPosition;
 		Vector3 wordlPosOfTouch = CameraManager.Instance.GUICamera.ScreenToWorldPoint(evt.position);
-		// Moving the finger more than m_CancelDistance away vertically cancels the drag, and the
-		// release then snaps back even if the slider is near the end.
+		// Moving the finger more than m_CancelDistance away vertically cancels the drag and releases
+		// it at once (a cancelled touch sends no end): it snaps back even if the slider is near the end.
 		if (Mathf.Abs(wordlPosOfTouch.y - transform.position.y) > m_CancelDistance)
 		{
 			m_IsCanceled = true;
 			m_DraggableComponent.getTouchHandler().CancelAllTouches();
+			OnTouchEnded(evt);
 		}
 	}
 	
