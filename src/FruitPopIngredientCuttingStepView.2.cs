@@ -428,7 +428,7 @@ public class FruitPopIngredientCuttingStepView<T> : RecipeStepView<T>, ITrayList
         {
             SendEvent(EVENT_ON_SLICING);
 
-            // The sequence's ON_SLICE_COMPLETED notification is what advances out of CUTTING.
+            // The sequence's SEQUENCE_FINISHED notification is what advances out of CUTTING.
             m_CuttingSequence.RegisterObserver(this);
             m_CuttingTool.gameObject.SetActive(true);
             m_CuttingSequence.SetTool(m_CuttingTool);

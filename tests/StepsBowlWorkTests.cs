@@ -104,20 +104,23 @@ public class StepsBowlWorkTests : GameTest
 		}
 	}
 
-	/// <summary>A fruit to cut with one horizontal slice from x -100 to 100 of the fruit, and the pieces that
-	/// fall from it.</summary>
+	/// <summary>A fruit to cut with two horizontal slices from x -100 to 100 of the fruit, at y 30 and -30,
+	/// and the pieces that fall from it.</summary>
 	private static void Fruit(string name)
 	{
 		GameObject fruit = Prefab("IngredientObject/Cuttable/" + name, typeof(SlicingSequence));
-		GameObject section = Child(fruit, "Slice", 0f, 0f, typeof(SliceSection));
-		SliceSection slice = section.GetComponent<SliceSection>();
-		slice.m_StartTip = Child(section, "Start", -100f, 0f).transform;
-		slice.m_EndTip = Child(section, "End", 100f, 0f).transform;
-		slice.m_LineLayer = Child(section, "Line", 0f, 0f, typeof(MeshRenderer)).GetComponent<Renderer>();
-		slice.m_DepthTransform = section.transform;
-		Set(slice, "m_IsHorizontal", true);
-		Child(section, "HintPath", 0f, 0f, typeof(iTweenPath)).GetComponent<iTweenPath>().nodes.AddRange(new Vector3[] { new Vector3(-100f, 0f, 0f), new Vector3(100f, 0f, 0f) });
-		fruit.GetComponent<SlicingSequence>().m_SliceSections.Add(slice);
+		foreach (float y in new float[] { 30f, -30f })
+		{
+			GameObject section = Child(fruit, "Slice", 0f, y, typeof(SliceSection));
+			SliceSection slice = section.GetComponent<SliceSection>();
+			slice.m_StartTip = Child(section, "Start", -100f, 0f).transform;
+			slice.m_EndTip = Child(section, "End", 100f, 0f).transform;
+			slice.m_LineLayer = Child(section, "Line", 0f, 0f, typeof(MeshRenderer)).GetComponent<Renderer>();
+			slice.m_DepthTransform = section.transform;
+			Set(slice, "m_IsHorizontal", true);
+			Child(section, "HintPath", 0f, 0f, typeof(iTweenPath)).GetComponent<iTweenPath>().nodes.AddRange(new Vector3[] { new Vector3(-100f, 0f, 0f), new Vector3(100f, 0f, 0f) });
+			fruit.GetComponent<SlicingSequence>().m_SliceSections.Add(slice);
+		}
 
 		GameObject pieces = Prefab("IngredientObject/Droppable/" + name, typeof(DroppableIngredient));
 		pieces.GetComponent<DroppableIngredient>().m_ParticleSystems = new List<ParticleSystem> { Child(pieces, "Pieces", 0f, 0f, typeof(ParticleSystem)).GetComponent<ParticleSystem>() };
@@ -475,10 +478,13 @@ public class StepsBowlWorkTests : GameTest
 		TapAt(100f, 0f);
 		Assert.Contains("Flow: CLOSE", Log);
 		Engine.Run(1f, 0.1f);
-		Drag(new Vector3(-100f, 100f, 0f), new Vector3(150f, 100f, 0f));
+		FruitPopMold mold = (FruitPopMold)RecipeManager.Instance.BowlsInRecipe["FruitPopMold"];
+		Drag(new Vector3(-100f, 130f, 0f), new Vector3(150f, 130f, 0f));
+		Engine.Run(2f, 0.1f);
+		Assert.Empty(mold.FruitLayers);
+		Drag(new Vector3(-100f, 70f, 0f), new Vector3(150f, 70f, 0f));
 		Engine.Run(4f, 0.1f);
 
-		FruitPopMold mold = (FruitPopMold)RecipeManager.Instance.BowlsInRecipe["FruitPopMold"];
 		Assert.Equal(new List<string> { "Strawberry" }, mold.FruitLayers);
 		Assert.True(((UIButton)Field(StepView, "m_NextButton")).gameObject.activeSelf);
 		Next();
@@ -573,10 +579,13 @@ public class StepsBowlWorkTests : GameTest
 		TapAt(-300f, -300f);
 		TapAt(100f, 0f);
 		Engine.Run(1f, 0.1f);
-		Drag(new Vector3(-100f, 100f, 0f), new Vector3(150f, 100f, 0f));
+		Bowl blender = (Bowl)RecipeManager.Instance.BowlsInRecipe["Blender"];
+		Drag(new Vector3(-100f, 130f, 0f), new Vector3(150f, 130f, 0f));
+		Engine.Run(2f, 0.1f);
+		Assert.Empty(blender.CurrentIngredientsInBowl);
+		Drag(new Vector3(-100f, 70f, 0f), new Vector3(150f, 70f, 0f));
 		Engine.Run(5f, 0.1f);
 
-		Bowl blender = (Bowl)RecipeManager.Instance.BowlsInRecipe["Blender"];
 		Assert.Equal(1f, blender.CurrentIngredientsInBowl["Banana"]);
 		Assert.True(((UIButton)Field(StepView, "m_NextButton")).gameObject.activeSelf);
 		Next();
