@@ -4,8 +4,10 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The steps that fill and work the bowl: each recipe is loaded from the start, moved to the step,
-/// and the step is played through the engine stand-in with the prefabs it needs.</summary>
+/// <summary>The steps that fill and work the bowl, each played from the start of a recipe as the player
+/// does: fruit cut and dropped in, a bowl dragged onto another and tilted to pour, the bellows of the oven
+/// and of the freezer tapped, the thermometer held, the pan sliced. Earlier steps of other kinds are passed
+/// with Next (or played where the bowl needs their content), with only the prefab parts they need.</summary>
 public class StepsBowlWorkTests : GameTest
 {
 	#region Prefabs
@@ -137,7 +139,7 @@ public class StepsBowlWorkTests : GameTest
 		anchors.m_CuttingBoardAnchor = Child(setup, "BoardAnchor", 0f, 0f).transform;
 		anchors.m_ToolAnchor = Child(setup, "ToolAnchor", 300f, 0f).transform;
 		anchors.m_IngredientAnchor = Child(setup, "FruitAnchor", 0f, 100f).transform;
-		prefab.GetComponent<View>().GetType().GetField("m_SceneSetups").SetValue(prefab.GetComponent<View>(), new SceneSetup[] { anchors });
+		Set(prefab.GetComponent<View>(), "m_SceneSetups", new SceneSetup[] { anchors });
 	}
 
 	/// <summary>An oven or bellows freezer: its bellows button at (0, -200), its meter and dessert anchor.</summary>
@@ -210,7 +212,6 @@ public class StepsBowlWorkTests : GameTest
 		Pouring(bowl);
 	}
 
-
 	/// <summary>The liquid a bowl pours with (tilted by its clips), over a wall of two segments from the
 	/// bowl's bottom to its right rim; it shows the whole bowl when full.</summary>
 	private static DynamicLiquidMixture Pouring(GameObject bowl)
@@ -267,7 +268,7 @@ public class StepsBowlWorkTests : GameTest
 		setup.m_IngredientPositioner = Child(setup.gameObject, "Positioner", 0f, 0f, typeof(IngredientPositioner)).GetComponent<IngredientPositioner>();
 		setup.m_BowlAnchor = Child(setup.gameObject, "BowlAnchor", 0f, 100f).transform;
 		setup.m_BowlAnchor.localScale = new Vector3(90f, 90f, 1f);
-		view.GetComponent<View>().GetType().GetField("m_SceneSetups").SetValue(view.GetComponent<View>(), new SceneSetup[] { setup });
+		Set(view.GetComponent<View>(), "m_SceneSetups", new SceneSetup[] { setup });
 		foreach (string name in names)
 		{
 			GameObject ingredient = Prefabs.Ingredient(name);
@@ -288,7 +289,6 @@ public class StepsBowlWorkTests : GameTest
 			Engine.Run(4f, 0.1f);
 		}
 	}
-
 
 	/// <summary>The shake from its start to its pour: the blender jar pours its liquid, the glass of the
 	/// glass step receives it; the base is chosen and dragged in the blender, the next steps passed with
@@ -357,7 +357,7 @@ public class StepsBowlWorkTests : GameTest
 		setup.m_BowlFromAnchor = Child(setup.gameObject, "FromAnchor", -250f, -100f).transform;
 		setup.m_BowlToAnchor = Child(setup.gameObject, "ToAnchor", 150f, -100f).transform;
 		setup.m_BowlFromAnchor.localScale = setup.m_BowlToAnchor.localScale = new Vector3(90f, 90f, 1f);
-		prefab.GetComponent<View>().GetType().GetField("m_SceneSetups").SetValue(prefab.GetComponent<View>(), new SceneSetup[] { setup });
+		Set(prefab.GetComponent<View>(), "m_SceneSetups", new SceneSetup[] { setup });
 	}
 
 	/// <summary>The clips of a bowl's tilt as authored: "in" turns the bowl to 90 degrees over its length,
@@ -552,11 +552,7 @@ public class StepsBowlWorkTests : GameTest
 		Touch(freezing.SelectedFreezer.m_Thermometer.transform.position);
 		Engine.Run(2.4f, 0.1f);
 		Touch(freezing.SelectedFreezer.m_Thermometer.transform.position, false);
-		for (int i = 0; i < 50 && !Log.Contains("Flow: GO_TO_MIVILIN_DIPPING_RECIPE_STEP"); i++)
-		{
-			Engine.Step(0.1f);
-		}
-		Assert.Contains("Flow: GO_TO_MIVILIN_DIPPING_RECIPE_STEP", Log);
+		Assert.True(RunUntilFlow("GO_TO_MIVILIN_DIPPING_RECIPE_STEP"));
 		Assert.True(AudioManager.Instance.IsSFXPlaying(success));
 	}
 
