@@ -538,7 +538,7 @@ public class StepsBowlTests : GameTest
 	}
 
 	[Fact]
-	public void MixingWithTheWhiskUntilMixedMovesOn()
+	public void MixingWithTheWhiskChosenFromTheMenuUntilMixedMovesOn()
 	{
 		Open("MivilinHouseCake", () =>
 		{
@@ -549,8 +549,11 @@ public class StepsBowlTests : GameTest
 		Next();
 		Next();
 		Next();
+		Assert.Contains("Flow: OPEN_APPLIANCE_MENU", Log);
 		ChooseAppliance("WhiskMixingTool");
 		MixingTool whisk = Find<MixingTool>();
+		Assert.Equal("WhiskMixingTool", RecipeManager.Instance.Recipe.SelectedAppliances["Mixer"]);
+		Assert.Null(Find<ApplianceMenu>());
 		ScalableMixture mixture = Find<ScalableMixture>();
 		Vector3 centre = whisk.transform.position;
 		Assert.True(whisk.IsInsideBowl);
