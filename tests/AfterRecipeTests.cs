@@ -10,12 +10,6 @@ using Xunit;
 /// the final recipe card and the album, sharing, telemetry and low-end devices.</summary>
 public class AfterRecipeTests : GameTest
 {
-	/// <summary>The special orders are read anew, as at a start of the program (they are kept in a plain singleton).</summary>
-	public AfterRecipeTests()
-	{
-		typeof(SpecialOrderManager).GetField("m_Instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-	}
-
 	#region prefabs
 	/// <summary>Authors a component's inspector references as the editor would: each empty public field of a component
 	/// type gets a child holding that component (a touchable one with its collider; its own fields authored in turn),
