@@ -111,7 +111,7 @@ public class AfterRecipeTests : GameTest
 	private static void Anchor(Transform parent, string type)
 	{
 		RecipeItemAnchor anchor = Part(type + "Anchor", parent, 0f, 0f, typeof(RecipeItemAnchor)).GetComponent<RecipeItemAnchor>();
-		typeof(RecipeItemAnchor).GetField("m_AnchorType", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(anchor, type);
+		Set(anchor, "m_AnchorType", type);
 	}
 
 	/// <summary>A confetti maker over the screen, with one confetti piece and one colour.</summary>
@@ -187,12 +187,8 @@ public class AfterRecipeTests : GameTest
 			{
 				continue;
 			}
-			GameObject prefab = new GameObject(type.Name);
-			prefab.SetActive(false);
-			View view = (View)prefab.AddComponent(type);
-			UIButton next = Touchable("Next", prefab.transform, 450f, -330f, typeof(UIButton)).GetComponent<UIButton>();
-			next.m_UIButtonID = 100;
-			type.GetField("m_NextButton").SetValue(view, next);
+			GameObject prefab = Prefabs.StepView(type);
+			View view = prefab.GetComponent<View>();
 			PropertyInfo setupProperty = type.GetProperty("CustomSceneSetup", BindingFlags.Instance | BindingFlags.NonPublic);
 			if (setupProperty != null)
 			{

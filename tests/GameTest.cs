@@ -90,12 +90,24 @@ public abstract class GameTest : EngineTest
 
 	protected static object Field(object target, string name)
 	{
+		return FieldInfo(target, name).GetValue(target);
+	}
+
+	/// <summary>Sets a field as the inspector would.</summary>
+	protected static void Set(object target, string name, object value)
+	{
+		FieldInfo(target, name).SetValue(target, value);
+	}
+
+	/// <summary>The field of that name, public or not, on the target's class or one of its bases.</summary>
+	private static FieldInfo FieldInfo(object target, string name)
+	{
 		Type type = target.GetType();
 		while (type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) == null)
 		{
 			type = type.BaseType;
 		}
-		return type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
+		return type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 	}
 
 	/// <summary>A touch, held for a frame, at a world position seen through the 1024 x 768 main camera.</summary>

@@ -33,18 +33,25 @@ public static class Prefabs
 			Type type = view.Attribute("class") == null ? null : typeof(FlowManager).Assembly.GetType(view.Attribute("class"));
 			if (type != null && type.GetField("m_NextButton") != null)
 			{
-				GameObject prefab = new GameObject(type.Name);
-				prefab.SetActive(false);
-				prefab.AddComponent(type);
-				GameObject next = new GameObject("Next", typeof(BoxCollider), typeof(UIButton));
-				next.transform.parent = prefab.transform;
-				next.transform.position = new Vector3(450f, -330f, 0f);
-				next.transform.localScale = new Vector3(90f, 90f, 1f);
-				next.GetComponent<UIButton>().m_UIButtonID = 100;
-				type.GetField("m_NextButton").SetValue(prefab.GetComponent<View>(), next.GetComponent<UIButton>());
-				Engine.RegisterPrefab("Views/" + type.Name, prefab);
+				Engine.RegisterPrefab("Views/" + type.Name, StepView(type));
 			}
 		}
+	}
+
+	/// <summary>A step view's prefab, not registered: the view's class and its Next button (id 100) at the
+	/// bottom right.</summary>
+	public static GameObject StepView(Type type)
+	{
+		GameObject prefab = new GameObject(type.Name);
+		prefab.SetActive(false);
+		prefab.AddComponent(type);
+		GameObject next = new GameObject("Next", typeof(BoxCollider), typeof(UIButton));
+		next.transform.parent = prefab.transform;
+		next.transform.position = new Vector3(450f, -330f, 0f);
+		next.transform.localScale = new Vector3(90f, 90f, 1f);
+		next.GetComponent<UIButton>().m_UIButtonID = 100;
+		type.GetField("m_NextButton").SetValue(prefab.GetComponent<View>(), next.GetComponent<UIButton>());
+		return prefab;
 	}
 
 	/// <summary>Every ingredient of the catalogue, as a plain IngredientObject.</summary>

@@ -12,7 +12,6 @@ using Xunit;
 public class StepsBowlTests : GameTest
 {
 	#region Prefabs
-	private const BindingFlags FIELDS = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
 	/// <summary>Loads the recipe as OpenRecipe does, with the test's prefabs registered over the plain ones.</summary>
 	private void Open(string recipe, Action prefabs)
@@ -23,17 +22,6 @@ public class StepsBowlTests : GameTest
 		StartGame();
 		RecipeManager.Instance.LoadRecipe(recipe);
 		Engine.Run(4f, 0.1f);
-	}
-
-	/// <summary>Sets a field as the inspector would.</summary>
-	private static void Set(object target, string name, object value)
-	{
-		Type type = target.GetType();
-		while (type.GetField(name, FIELDS) == null)
-		{
-			type = type.BaseType;
-		}
-		type.GetField(name, FIELDS).SetValue(target, value);
 	}
 
 	private static GameObject Prefab(string path, params Type[] components)

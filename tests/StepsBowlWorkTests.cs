@@ -38,24 +38,11 @@ public class StepsBowlWorkTests : GameTest
 		return child;
 	}
 
-	private static void Set(object target, string field, object value)
-	{
-		Type type = target.GetType();
-		while (type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) == null)
-		{
-			type = type.BaseType;
-		}
-		type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
-	}
-
 	/// <summary>A step view with its Next button (id 100), as Prefabs.RegisterStepViews makes it.</summary>
 	private static GameObject StepViewPrefab(Type view)
 	{
-		GameObject prefab = Prefab("Views/" + view.Name, view);
-		GameObject next = Child(prefab, "Next", 450f, -330f, typeof(BoxCollider), typeof(UIButton));
-		next.transform.localScale = new Vector3(90f, 90f, 1f);
-		next.GetComponent<UIButton>().m_UIButtonID = 100;
-		view.GetField("m_NextButton").SetValue(prefab.GetComponent<View>(), next.GetComponent<UIButton>());
+		GameObject prefab = Prefabs.StepView(view);
+		Engine.RegisterPrefab("Views/" + view.Name, prefab);
 		return prefab;
 	}
 

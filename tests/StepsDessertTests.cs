@@ -50,11 +50,8 @@ public class StepsDessertTests : GameTest
 	/// <summary>A step view's prefab: its Next button (id 100) and a child at its origin for each anchor field.</summary>
 	private GameObject StepViewPrefab(Type type)
 	{
-		GameObject prefab = Prefab(type.Name, type);
+		GameObject prefab = Prefabs.StepView(type);
 		View view = prefab.GetComponent<View>();
-		UIButton next = Child(prefab, "Next", 450f, -330f, 90f, typeof(BoxCollider), typeof(UIButton)).GetComponent<UIButton>();
-		next.m_UIButtonID = 100;
-		type.GetField("m_NextButton").SetValue(view, next);
 		foreach (FieldInfo field in type.GetFields())
 		{
 			if (field.FieldType == typeof(Transform) && field.GetValue(view) == null)
@@ -471,7 +468,7 @@ public class StepsDessertTests : GameTest
 	private static void Anchor(GameObject item, string name, string type, float x, float y)
 	{
 		RecipeItemAnchor anchor = Child(item, name, x, y, 0.1f, typeof(RecipeItemAnchor)).GetComponent<RecipeItemAnchor>();
-		typeof(RecipeItemAnchor).GetField("m_AnchorType", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(anchor, type);
+		Set(anchor, "m_AnchorType", type);
 	}
 
 	[Fact]

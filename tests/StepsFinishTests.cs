@@ -44,12 +44,7 @@ public class StepsFinishTests : GameTest
 	/// <summary>A step view's prefab (its class and its Next button, id 100) with a scene setup of the given type.</summary>
 	private static GameObject StepViewPrefab(Type viewType, Type setupType = null)
 	{
-		GameObject prefab = new GameObject(viewType.Name);
-		prefab.SetActive(false);
-		prefab.AddComponent(viewType);
-		UIButton next = Child(prefab, "Next", 450f, -330f, typeof(UIButton)).GetComponent<UIButton>();
-		next.m_UIButtonID = 100;
-		viewType.GetField("m_NextButton").SetValue(prefab.GetComponent<View>(), next);
+		GameObject prefab = Prefabs.StepView(viewType);
 		if (setupType != null)
 		{
 			SceneSetup setup = (SceneSetup)Child(prefab, setupType.Name, 0f, 0f).AddComponent(setupType);
@@ -222,7 +217,7 @@ public class StepsFinishTests : GameTest
 
 		view = StepViewPrefab(typeof(AddGlassStepView), typeof(AddToAnchorsSceneSetup));
 		RecipeItemAnchor glassAnchor = Child(view, "GlassAnchor", 0f, 0f, typeof(RecipeItemAnchor)).GetComponent<RecipeItemAnchor>();
-		typeof(RecipeItemAnchor).GetField("m_AnchorType", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(glassAnchor, "Glass");
+		Set(glassAnchor, "m_AnchorType", "Glass");
 		RegisterView(view);
 
 		view = StepViewPrefab(typeof(PayoffStepView), typeof(PayoffSceneSetup));
