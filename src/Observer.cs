@@ -32,16 +32,20 @@ public class Observer : MonoBehaviour, IObserver
 
 	protected virtual void OnDestroy()
 	{
-		m_SubjectsList.AddRange(m_OtherSubjects);
-		foreach (ISubject subject in m_SubjectsList)
+		Unregister(m_SubjectsList);
+		Unregister(m_OtherSubjects);
+	}
+
+	private void Unregister(List<ISubject> subjects)
+	{
+		foreach (ISubject subject in subjects)
 		{
 			if ((MonoBehaviour)subject != null)
 			{
 				subject.UnregisterObserver(this);
 			}
 		}
-		m_SubjectsList.Clear();
-		m_OtherSubjects.Clear();
+		subjects.Clear();
 	}
 	#endregion
 
