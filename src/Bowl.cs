@@ -132,14 +132,15 @@ public class Bowl : GenericBowl
 
 		float liquidRatio = GetFillRatio(BakingEnums.eIngredientCategory.LIQUID);
 		float solidRatio = GetFillRatio(BakingEnums.eIngredientCategory.SOLID);
-		ContentController.UpdateContentAverageTint(liquidRatio, solidRatio, GetAverageTint());
+		Color averageTint = GetAverageTint();
+		ContentController.UpdateContentAverageTint(liquidRatio, solidRatio, averageTint);
 
 		// The mixture the bowl pours with (its transfer controller's), when it is not one of the
 		// content parts (a mixing bowl's), follows the same fill.
 		DynamicMixture pouring = GetComponentInChildren<DynamicMixture>();
 		if (pouring != null && !ContentController.m_BowlContents.Contains(pouring))
 		{
-			pouring.UpdateContentAverageTint(liquidRatio, solidRatio, GetAverageTint());
+			pouring.UpdateContentAverageTint(liquidRatio, solidRatio, averageTint);
 		}
 	}
 	#endregion
