@@ -423,6 +423,7 @@ public class AfterRecipeTests : GameTest
 		Assert.Equal(1024, RecipeManager.Instance.RecipePhoto.height);
 		Assert.True(card.m_ExitButton.gameObject.activeSelf);
 		Assert.False(card.m_FacebookButton.gameObject.activeSelf);
+		Assert.True(PausePanelController.Instance.IsHidden());
 
 		string album = Path.Combine(Application.persistentDataPath, "Gallery");
 		Assert.True(File.Exists(Path.Combine(album, "GalleryItem_0.png")));

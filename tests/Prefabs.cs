@@ -45,13 +45,36 @@ public static class Prefabs
 		GameObject prefab = new GameObject(type.Name);
 		prefab.SetActive(false);
 		prefab.AddComponent(type);
-		GameObject next = new GameObject("Next", typeof(BoxCollider), typeof(UIButton));
-		next.transform.parent = prefab.transform;
-		next.transform.position = new Vector3(450f, -330f, 0f);
-		next.transform.localScale = new Vector3(90f, 90f, 1f);
-		next.GetComponent<UIButton>().m_UIButtonID = 100;
-		type.GetField("m_NextButton").SetValue(prefab.GetComponent<View>(), next.GetComponent<UIButton>());
+		type.GetField("m_NextButton").SetValue(prefab.GetComponent<View>(), Button("Next", prefab, 450f, -330f, 100));
 		return prefab;
+	}
+
+	/// <summary>The pause panel, its button at the top left, and the pause menu with its resume, back and quit
+	/// buttons (ids 0 to 2) in a row.</summary>
+	public static void RegisterPauseMenu()
+	{
+		GameObject panel = new GameObject("PausePanelController");
+		panel.SetActive(false);
+		panel.AddComponent<PausePanelController>().m_PauseButton = Button("Pause", panel, -450f, 330f, 0);
+		Engine.RegisterPrefab("Managers/PausePanelController", panel);
+		GameObject menu = new GameObject("PauseMenu");
+		menu.SetActive(false);
+		menu.AddComponent<PauseMenu>();
+		for (int id = 0; id < 3; ++id)
+		{
+			Button("Button" + id, menu, -200f + id * 200f, 0f, id);
+		}
+		Engine.RegisterPrefab("Views/PauseMenu", menu);
+	}
+
+	private static UIButton Button(string name, GameObject parent, float x, float y, int id)
+	{
+		GameObject button = new GameObject(name, typeof(BoxCollider), typeof(UIButton));
+		button.transform.parent = parent.transform;
+		button.transform.position = new Vector3(x, y, 0f);
+		button.transform.localScale = new Vector3(90f, 90f, 1f);
+		button.GetComponent<UIButton>().m_UIButtonID = id;
+		return button.GetComponent<UIButton>();
 	}
 
 	/// <summary>Every ingredient of the catalogue, as a plain IngredientObject.</summary>

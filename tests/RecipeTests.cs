@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -59,35 +58,6 @@ public class RecipeTests : GameTest
 		Assert.Equal(0, recipes.CurrentRecipeStepIndex);
 		Assert.Equal(View.eStateId.OPENED, StepView.State);
 		Assert.IsType<AddIngredientsStepView>(StepView);
-	}
-
-	/// <summary>A popup over the step (as the pause menu is) returning the player's choice of navigation.</summary>
-	private static void ReturnFromPopup(string navigation)
-	{
-		FlowManager.Instance.TriggerAction("GO_TO_PHOTO_LIBRARY_POPUP");
-		Engine.Run(0.3f, 0.1f);
-		FlowManager.Instance.TriggerAction("CLOSE", new Dictionary<string, object> { { "STEP_NAVIGATION_KEY", navigation } });
-		Engine.Run(6f, 0.1f);
-	}
-
-	[Fact]
-	public void StepsGoNextBackAndQuitToTheMainMenu()
-	{
-		OpenRecipe("MivilinHouseCake");
-		Next();
-		Assert.Equal(1, RecipeManager.Instance.CurrentRecipeStepIndex);
-		Assert.Equal("AddWetIngredients", RecipeManager.Instance.GetCurrentRecipeStep().StepNickName);
-		Assert.Equal(View.eStateId.OPENED, StepView.State);
-
-		ReturnFromPopup("PREVIOUS_STEP");
-		Assert.Equal(0, RecipeManager.Instance.CurrentRecipeStepIndex);
-		Assert.Equal(View.eStateId.OPENED, StepView.State);
-
-		ReturnFromPopup("QUIT_STEP");
-		Assert.Contains("Flow: GO_TO_MAIN_MENU", Log.Substring(Log.IndexOf("GO_TO_ADD_INGREDIENTS")));
-		Assert.Equal(View.eStateId.OPENED, Find<MainMenuView>().State);
-		Assert.Null(RecipeManager.Instance.Recipe);
-		Assert.Null(StepView);
 	}
 
 	[Fact]

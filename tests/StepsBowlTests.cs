@@ -449,6 +449,60 @@ public class StepsBowlTests : GameTest
 		Assert.Equal(2, FlowCount("GO_TO_ADD_INGREDIENTS_RECIPE_STEP"));
 	}
 
+	/// <summary>Taps the pause panel's button, then the pause menu's button of that id (resume, back, quit).</summary>
+	private static void Pause(int choice = -1)
+	{
+		Tap(PausePanelController.Instance.m_PauseButton);
+		Engine.Run(0.5f, 0.1f);
+		if (choice >= 0)
+		{
+			Tap(Array.Find(Find<PauseMenu>().GetComponentsInChildren<UIButton>(), button => button.m_UIButtonID == choice));
+			Engine.Run(6f, 0.1f);
+		}
+	}
+
+	[Fact]
+	public void StepsGoNextBackAndQuitToTheMainMenu()
+	{
+		Open("MivilinHouseCake", () =>
+		{
+			Prefabs.RegisterPauseMenu();
+			RegisterBowl("Bowl");
+			RegisterAddIngredientsScene("AddIngredientsStepView");
+			RegisterPouredIngredient("Flour");
+		});
+		View view = StepView;
+		Bowl bowl = (Bowl)Field(view, "m_Bowl");
+		Assert.True(PausePanelController.Instance.m_PauseButton.gameObject.activeInHierarchy);
+
+		Drag(GameObject.Find("Flour(Clone)").transform.position, bowl.transform.position);
+		Pause();
+		Assert.True(PauseManager.Instance.IsPaused);
+		Assert.Equal(View.eStateId.FOCUS_LOST, view.State);
+		Engine.Run(4f, 0.1f);
+		Assert.Empty(bowl.CurrentIngredientsInBowl);
+
+		Tap(Find<PauseMenu>().GetComponentInChildren<UIButton>());
+		Engine.Run(4f, 0.1f);
+		Assert.False(PauseManager.Instance.IsPaused);
+		Assert.Null(Find<PauseMenu>());
+		Assert.Equal(View.eStateId.OPENED, view.State);
+		Assert.Equal(new[] { "Flour" }, bowl.CurrentIngredientsInBowl.Keys);
+
+		Next();
+		Assert.Equal("AddWetIngredients", RecipeManager.Instance.GetCurrentRecipeStep().StepNickName);
+		Pause(1);
+		Assert.Equal(0, RecipeManager.Instance.CurrentRecipeStepIndex);
+		Assert.Equal(View.eStateId.OPENED, StepView.State);
+
+		Pause(2);
+		Assert.Contains("Flow: GO_TO_MAIN_MENU", Log.Substring(Log.IndexOf("GO_TO_ADD_INGREDIENTS")));
+		Assert.Equal(View.eStateId.OPENED, Find<MainMenuView>().State);
+		Assert.Null(RecipeManager.Instance.Recipe);
+		Assert.Null(StepView);
+		Assert.False(PausePanelController.Instance.m_PauseButton.gameObject.activeInHierarchy);
+	}
+
 	[Fact]
 	public void FoodColoringDropsTheLastChosenColourIntoTheBowl()
 	{

@@ -96,7 +96,7 @@ namespace UnityEngine
 			return c;
 		}
 
-		internal Component GetComponent(Type type)
+		public Component GetComponent(Type type)
 		{
 			foreach (Component c in m_Components)
 			{
