@@ -302,14 +302,16 @@ public class AddIngredientsStepView<T> : RecipeStepView<T> where T : AddIngredie
 
     protected override void OnDisplayCompleted()
     {
-        base.OnDisplayCompleted();
-        // Clears tips left over from earlier steps before registering this step's ingredients.
+        // Clears tips left over from earlier steps before registering this step's ingredients,
+        // which the step starts once its base has opened it.
         InactivityManager.Instance.ClearList();
 
         foreach (IngredientObject ingredient in m_IngredientObjects)
         {
             InactivityManager.Instance.AddInactivityObject(ingredient.gameObject);
         }
+
+        base.OnDisplayCompleted();
     }
 
     protected override void StartClosingSequence()

@@ -225,15 +225,15 @@ public class ChooseIngredientStepView<T> : RecipeStepView<T> where T : ChooseIng
 
     protected override void OnDisplayCompleted()
     {
-        base.OnDisplayCompleted();
-
-        // Register all ingredients to the inactivity manager
+        // Register all ingredients to the inactivity manager before the step starts them
         InactivityManager.Instance.ClearList();
         // The list is cleared first so objects from an earlier step don't get tips.
         foreach (IngredientObject ingredientObject in m_IngredientObjects)
         {
             InactivityManager.Instance.AddInactivityObject(ingredientObject.gameObject);
         }
+
+        base.OnDisplayCompleted();
     }
 
     protected override void OnStepStarted()

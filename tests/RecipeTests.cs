@@ -1,8 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Choosing, loading and moving through a recipe: the main menu's cards and order book, the recipe's
-/// items and totals, the steps' navigation and actions, the appliance menu, and the special orders.</summary>
+/// <summary>Choosing and loading a recipe: the main menu's cards and order book, the recipe's items and totals,
+/// and the special orders.</summary>
 public class RecipeTests : GameTest
 {
 	private static MainMenuItemManager RegisterMainMenu(params string[] recipes)

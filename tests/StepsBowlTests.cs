@@ -8,7 +8,8 @@ using Xunit;
 /// does: ingredients dragged, tapped and poured in, food colouring dropped, an ingredient chosen, items put
 /// on anchors (stick, glass, straw), the bowl mixed and the blender run. The scenes put the ingredients in
 /// a row at the bottom (y -250), the bowl above them and the trays at the bottom left; earlier steps of
-/// other kinds are passed with Next, with only the prefab parts they need to open and close.</summary>
+/// other kinds are passed with Next, with only the prefab parts they need to open and close. Also the pause
+/// menu over a step and the idle hints of the first steps.</summary>
 public class StepsBowlTests : GameTest
 {
 	#region Prefabs
@@ -618,26 +619,45 @@ public class StepsBowlTests : GameTest
 		Assert.True(RunUntilFlow("GO_TO_GREASE_RECIPE_STEP"));
 	}
 
+	/// <summary>The shake's first two steps: the blender, the four bases to choose from in a row, the scene where
+	/// the chosen one is added.</summary>
+	private static void RegisterChooseIngredientScenes()
+	{
+		RegisterBlender("Bowl");
+		ChooseIngredientSceneSetup scene = Scene<ChooseIngredientSceneSetup>("ChooseIngredientStepView");
+		scene.m_IngredientAnchors = new List<Transform>();
+		for (int i = 0; i < 4; ++i)
+		{
+			scene.m_IngredientAnchors.Add(Child(scene.gameObject, "IngredientAnchor" + i, -300f + i * 200f, -200f, 90f));
+		}
+		scene.m_BowlAnchor = Child(scene.gameObject, "BowlAnchor", 0f, 150f, 250f);
+		RegisterAddIngredientsScene("AddIngredientsStepView");
+		foreach (string name in new[] { "Milk", "Yogurt", "OrangeJuice", "AppleJuice" })
+		{
+			RegisterPouredIngredient(name);
+		}
+	}
+
+	private static IngredientObject ChooseIngredient(string name)
+	{
+		return ((List<IngredientObject>)Field(StepView, "m_IngredientObjects")).Find(ingredient => ingredient.IngredientType == name);
+	}
+
+	/// <summary>Whether an idle hint shakes an object within the given seconds.</summary>
+	private static bool Shakes(float seconds)
+	{
+		for (float time = 0f; time < seconds && !iTween.tweens.Contains("Inactivity"); time += 0.1f)
+		{
+			Engine.Step(0.1f);
+		}
+		return iTween.tweens.Contains("Inactivity");
+	}
+
 	[Fact]
 	public void ChooseIngredientCarriesTheTappedOneIntoTheNextStep()
 	{
-		Open("MivilinShake", () =>
-		{
-			RegisterBlender("Bowl");
-			ChooseIngredientSceneSetup scene = Scene<ChooseIngredientSceneSetup>("ChooseIngredientStepView");
-			scene.m_IngredientAnchors = new List<Transform>();
-			for (int i = 0; i < 4; ++i)
-			{
-				scene.m_IngredientAnchors.Add(Child(scene.gameObject, "IngredientAnchor" + i, -300f + i * 200f, -200f, 90f));
-			}
-			scene.m_BowlAnchor = Child(scene.gameObject, "BowlAnchor", 0f, 150f, 250f);
-			RegisterAddIngredientsScene("AddIngredientsStepView");
-			foreach (string name in new[] { "Milk", "Yogurt", "OrangeJuice", "AppleJuice" })
-			{
-				RegisterPouredIngredient(name);
-			}
-		});
-		IngredientObject yogurt = ((List<IngredientObject>)Field(StepView, "m_IngredientObjects")).Find(ingredient => ingredient.IngredientType == "Yogurt");
+		Open("MivilinShake", RegisterChooseIngredientScenes);
+		IngredientObject yogurt = ChooseIngredient("Yogurt");
 
 		Tap(yogurt);
 		Engine.Run(6f, 0.1f);
@@ -648,6 +668,22 @@ public class StepsBowlTests : GameTest
 		Assert.Equal("Yogurt", ((RecipeIngredient)RecipeManager.Instance.GetCurrentRecipeStep().StepParameters["Ingredient"]).IngredientType);
 		Assert.Equal(new List<IngredientObject> { yogurt }, (List<IngredientObject>)Field(view, "m_IngredientObjects"));
 		Assert.Equal(new Vector3(0f, -250f, 0f), yogurt.transform.position);
+	}
+
+	[Fact]
+	public void IdleHintsStartWithTheChooseAndAddIngredientsStepsUntilADrag()
+	{
+		Open("MivilinShake", RegisterChooseIngredientScenes);
+		Assert.True(Shakes(6f));
+		IngredientObject yogurt = ChooseIngredient("Yogurt");
+		Tap(yogurt);
+		Engine.Run(6f, 0.1f);
+		Assert.IsType<AddIngredientsStepView>(StepView);
+
+		Assert.True(Shakes(6f));
+		Touch(yogurt.transform.position);
+		Touch(yogurt.transform.position + new Vector3(0f, 100f, 0f));
+		Assert.False(Shakes(6f));
 	}
 
 	[Fact]
