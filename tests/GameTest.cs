@@ -47,14 +47,19 @@ public abstract class GameTest : EngineTest
 	}
 
 	/// <summary>Starts the game with a view prefab for each step view of the flow (holding its Next button) and
-	/// the catalogue's ingredients, and loads the recipe as the main menu does: its first step opens.</summary>
-	protected void OpenRecipe(string recipe)
+	/// the catalogue's ingredients, with the test's own prefabs registered over them, and loads the recipe as the
+	/// main menu does: its first step opens within the given seconds.</summary>
+	protected void OpenRecipe(string recipe, Action prefabs = null, float seconds = 1f)
 	{
 		Prefabs.RegisterStepViews();
 		Prefabs.RegisterIngredients();
+		if (prefabs != null)
+		{
+			prefabs();
+		}
 		StartGame();
 		RecipeManager.Instance.LoadRecipe(recipe);
-		Engine.Run(1f, 0.1f);
+		Engine.Run(seconds, 0.1f);
 	}
 
 	/// <summary>The open step's view: the view below the popups.</summary>

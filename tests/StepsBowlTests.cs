@@ -14,15 +14,10 @@ public class StepsBowlTests : GameTest
 {
 	#region Prefabs
 
-	/// <summary>Loads the recipe as OpenRecipe does, with the test's prefabs registered over the plain ones.</summary>
+	/// <summary>OpenRecipe with the test's prefabs, the first step given 4 s to open.</summary>
 	private void Open(string recipe, Action prefabs)
 	{
-		Prefabs.RegisterStepViews();
-		Prefabs.RegisterIngredients();
-		prefabs();
-		StartGame();
-		RecipeManager.Instance.LoadRecipe(recipe);
-		Engine.Run(4f, 0.1f);
+		OpenRecipe(recipe, prefabs, 4f);
 	}
 
 	private static GameObject Prefab(string path, params Type[] components)

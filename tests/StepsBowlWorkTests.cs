@@ -407,16 +407,10 @@ public class StepsBowlWorkTests : GameTest
 	#endregion
 
 	#region Player
-	/// <summary>Starts the game with the step views, the catalogue and the given prefabs, and loads the
-	/// recipe: its first step opens.</summary>
+	/// <summary>OpenRecipe with the test's prefabs, the first step given 2 s to open.</summary>
 	private void Open(string recipe, Action prefabs)
 	{
-		Prefabs.RegisterStepViews();
-		Prefabs.RegisterIngredients();
-		prefabs();
-		StartGame();
-		RecipeManager.Instance.LoadRecipe(recipe);
-		Engine.Run(2f, 0.1f);
+		OpenRecipe(recipe, prefabs, 2f);
 	}
 
 	private static void TapAt(float x, float y)
