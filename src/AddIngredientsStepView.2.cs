@@ -338,6 +338,7 @@ public class AddIngredientsStepView<T> : RecipeStepView<T> where T : AddIngredie
         RemoveIngredientsFromBowl();
         RemoveParameterIngredients();
         ResetIngredientsQuantities();
+        m_IngredientsHidden = 0;
     }
 
     protected virtual void OnIngredientAnimationOver(IngredientObject ingredientObject)
