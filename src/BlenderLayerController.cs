@@ -93,7 +93,12 @@ public class BlenderLayerController : MonoBehaviour
 			return true;
 		}
 
-		// Assumes at least one layer; with an empty list this throws.
+		// With no layers the new one starts at the min anchor.
+		if (m_Layers.Count == 0)
+		{
+			return m_MinLayer.position.y + layerHeight > m_MaxLayer.transform.position.y;
+		}
+
 		BlenderLayer lastLayer = m_Layers[m_Layers.Count - 1];
 		// Top edge is the world y plus half the collider height and its centre offset.
 		float layerTop = lastLayer.transform.position.y
