@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Security;
+using System.Globalization;
 
 /// <summary>
 /// Serialize data related to a bowl transfer.
@@ -119,27 +120,27 @@ public class BowlTransferRecipeStep : RecipeStep
             if(child.Attributes.ContainsKey(TRANSFER_PERCENTAGE_ATTRIBUTE_KEY))
             {
                 string percentage       = child.Attribute(TRANSFER_PERCENTAGE_ATTRIBUTE_KEY);
-                // float.Parse uses the current culture and throws on malformed text, which aborts
+                // float.Parse uses the invariant culture and throws on malformed text, which aborts
                 // the rest of the load.
-                m_TransferPercentage    = float.Parse(percentage);
+                m_TransferPercentage    = float.Parse(percentage, CultureInfo.InvariantCulture);
             }
 
             if(child.Attributes.ContainsKey(BOWL_TO_BEFORE_FILL_KEY))
             {
                 string filling      = child.Attribute(BOWL_TO_BEFORE_FILL_KEY);
-                m_BowlTo_BeforeFill = float.Parse(filling);
+                m_BowlTo_BeforeFill = float.Parse(filling, CultureInfo.InvariantCulture);
             }
 
             if(child.Attributes.ContainsKey(BOWL_FROM_BEFORE_FILL_KEY))
             {
                 string filling = child.Attribute(BOWL_FROM_BEFORE_FILL_KEY);
-                m_BowlFrom_BeforeFill   = float.Parse(filling);
+                m_BowlFrom_BeforeFill   = float.Parse(filling, CultureInfo.InvariantCulture);
             }
 
             if(child.Attributes.ContainsKey(BOWL_TO_AFTER_FILL_KEY))
             {
                 string filling      = child.Attribute(BOWL_TO_AFTER_FILL_KEY);
-                m_BowlTo_AfterFill  = float.Parse(filling);
+                m_BowlTo_AfterFill  = float.Parse(filling, CultureInfo.InvariantCulture);
             }
         }
 
