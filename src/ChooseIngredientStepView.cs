@@ -99,6 +99,16 @@ public class ChooseIngredientStepView<T> : RecipeStepView<T> where T : ChooseIng
                 m_Bowl = RecipeManager.Instance.BowlsInRecipe[RecipeManager.Instance.GetCurrentRecipeStep().RecipeStepBowl(string.Empty)] as Bowl;
             }
 
+            // Drop the ingredients of an earlier load; the chosen one belongs to PersistantIngredients.
+            foreach (IngredientObject oldIngredient in m_IngredientObjects)
+            {
+                if (oldIngredient != null && oldIngredient != m_ChoosenIngredient)
+                {
+                    Destroy(oldIngredient.gameObject);
+                }
+            }
+            m_IngredientObjects.Clear();
+
             foreach (string ingredientType in m_RecipeStep.ToChooseIngredientsList.Keys)
             {
                 // Objects are added in key order, and a selector's m_UIButtonID indexes this list,
