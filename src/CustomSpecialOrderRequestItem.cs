@@ -70,7 +70,7 @@ public class CustomSpecialOrderRequestItem : SpecialOrderRequestItem
 
                 ActivateColoringItem(m_CakePopStickColouring, stickRequestValue, cellSize);
             }
-            else if (requestValue.Contains(JUICE_REQUEST_TYPE))
+            else if (requestType.Contains(JUICE_REQUEST_TYPE))
             {
                 // m_RequestIcon is reassigned before the base call so the base update works on the
                 // icon shown here.
