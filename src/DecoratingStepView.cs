@@ -78,10 +78,13 @@ public class DecoratingStepView<T> : RecipeStepView<T>, ITrayListener where T : 
 		
 		// Stickers kept on the dessert from an earlier visit are moved back onto the stage and
 		// made draggable again.
-		m_DessertStickerContainer = m_DecoratingTarget.DecorativeAnchor.transform;
+		if(m_DecoratingTarget != null)
+		{
+			m_DessertStickerContainer = m_DecoratingTarget.DecorativeAnchor.transform;
+		}
 		
 		// Need to transfer old stickers to this object
-		if(CustomSceneSetup != null)
+		if(CustomSceneSetup != null && m_DessertStickerContainer != null)
 		{
 			StickerOnStageManager stickerOnStageManager = CustomSceneSetup.m_OnStageManager;
 			if(stickerOnStageManager != null)
