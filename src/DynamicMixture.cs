@@ -300,7 +300,7 @@ public class DynamicMixture : BowlContent, IPouring
 
     /// <summary>
     /// Collapses collider points into segments, merging consecutive steps whose slopes differ by at
-    /// most UNIQUE_SLOPE_DIFFERENCE_PERMITTED; near-vertical steps count as slope 0.
+    /// most UNIQUE_SLOPE_DIFFERENCE_PERMITTED; near-vertical steps count as infinite slope.
     /// </summary>
     protected virtual List<Line> RetrieveUniqueSegments(EdgeCollider2D path)
     {
@@ -312,7 +312,7 @@ public class DynamicMixture : BowlContent, IPouring
         for (int i = 0; i < path.pointCount - 1; i++)
         {
             float dx = Mathf.Abs(path.points[i + 1].x - path.points[i].x) < UNIQUE_SLOPE_DIFFERENCE_PERMITTED ? 0f : path.points[i + 1].x - path.points[i].x;
-            float currentSlope = dx != 0f ? (path.points[i + 1].y - path.points[i].y) / dx : 0f;
+            float currentSlope = dx != 0f ? (path.points[i + 1].y - path.points[i].y) / dx : float.PositiveInfinity;
 
             if (startUniqueSide >= 0)
             {
@@ -435,7 +435,7 @@ public class DynamicMixture : BowlContent, IPouring
         m_PouringAnimation[m_PouringInAnimation].speed = 1.0f;
         // Ratio drains per second at the reciprocal of the animation length minus the threshold;
         // the product with 1.0 binds before the subtraction.
-        m_CurrentMixRatio = Mathf.Clamp01(m_CurrentMixRatio - Time.deltaTime / (m_PouringAnimation[m_PouringInAnimation].length * 1.0f - m_FillLiquidTreshold));
+        m_CurrentMixRatio = Mathf.Max(m_MinimumMixtureRatio, Mathf.Clamp01(m_CurrentMixRatio - Time.deltaTime / (m_PouringAnimation[m_PouringInAnimation].length * 1.0f - m_FillLiquidTreshold)));
         NotifyObservers(ePouringEvent.POURING_MIXTURE_RATIO_CHANGED);
     }
 
