@@ -19,11 +19,11 @@ public class EraseableGelTool : GelTool
     public eMode CurrentMode { get { return m_CurrentMode; } }
 
     /// <summary>
-    /// Only the sprite changes here; m_CurrentMode is never assigned, so CurrentMode keeps its
-    /// default.
+    /// Records the new mode in m_CurrentMode and switches the sprite to match.
     /// </summary>
     public void ChangeMode(eMode mode)
     {
+        m_CurrentMode = mode;
         if (mode == eMode.DRAW)
         {
             m_ToolSprite.SwitchSprite(m_NormalSpriteName);
