@@ -126,14 +126,15 @@ public class Flash : MonoBehaviour
         m_Timer = m_TimeFlashOut;
 
         
-        if (m_OnFlashInCompleted != null)
-        {
-            m_OnFlashInCompleted();
-        }
-
-        // Cleared after the call so it fires once; a Play made inside the callback loses its new
-        // fade-in callback.
+        // Cleared before the call so it fires once and a Play made inside the callback keeps its
+        // new fade-in callback.
+        OnStateCompleted onFlashInCompleted = m_OnFlashInCompleted;
         m_OnFlashInCompleted = null;
+
+        if (onFlashInCompleted != null)
+        {
+            onFlashInCompleted();
+        }
     }
     
     protected virtual void OnFlashOutCompleted()
@@ -143,12 +144,13 @@ public class Flash : MonoBehaviour
 
         m_CurrentState = eState.IDLE;
         
-        if (m_OnFlashOutCompleted != null)
-        {
-            m_OnFlashOutCompleted();
-        }
-
+        OnStateCompleted onFlashOutCompleted = m_OnFlashOutCompleted;
         m_OnFlashOutCompleted = null;
+
+        if (onFlashOutCompleted != null)
+        {
+            onFlashOutCompleted();
+        }
     }
 
     #endregion
