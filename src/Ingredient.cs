@@ -97,9 +97,9 @@ public class Ingredient
 		//Init the intensity
 		if ( attributesList.ContainsKey("Intensity") )
 		{
-			// float.Parse uses the current culture and throws on malformed text; no fallback is
+			// float.Parse uses the invariant culture and throws on malformed text; no fallback is
 			// applied here.
-			m_Intensity = float.Parse(attributesList["Intensity"]);
+			m_Intensity = float.Parse(attributesList["Intensity"], System.Globalization.CultureInfo.InvariantCulture);
 		}else{
 			m_Intensity = 1f;
 			Debug.LogWarning( " The ingredient doesn't have an intensity");
@@ -108,7 +108,7 @@ public class Ingredient
 		// Init conversion value from unit to milliliter
 		if ( attributesList.ContainsKey("UnitToMl") )
 		{
-			m_UnitToMl = float.Parse(attributesList["UnitToMl"]);
+			m_UnitToMl = float.Parse(attributesList["UnitToMl"], System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		//Init the Color
