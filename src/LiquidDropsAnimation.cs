@@ -149,6 +149,8 @@ public class LiquidDropsAnimation : IngredientAnimation
 	protected override void OnAddAnimationStarted()
 	{
 		base.OnAddAnimationStarted();
+		m_CurrentDropIndex = 0;
+		m_DropTimer = 0.0f;
 		m_IsDropping = true;
 	}
 
