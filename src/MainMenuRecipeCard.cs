@@ -84,9 +84,9 @@ public class MainMenuRecipeCard : MonoBehaviour
 		if(!updateLastStar)
 		{
 			// Cheating on the last star if trying to display the last star animation.
-			if(m_NbStarsCompleted > 0)
+			if(m_NbStarsCompleted > 0 && m_NbStarsCompleted <= m_Stars.Count)
 			{
-				// If completed orders exceed the star sprites, this index is past the list.
+				// If completed orders exceed the star sprites, the newest one lit no sprite.
 				m_Stars[m_NbStarsCompleted-1].SwitchSprite(COMPLETION_STAR_OFF);
 			}
 		}
@@ -108,9 +108,10 @@ public class MainMenuRecipeCard : MonoBehaviour
 		}
 
 		// Turns on the star that UpdateStars(false) left off.
-		m_Stars[m_NbStarsCompleted-1].SwitchSprite(COMPLETION_STAR_ON);
+		int lastStar = Mathf.Min(m_NbStarsCompleted, m_Stars.Count) - 1;
+		m_Stars[lastStar].SwitchSprite(COMPLETION_STAR_ON);
 
-		m_Sparkles = m_Stars[m_NbStarsCompleted-1].GetComponent<StarSparkles>().m_StarSparkle;
+		m_Sparkles = m_Stars[lastStar].GetComponent<StarSparkles>().m_StarSparkle;
 		
 		// Save the callback for when the animation is completed.
 		m_OnStarAnimationCompleted = onStarAnimationCompleted;
