@@ -129,11 +129,11 @@ public class MivilinDippingStepView<T> : DippingStepView<T> where T : MivilinDip
 	/// <returns><c>true</c> if next step appliance is the same as the current one; otherwise, <c>false</c>.</returns>
 	protected virtual bool IsNextStepApplianceIsTheSame()
 	{
-		// Assumes a next step exists; a null result throws on the name check.
+		// When no next step exists, the appliance is not reused.
 		RecipeStep nextStep = RecipeManager.Instance.GetNextRecipeStep();
 		
 		// Check if next step
-		if (nextStep.StepName == m_RecipeStep.StepName)
+		if (nextStep != null && nextStep.StepName == m_RecipeStep.StepName)
 		{
 			// Check same appliance
 			List<string> appliances = nextStep.Appliances;
