@@ -12,6 +12,7 @@ public class MivilinImprovedFreezerRustic : ImprovedFreezerRustic
 	public float m_EventTime;
 	public Animation m_FailureAnimation;
 	public BudgeSprite m_FailSprite;
+	private bool m_BellowEventAdded;
 
 	protected const float MIVILIN_TEMPERATURE_SPEEDUP_PER_TAP		= 0.17f;
 	protected const float MIVILIN_TEMPERATURE_SPEEDDOWN_PER_UPDATE	= 0.17f;
@@ -52,7 +53,10 @@ public class MivilinImprovedFreezerRustic : ImprovedFreezerRustic
 	{
 		base.Init (dessert);
 		
-		// Repeated Init adds duplicate listeners and clip events.
+		// The listener and clip event are added on the first Init only.
+		if( m_BellowEventAdded )
+			return;
+		m_BellowEventAdded = true;
 		AnimationEventListener animEventListener = m_BellowAnimation.gameObject.AddComponent<AnimationEventListener>();
 		animEventListener.RegisterObserver(this);
 		
