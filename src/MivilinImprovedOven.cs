@@ -30,6 +30,8 @@ public class MivilinImprovedOven : ImprovedOven
 
     public AudioClip m_FireSFX;
 
+    private bool m_BellowEventAdded;
+
     /// <summary>
     /// Tuning values are set after the base start so they replace the base defaults.
     /// </summary>
@@ -83,12 +85,16 @@ public class MivilinImprovedOven : ImprovedOven
     {
         base.Init(dessert);
 
-        AnimationEventListener eventListener = m_BellowAnimation.gameObject.AddComponent<AnimationEventListener>();
-        eventListener.RegisterObserver(this);
-        AnimationEvent animationEvent = new AnimationEvent();
-        animationEvent.time = m_EventTime;
-        animationEvent.functionName = "OnEvent";
-        m_BellowAnimation.clip.AddEvent(animationEvent);
+        if(!m_BellowEventAdded)
+        {
+            m_BellowEventAdded = true;
+            AnimationEventListener eventListener = m_BellowAnimation.gameObject.AddComponent<AnimationEventListener>();
+            eventListener.RegisterObserver(this);
+            AnimationEvent animationEvent = new AnimationEvent();
+            animationEvent.time = m_EventTime;
+            animationEvent.functionName = "OnEvent";
+            m_BellowAnimation.clip.AddEvent(animationEvent);
+        }
     }
 
     /// <summary>
