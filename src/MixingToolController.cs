@@ -137,7 +137,7 @@ public class MixingToolController : SubjectObserver{
 
         if(m_IsExploding)
         {
-            if(!m_ExplosionAnimation.isPlaying)
+            if(m_ExplosionAnimation == null || !m_ExplosionAnimation.isPlaying)
             {
 				// Reset runs on the frame after the timer reaches 0, and Reset clears
 				// m_IsExploding so this branch ends.
@@ -589,12 +589,17 @@ public class MixingToolController : SubjectObserver{
     {
         NotifyObservers(eMixingEvent.Reset);
         
+        transform.position = m_InitialBowlPosition;
+        
         // The tool is sent back above the bowl and comes in again through the same callbacks as
         // the first entry.
         PositionToolToBowlTop();
         m_MixingTool.Reset();
         m_IsExploding = false;
-        m_ExplosionAnimation.gameObject.SetActive(false);
+        if(m_ExplosionAnimation != null)
+        {
+            m_ExplosionAnimation.gameObject.SetActive(false);
+        }
         m_FlashAnimation.Play(null, null);
     }
 

@@ -614,6 +614,39 @@ public class StepsBowlTests : GameTest
 		Assert.True(RunUntilFlow("GO_TO_GREASE_RECIPE_STEP"));
 	}
 
+	[Fact]
+	public void MixingPastTheExplosionShakesTheBowlThenResetsTheMixtureAndTheBowl()
+	{
+		Open("MivilinHouseCake", () =>
+		{
+			MixingToolController controller = RegisterBowl("Bowl").GetComponent<MixingToolController>();
+			controller.m_ExplosionOnFail = true;
+			controller.m_FlashAnimation = controller.gameObject.AddComponent<Flash>();
+			RegisterFoodColoring();
+			RegisterMixingScene();
+		});
+		Next();
+		Next();
+		Next();
+		ChooseAppliance("WhiskMixingTool");
+		MixingTool whisk = Find<MixingTool>();
+		ScalableMixture mixture = Find<ScalableMixture>();
+		Transform bowl = RecipeManager.Instance.BowlsInRecipe["MixingBowl"].transform;
+		Vector3 bowlPosition = bowl.position;
+		Vector3 centre = whisk.transform.position;
+
+		Touch(centre);
+		Stir(centre, 12f);
+		Assert.NotEqual(bowlPosition, bowl.position);
+		Stir(centre, 5f);
+		Touch(centre, false);
+		Engine.Run(2f, 0.1f);
+		Assert.Equal(bowlPosition, bowl.position);
+		Assert.False(mixture.m_PowderVolume.IsMixedVolume);
+		Assert.True(whisk.MixedRatio < 1f);
+		Assert.DoesNotContain("Flow: GO_TO_GREASE_RECIPE_STEP", Log);
+	}
+
 	/// <summary>The shake's first two steps: the blender, the four bases to choose from in a row, the scene where
 	/// the chosen one is added.</summary>
 	private static void RegisterChooseIngredientScenes()
