@@ -18,8 +18,9 @@ public class MixtureLayer : MonoBehaviour
 	{
 		get
 		{
-			// Reads _BaseColor only; without a renderer white is returned.
-			return m_Renderer == null ? Color.white : m_Renderer.material.GetColor("_BaseColor");
+			// Reads _BaseColor, or _Color when the material lacks _BaseColor; without a renderer white is returned.
+			if (m_Renderer == null) return Color.white;
+			return m_Renderer.material.HasProperty("_BaseColor") ? m_Renderer.material.GetColor("_BaseColor") : m_Renderer.material.GetColor("_Color");
 		}
 		set
 		{
