@@ -297,6 +297,14 @@ public class Oven : ApplianceTool
 				SpeedDown();
 				break;
 			case eState.OVER:
+				if (m_TimerLoopSFX!=null && AudioManager.Instance.IsLoopingSFXPlaying(m_TimerLoopSFX.name))
+				{
+					AudioManager.Instance.StopLoopingSFX(m_TimerLoopSFX.name);
+				}
+				if (m_SpeedDownSFX!=null && AudioManager.Instance.IsSFXPlaying(m_SpeedDownSFX))
+				{
+					AudioManager.Instance.StopSFX(m_SpeedDownSFX);
+				}
 				// End(false) switches to WAITING_FOR_RESET, so this branch runs for a single
 				// frame. That state does nothing until Reset.
 				End(false);
@@ -548,7 +556,7 @@ public class Oven : ApplianceTool
 		SetFilterAlpha();
 		SetSmokeAlpha();
 
-		if(m_SpeedUpSFXIsPlaying)
+		if(m_SpeedUpSFXIsPlaying && (null == m_SpeedUpSFX || !AudioManager.Instance.IsSFXPlaying(m_SpeedUpSFX)))
 		{
 			if(null != m_SpeedUpSFX)
 			{
