@@ -133,8 +133,16 @@ public class ParticleAnimation : IngredientAnimation
 			lIntialSpeed = m_Particles.startSpeed;
 			lGravity = Physics.gravity.y * m_Particles.gravityModifier;
 			// Lifetime is sized so particles die near the bowl bottom instead of falling past it
-			// into the interface.
-			lTime = Mathf.Abs(Mathf.Sqrt(Mathf.Abs(lIntialSpeed * 2 + 2 * lGravity * lDistance - lIntialSpeed))/ lGravity);
+			// into the interface. Gravity points down (negative), so the fall time solves
+			// distance = speed * t - gravity * t * t / 2.
+			if (Mathf.Approximately(lGravity, 0.0f))
+			{
+				lTime = Mathf.Abs(lDistance / lIntialSpeed);
+			}
+			else
+			{
+				lTime = Mathf.Abs((Mathf.Sqrt(Mathf.Abs(lIntialSpeed * lIntialSpeed - 2 * lGravity * lDistance)) - lIntialSpeed) / lGravity);
+			}
 			m_Particles.startLifetime = lTime;
 
 			if (m_Particles.transform.childCount > 0)
