@@ -18,7 +18,7 @@ public class PlaceStepView<T> : RecipeStepView<T> where T : PlaceRecipeStep
     protected RecipeItem m_Plate;
     protected RecipeItem m_Dessert;
     /// <summary>
-    /// Counts PLACING_SEQUENCE_COMPLETED events. It is never reset here, so the step finishes once
+    /// Counts PLACING_SEQUENCE_COMPLETED events. It is cleared in Reset, and the step finishes once
     /// it reaches NumberOfParts.
     /// </summary>
     protected int m_NumberOfPartsPlaced;
@@ -113,6 +113,7 @@ public class PlaceStepView<T> : RecipeStepView<T> where T : PlaceRecipeStep
     protected override void Reset()
     {
         base.Reset();
+        m_NumberOfPartsPlaced = 0;
         if (m_Dessert != null && m_Dessert is CakePopZoomIn)
         {
             (m_Dessert as CakePopZoomIn).HideEarsAndNose();
