@@ -286,6 +286,7 @@ public class PlacingController : SubjectObserver
     public virtual void Reset()
     {
         renderer.enabled = true;
+        m_IsPlaced = false;
     }
 
     /// <summary>
