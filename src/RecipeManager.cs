@@ -251,6 +251,8 @@ public class RecipeManager : MonoBehaviour
 	{
 		// Recipe data is released first, then the shared ingredient catalogue. The bowl dictionary
 		// is set to null last.
+		if( m_Instance != this )
+			return;
 		Dispose();
 		UnloadIngredients();
 		if( m_Bowls != null )
