@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Security;
 using UnityEngine;
 
@@ -476,7 +477,7 @@ public class RecipeStep
                 foreach (SecurityElement appliance in appliances)
                 {
                     // Appliance entries without a name are skipped.
-                    if (appliance.Attributes.Contains("name"))
+                    if (appliance.Attributes != null && appliance.Attributes.Contains("name"))
                     {
                         m_Appliances.Add(appliance.Attribute("name"));
                     }
@@ -503,7 +504,7 @@ public class RecipeStep
 
                 if (voiceOverElement.Attributes.Contains(VOICE_OVER_PROMPT_TIME_ATTRIBUTE))
                 {
-                    float.TryParse(voiceOverElement.Attribute(VOICE_OVER_PROMPT_TIME_ATTRIBUTE), out m_CustomVOPromptTime);
+                    float.TryParse(voiceOverElement.Attribute(VOICE_OVER_PROMPT_TIME_ATTRIBUTE), NumberStyles.Float, CultureInfo.InvariantCulture, out m_CustomVOPromptTime);
                 }
             }
 
