@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Security;
+using System.Globalization;
 
 /// <summary>
 /// Step built by RecipeStepBuilder from a "Revealing" tag.
@@ -40,7 +41,7 @@ public class RevealingRecipeStep : RecipeStep
             {
                 string stringValue = child.Attribute(REVEALING_COMPLETION_THRESHOLD_KEY);
                 // An unparsable value leaves the threshold at 0.
-                float.TryParse(stringValue, out m_CompletionThreshold);
+                float.TryParse(stringValue, NumberStyles.Float, CultureInfo.InvariantCulture, out m_CompletionThreshold);
             }
 
             if (child.Attributes.ContainsKey(CANVAS_PARENT_KEY))

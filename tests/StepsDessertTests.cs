@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -345,6 +346,8 @@ public class StepsDessertTests : GameTest
 	[Fact]
 	public void RevealingFrostsThePrincessCakeWithTheSpatulaAndShowsNextAtItsThreshold()
 	{
+		// On a device whose decimal separator is a comma, the data's threshold "0.75" still reads as 0.75.
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		RegisterKitchen();
 		RegisterPrincessCake();
 		Open("SmurfettePrincessCake");
