@@ -317,12 +317,12 @@ public class RevealingStepView<T> : RecipeStepView<T>, ITrayListener where T : R
 	
 	protected virtual void SetTool(string applianceName)
 	{
-	 	if(applianceName != m_RevealingTool.ItemID)
+	 	if(m_RevealingTool == null || applianceName != m_RevealingTool.ItemID)
 		{
 			if(m_RevealingTool != null)
 				Object.DestroyImmediate(m_RevealingTool.gameObject);
 			
-			m_RevealingTool = LoadApplianceTool(applianceName) as IcingTool;
+			m_RevealingTool = LoadApplianceTool(applianceName) as RevealingTool;
 			
 			PlaceTool();
 			
