@@ -93,8 +93,8 @@ public class SidePanel : SubjectObserver
 	}
 
 	/// <summary>
-	/// The touch blocker's collider is always set to the opposite of the other buttons, so it
-	/// catches touches exactly while they are off.
+	/// The touch blocker's collider is always kept on, so it catches touches while the other
+	/// buttons are off and while the panel is open.
 	/// </summary>
 	public void EnableButtons(bool enabled)
 	{
@@ -104,7 +104,7 @@ public class SidePanel : SubjectObserver
 		    {
 		        if (subject == m_TouchBlocker)
 		        {
-		            subject.collider.enabled = !enabled;
+		            subject.collider.enabled = true;
 		        }
 		        else
 		        {
