@@ -297,7 +297,7 @@ public class SliceSection : SubjectObserver {
 		hash.Add("movetopath", false);
 		hash.Add("axis", "x");
 		hash.Add("easetype", iTween.EaseType.linear);
-		hash.Add("speed", HINT_VELOCITY);
+		hash.Add("speed", m_HintVelocity);
 		hash.Add("orienttopath", true);
 		// On completion the hint restarts itself, so it loops until StopHint removes the tween.
 		hash.Add("oncomplete", "OnHintCompleted");
