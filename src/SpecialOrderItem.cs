@@ -66,13 +66,15 @@ public class SpecialOrderItem : ScrollDataItem
                     if(index < specialOrder.Requests.Count)
                     {
                         SpecialOrderRequest request = specialOrder.Requests[index];
+                        m_RequestContainers[index].gameObject.SetActive(true);
                         m_RequestContainers[index].UpdateRequest(request.RequestType, request.RequestValue, request.IconPath, request.IsAccomplished, cellSize);
                         CenterRequest(index, requestWidth, true);
                     }
                     else
                     {
-                        // Containers beyond the order's request count are not moved, but their
-                        // separator is hidden.
+                        // Containers beyond the order's request count are not moved, but they and
+                        // their separator are hidden.
+                        m_RequestContainers[index].gameObject.SetActive(false);
                         CenterRequest(index, requestWidth, false);
                     }
                 }
