@@ -77,6 +77,7 @@ public class SpecialOrderRequestItem : MonoBehaviour
 
     public void ResizeToFit(GameObject objectToResize, Vector2 cellSize)
     {
+        objectToResize.transform.localScale = new Vector3(1f, 1f, objectToResize.transform.localScale.z);
         Vector2 newScale = GetNewScale(objectToResize, cellSize);
         objectToResize.transform.localScale = new Vector3(newScale.x, newScale.y, objectToResize.transform.localScale.z);
         
