@@ -408,6 +408,11 @@ public class StepItemPositionner : SubjectObserver
             }
         }
 			
+        if (minXValue > maxXValue)
+        {
+            return ITEM_DEFAULT_OFFSET;
+        }
+
         float itemWidth = 0f;
 		if (isToOrFromLeft) {
 			itemWidth = maxXValue - item.transform.position.x;
