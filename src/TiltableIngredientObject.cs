@@ -161,7 +161,7 @@ public class TiltableIngredientObject : IngredientObject ,IPouring
     {
         yield return new WaitForSeconds(seconds);
 
-        if (!AudioManager.Instance.IsLoopingSFXPlaying("TiltableIngredientPouring"))
+        if (m_IsPouring && !AudioManager.Instance.IsLoopingSFXPlaying("TiltableIngredientPouring"))
         {
             AudioManager.Instance.PlayLoopingSFX("TiltableIngredientPouring", m_PourStartSFX, m_PourLoopSFX, m_PourStopSFX);
         }
