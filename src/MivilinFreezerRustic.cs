@@ -12,6 +12,7 @@ public class MivilinFreezerRustic : FreezerRustic
 	public float m_EventTime;
 	public Animation m_FailureAnimation;
 	public BudgeSprite m_FailSprite;
+	private bool m_BellowEventAdded;
 
 	protected const float MIVILIN_TEMPERATURE_SPEEDDOWN_PER_UPDATE	= 0.17f;
 	protected const float MIVILIN_TIME_TO_WIN_OR_FAIL				= 0.7f;
@@ -47,8 +48,10 @@ public class MivilinFreezerRustic : FreezerRustic
 	{
 		base.Init (dessert);
 
-		// Every Init adds one more listener component and one more clip event, so calling it twice
-		// fires OnEvent twice.
+		// The listener and clip event are added on the first Init only.
+		if( m_BellowEventAdded )
+			return;
+		m_BellowEventAdded = true;
 		AnimationEventListener animEventListener = m_BellowAnimation.gameObject.AddComponent<AnimationEventListener>();
 		animEventListener.RegisterObserver(this);
 
