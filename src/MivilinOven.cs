@@ -25,6 +25,8 @@ public class MivilinOven : Oven
 
     public AudioClip m_FireSFX;
 
+    private bool m_BellowEventAdded;
+
     protected override void Start()
     {
         base.Start();
@@ -69,12 +71,16 @@ public class MivilinOven : Oven
     {
         base.Init(dessert);
 
-        AnimationEventListener eventListener = m_BellowAnimation.gameObject.AddComponent<AnimationEventListener>();
-        eventListener.RegisterObserver(this);
-        AnimationEvent animationEvent = new AnimationEvent();
-        animationEvent.time = m_EventTime;
-        animationEvent.functionName = "OnEvent";
-        m_BellowAnimation.clip.AddEvent(animationEvent);
+        if(!m_BellowEventAdded)
+        {
+            m_BellowEventAdded = true;
+            AnimationEventListener eventListener = m_BellowAnimation.gameObject.AddComponent<AnimationEventListener>();
+            eventListener.RegisterObserver(this);
+            AnimationEvent animationEvent = new AnimationEvent();
+            animationEvent.time = m_EventTime;
+            animationEvent.functionName = "OnEvent";
+            m_BellowAnimation.clip.AddEvent(animationEvent);
+        }
     }
 
     /// <summary>
