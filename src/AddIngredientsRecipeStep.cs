@@ -124,7 +124,7 @@ public class AddIngredientsRecipeStep : RecipeStep {
     /// <returns>string with one line per ingredient description</returns>
     /// <param name="displayQuantities">should the descriptions display quantities</param>
     //----------------------------------------------
-    public string GetNonIngredient(Dictionary<string, RecipeIngredient> addedIngredients, bool displayQuantities)
+    public string GetIngredientList(Dictionary<string, RecipeIngredient> addedIngredients, bool displayQuantities)
     {
         string ingredients = string.Empty;
 

@@ -361,7 +361,7 @@ public class AddIngredientsStepView<T> : RecipeStepView<T> where T : AddIngredie
         }
     }
 
-    protected virtual void UnitIngredientPositioner(RecipeIngredient ingredient)
+    protected virtual void LoadUnitIngredients(RecipeIngredient ingredient)
     {
         // A quantity of 0 spawns nothing; a fractional quantity rounds up, so 2.5 spawns 3.
         for (int j = 0; j < ingredient.Quantity; ++j)
@@ -407,7 +407,7 @@ public class AddIngredientsStepView<T> : RecipeStepView<T> where T : AddIngredie
         RecipeIngredient ingredient = m_RecipeStep.ToAddIngredientsList[ingredientType];
         if (ingredient.QuantityUnit == BakingEnums.eIngredientUnit.UNIT)
         {
-            UnitIngredientPositioner(ingredient);
+            LoadUnitIngredients(ingredient);
         }
         else
         {

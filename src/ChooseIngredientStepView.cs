@@ -155,7 +155,7 @@ public class ChooseIngredientStepView<T> : RecipeStepView<T> where T : ChooseIng
         base.OnViewClosed();
 
         // Selector buttons are destroyed when the view closes; LoadStep makes them again.
-        OnLoadSelectionButtons();
+        DestroySelectionButtons();
     }
 
     /// <summary>
@@ -349,7 +349,7 @@ public class ChooseIngredientStepView<T> : RecipeStepView<T> where T : ChooseIng
     /// <summary>
     /// Destroys the selection buttons of the selection step.
     /// </summary>
-    protected virtual void OnLoadSelectionButtons()
+    protected virtual void DestroySelectionButtons()
     {
         // Remove selection buttons
         for (int i = m_UIButtons.Count - 1; i >= 0; --i)

@@ -133,11 +133,11 @@ public class IngredientEgg : IngredientObject
 		RaycastHit lHit;
 		// Both points use the dragging zone's z so the ray stays in the zone's plane.
 		Vector3 lStartPos = new Vector3(m_LastPointReached.x, m_LastPointReached.y, m_Bowl.m_DraggingZone.transform.position.z);
-		Vector3 lDirection = new Vector3(transform.position.x, transform.position.y, m_Bowl.m_DraggingZone.transform.position.z);
+		Vector3 lEndPos = new Vector3(transform.position.x, transform.position.y, m_Bowl.m_DraggingZone.transform.position.z);
 
 		// The ray is cast from the last point outside the zone towards the current position, and
 		// its hit is taken as the bowl edge.
-		if (Physics.Raycast(lStartPos, lDirection - lStartPos, out lHit, lDistance))
+		if (Physics.Raycast(lStartPos, lEndPos - lStartPos, out lHit, lDistance))
 		{
 			if (lHit.point != Vector3.zero)
 			{

@@ -34,10 +34,10 @@ public class MainMenuOrderButton : ActionUIButton
 		bool handled = base.OnButtonDown();
 
 		// In main menu, don't animate if the side panel is closed.
-		bool sidePanelClosed = (sidePanel == null) || (sidePanel != null && sidePanel.m_State == SidePanel.eState.OPENED);
+		bool sidePanelOpened = (sidePanel == null) || (sidePanel != null && sidePanel.m_State == SidePanel.eState.OPENED);
 
 		// m_IsButtonDown prevents restarting the pull animation on repeated down events.
-		if(handled && sidePanelClosed && !m_IsButtonDown)
+		if(handled && sidePanelOpened && !m_IsButtonDown)
 		{
 			m_IsButtonDown = true;
 
@@ -48,7 +48,7 @@ public class MainMenuOrderButton : ActionUIButton
 
 		// A press refused by the side-panel check is reported as unhandled even if the base
 		// handled it.
-		return handled && sidePanelClosed;
+		return handled && sidePanelOpened;
 	}
 
 	public override void OnButtonUp ()

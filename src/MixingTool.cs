@@ -418,10 +418,10 @@ public class MixingTool : ApplianceTool
 		{
 			// Horizontal offset from the centre divided by the reach, so about -1..1 inside the
 			// circle; values above 1 are clamped by Lerp.
-			float velocity = (m_MixtureVolume.m_Volume.position.x - m_TouchableObject.transform.position.x) / m_MaxMixingDistance;
+			float offsetRatio = (m_MixtureVolume.m_Volume.position.x - m_TouchableObject.transform.position.x) / m_MaxMixingDistance;
 			// For example half the reach left of centre gives 0.5, so the tilt is -10 degrees
 			// times the sign, which is +10.
-			float newAngle = Mathf.Lerp(0, MAX_TILTING_ANGLE, Mathf.Abs(velocity)) * (velocity < 0 ? -1 : 1);
+			float newAngle = Mathf.Lerp(0, MAX_TILTING_ANGLE, Mathf.Abs(offsetRatio)) * (offsetRatio < 0 ? -1 : 1);
             m_TouchableObject.transform.localEulerAngles = new Vector3(m_TouchableObject.transform.localEulerAngles.x, m_TouchableObject.transform.localEulerAngles.y, newAngle);
 		}
     }

@@ -542,11 +542,11 @@ public class MixingToolController : SubjectObserver{
     protected void OnPlayExplosionAnimation()
     {        
         BudgeAnimationCurveSprite[] sprites = m_ExplosionAnimation.GetComponentsInChildren<BudgeAnimationCurveSprite>();
-        Color toolTint = m_Bowl.GetAverageTint();
+        Color mixtureTint = m_Bowl.GetAverageTint();
         
         for(int i = 0; i < sprites.Length; i++) 
         {
-            sprites[i].color = toolTint;
+            sprites[i].color = mixtureTint;
         }
     }
 

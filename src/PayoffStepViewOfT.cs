@@ -203,9 +203,9 @@ public class PayoffStepView<T> : RecipeStepView<T> where T : PayoffRecipeStep
 			 
 			m_SpecialOrderItem.transform.localScale = Vector3.zero;
 			
-			float bottomPosition = GetTopPosition(m_SpecialOrderItem.gameObject);
+			float topPosition = GetTopPosition(m_SpecialOrderItem.gameObject);
 			Vector3 pos = m_SpecialOrderItem.transform.position;
-			pos.y = -CameraManager.Instance.MainCamera.orthographicSize - (bottomPosition - m_SpecialOrderItem.transform.position.y);
+			pos.y = -CameraManager.Instance.MainCamera.orthographicSize - (topPosition - m_SpecialOrderItem.transform.position.y);
 			
 			pos.z = m_SpecialOrderAnchor.position.z;
 			m_SpecialOrderItem.transform.position = pos;

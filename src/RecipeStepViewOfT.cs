@@ -171,8 +171,8 @@ public class RecipeStepView<T> : View where T : RecipeStep
 		// closing transition.
 		if(m_IsPlayingConfetti && PauseManager.Instance.IsPaused == false)
 		{
-			m_ConfettiTimeRemaining += Time.deltaTime;
-            if (m_ConfettiTimeRemaining >= CONFETTI_DURATION)
+			m_ConfettiElapsedTime += Time.deltaTime;
+            if (m_ConfettiElapsedTime >= CONFETTI_DURATION)
 			{
 			    OnPayoffEnded();
 			}
@@ -1002,7 +1002,7 @@ public class RecipeStepView<T> : View where T : RecipeStep
             
 			AudioManager.Instance.PlayPayoffSFX(true);
 			
-			m_ConfettiTimeRemaining = 0;
+			m_ConfettiElapsedTime = 0;
             m_IsPlayingConfetti = true;
         }
         else
@@ -1059,7 +1059,7 @@ public class RecipeStepView<T> : View where T : RecipeStep
 	
 	#region Confetti
 	protected ConfettiMaker m_Confetti;
-	protected float m_ConfettiTimeRemaining;
+	protected float m_ConfettiElapsedTime;
 	protected const float CONFETTI_DURATION = 4f;
 	protected bool m_IsPlayingConfetti = false;
 	#endregion

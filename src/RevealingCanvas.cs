@@ -73,8 +73,8 @@ public class RevealingCanvas : TouchableCanvas
                 float hintRange = HINT_MAX_ALPHA_VALUE - m_HintMinAlpha;
                 // |sin| gives a period of pi seconds, kept between the min and max alpha. With min
                 // 0.15, alpha swings 0.15 to about 0.39.
-                float color = Mathf.Abs(Mathf.Sin(m_HintTimer) * hintRange) + m_HintMinAlpha;
-                m_Hint.material.color = new Color(0, 0, 0, color);
+                float alpha = Mathf.Abs(Mathf.Sin(m_HintTimer) * hintRange) + m_HintMinAlpha;
+                m_Hint.material.color = new Color(0, 0, 0, alpha);
             }
         }
         else

@@ -172,9 +172,9 @@ public class RevealingStepView<T> : RecipeStepView<T>, ITrayListener where T : R
                 Vector3 buttonSize = button.GetComponent<BoxCollider>().bounds.size;
 				// Both axes scale by the same factor height/colliderHeight, so buttons keep their
 				// aspect ratio while fitting the slot height.
-				float widthGap = button.transform.localScale.x * height/buttonSize.y;
-				float heightGap = button.transform.localScale.y * height/buttonSize.y;
-				InterpolationAnimation anim = InterpolationAnimation.InterpolateObject(button.gameObject, new Vector3(newXPosition, newYPosition, newZPosition), Vector3.zero, new Vector3(widthGap, heightGap, 1), BUTTON_PLACEMENT_DURATION, InterpolationAnimation.EaseInOutType.Quad, null);
+				float scaleX = button.transform.localScale.x * height/buttonSize.y;
+				float scaleY = button.transform.localScale.y * height/buttonSize.y;
+				InterpolationAnimation anim = InterpolationAnimation.InterpolateObject(button.gameObject, new Vector3(newXPosition, newYPosition, newZPosition), Vector3.zero, new Vector3(scaleX, scaleY, 1), BUTTON_PLACEMENT_DURATION, InterpolationAnimation.EaseInOutType.Quad, null);
 				anim._IsLocal = false;
 				anim.StartAnimation();
 				m_ApplianceButtonAnimations.Add(anim);

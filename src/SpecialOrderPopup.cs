@@ -35,12 +35,12 @@ public class SpecialOrderPopup : View
     {
         // Calculate the displayed position based on item's top position.
         float   topPosition = GetTopPosition(m_SpecialOrdersContainer);
-        Vector3 hiddenPosition = m_SpecialOrdersContainer.transform.position;
+        Vector3 displayedPosition = m_SpecialOrdersContainer.transform.position;
         // Puts the container's top renderer edge at the top of the view. For example, with size 5,
         // top at 3 and pivot at 1, the pivot goes to 5 - 2 = 3.
-        hiddenPosition.y = CameraManager.Instance.MainCamera.orthographicSize - (topPosition - m_SpecialOrdersContainer.transform.position.y);
+        displayedPosition.y = CameraManager.Instance.MainCamera.orthographicSize - (topPosition - m_SpecialOrdersContainer.transform.position.y);
         
-        InterpolationAnimation interpolation = InterpolationAnimation.InterpolateObject(m_SpecialOrdersContainer, hiddenPosition, m_SpecialOrdersContainer.transform.eulerAngles, m_SpecialOrdersContainer.transform.localScale, 
+        InterpolationAnimation interpolation = InterpolationAnimation.InterpolateObject(m_SpecialOrdersContainer, displayedPosition, m_SpecialOrdersContainer.transform.eulerAngles, m_SpecialOrdersContainer.transform.localScale, 
                     SpecialOrderPopup.TRANSITION_DURATION, InterpolationAnimation.EaseInOutType.Quad, OpeningTransitionEnded);
         interpolation._IsLocal = false;
 

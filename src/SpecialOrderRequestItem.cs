@@ -19,16 +19,16 @@ public class SpecialOrderRequestItem : MonoBehaviour
     protected Vector3 m_InitialScale = Vector3.one;
 
     private bool m_IsPulsing;
-    private float m_CurrentPulseVelocity;
+    private float m_PulseTime;
 
     private void Update()
     {
         if(m_IsPulsing)
         {
-            m_CurrentPulseVelocity += Time.deltaTime;
+            m_PulseTime += Time.deltaTime;
             // Sine at 5 rad/s, which is about 1.26 s per cycle. With the 0.05 amplitude the icon
             // scale moves between the fitted scale minus 0.05 and plus 0.05.
-            float pulseScale = Mathf.Sin(m_CurrentPulseVelocity *  SpecialOrderRequestItem.PULSE_SIN_VELOCITY);
+            float pulseScale = Mathf.Sin(m_PulseTime *  SpecialOrderRequestItem.PULSE_SIN_VELOCITY);
 
             Vector3 newScale = m_InitialScale + SpecialOrderRequestItem.PULSE_SCALE * pulseScale;
             m_RequestIcon.transform.localScale = new Vector3(newScale.x, newScale.y, m_RequestIcon.transform.localScale.z);
@@ -62,7 +62,7 @@ public class SpecialOrderRequestItem : MonoBehaviour
 
     public void StartPulsing()
     {
-        m_CurrentPulseVelocity = 0f;
+        m_PulseTime = 0f;
         m_IsPulsing = true;
     }
 

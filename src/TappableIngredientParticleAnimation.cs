@@ -78,15 +78,15 @@ public class TappableIngredientParticleAnimation : ParticleAnimation
 	/// <param name="nextState">Next state.</param>
 	protected override void UpdateToNextState(eAddIngredientState nextState)
 	{
-		eAddIngredientState lTemp = m_CurrentState;
+		eAddIngredientState lPreviousState = m_CurrentState;
 		m_CurrentState = nextState;
 		// If we go from something different from the current state	
-		if (lTemp != nextState)
+		if (lPreviousState != nextState)
 		{
-			OnStateChanged(lTemp);
+			OnStateChanged(lPreviousState);
 		}
 		// Reset ADDING state handling multiple tap
-		else if (lTemp == eAddIngredientState.ADDING)
+		else if (lPreviousState == eAddIngredientState.ADDING)
 		{
 			// Reporting PREPARE_ADDING as the old state makes OnStateChanged run the ADDING entry
 			// again for a repeated tap.
