@@ -214,8 +214,8 @@ public class AddFoodColoringStepView<T> : RecipeStepView<T>, ITrayListener where
             if (nName != string.Empty)
             {
                 newFoodColoringIngredientObject = RecipeAssetsLoader.LoadAssetItem<FoodColoringIngredientObject>(nName, string.Empty);
-                // The ingredient quantity is fixed at 3 drops, matching MAX_NUMBER_OF_DROP.
-                newFoodColoringIngredientObject.RecipeIngredient = new RecipeIngredient(itemContainer.m_ItemId, 3, BakingEnums.eIngredientUnit.DROP);
+                // The ingredient quantity is fixed at MAX_NUMBER_OF_DROP drops.
+                newFoodColoringIngredientObject.RecipeIngredient = new RecipeIngredient(itemContainer.m_ItemId, MAX_NUMBER_OF_DROP, BakingEnums.eIngredientUnit.DROP);
             }
         }
         

@@ -47,7 +47,7 @@ public class BowlTransferController : SubjectObserver
     /// Used only for the trip to the pour anchor. The trip back uses BOWL_MOVEMENT_DURATION, so
     /// editing this field in the inspector does not change the return speed.
     /// </summary>
-    public float m_BowlMovementDuration = 0.5f; 	// duration of the movement of the bowl from start anchor -> pour anchor -> start anchor
+    public float m_BowlMovementDuration = BOWL_MOVEMENT_DURATION; 	// duration of the movement of the bowl from start anchor -> pour anchor -> start anchor
     protected const float BOWL_MOVEMENT_DURATION		= 0.5f; 	// duration of the movement of the bowl from start anchor -> pour anchor -> start anchor
 
     public List<AudioClip> m_LiquidSFX;

@@ -49,8 +49,8 @@ public class CandyApple : Dessert, IDippable
             glazeRender.enabled = true;
 			glazeRender.material.SetColor("_BaseColor", color);
 			// A 0.2 lighten or darken of the glaze colour gives the highlight and outline shades.
-			glazeRender.material.SetColor("_HighlightColor", color.Lighten(0.2f));
-			glazeRender.material.SetColor("_OutlineColor", color.Darken(0.2f));
+			glazeRender.material.SetColor("_HighlightColor", color.Lighten(HIGHLIGHT_OUTLINE_RATIO));
+			glazeRender.material.SetColor("_OutlineColor", color.Darken(HIGHLIGHT_OUTLINE_RATIO));
 
 			// create a list to hold all the dessert color (for sparkle stars)
 			m_DessertColors = new List<Color>()

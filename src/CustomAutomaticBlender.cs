@@ -32,8 +32,8 @@ public class CustomAutomaticBlender : AutomaticBlender
 
 		// take values in config file
 		// if no configuration, base value is already set up
-		m_BlendDuration = ConfigurationManager.Instance.GetFloatValue("AutomaticBlenderDuration", 3.0f);
-		m_BlendTimeOut = ConfigurationManager.Instance.GetFloatValue("AutomaticBlenderTimeOut", 5.0f);
+		m_BlendDuration = ConfigurationManager.Instance.GetFloatValue("AutomaticBlenderDuration", DEFAULT_BLEND_DURATION);
+		m_BlendTimeOut = ConfigurationManager.Instance.GetFloatValue("AutomaticBlenderTimeOut", DEFAULT_BLEND_TIME_OUT);
 	}
 	
 	/// <summary>

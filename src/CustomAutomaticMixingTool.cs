@@ -130,17 +130,17 @@ public class CustomAutomaticMixingTool : AutomaticMixingTool
         // we don't want the mixer to be moving against the side of the bowl so whatever how many ingredientss
         // are in there, give it a min size
         float radius = m_Mixture.GetHighestVolumeSize();
-        if(radius < 100)
-            radius = 100;  // magic number based on google butter radius size
+        if(radius < MIN_MIXING_MOVEMENT_THRESHOLD)
+            radius = MIN_MIXING_MOVEMENT_THRESHOLD;  // magic number based on google butter radius size
 
         // With the 100 minimum, the mixing radius is at least 40.
-        m_MaxMixingDistance = Mathf.Clamp(radius - 60, 0, radius);
+        m_MaxMixingDistance = Mathf.Clamp(radius - MAX_MIXING_MOVEMENT_THRESHOLD, 0, radius);
 
         if(m_MaxMixingDistance > 0 && m_Tilt)
         {
             float ratio = (m_MixtureVolume.m_Volume.position.x - m_TouchableObject.transform.position.x) / m_MaxMixingDistance;
             // Tilt grows to 20 degrees at the rim, leaning toward the centre on either side.
-            float zAngle = Mathf.Lerp(0, -20, Mathf.Abs(ratio)) * (ratio < 0 ? -1 : 1);
+            float zAngle = Mathf.Lerp(0, MAX_TILTING_ANGLE, Mathf.Abs(ratio)) * (ratio < 0 ? -1 : 1);
             m_TouchableObject.transform.localEulerAngles = new Vector3(m_TouchableObject.transform.localEulerAngles.x, m_TouchableObject.transform.localEulerAngles.y, zAngle);
         }
     }

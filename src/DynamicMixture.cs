@@ -377,8 +377,7 @@ public class DynamicMixture : BowlContent, IPouring
         float dy = highestRightPoint.y - lowestLeftPoint.y;
         float radians = Mathf.Atan2(dx, dy);
 
-        // 57.29578 converts radians to degrees.
-        return Mathf.Abs(57.29578f * radians);
+        return Mathf.Abs(Mathf.Rad2Deg * radians);
     }
 
     protected virtual void UpdatePouring()

@@ -41,7 +41,7 @@ public class Freezer : ApplianceTool
 
     protected GameObject m_Dessert;
     protected FreezerState m_State;
-    protected float m_FreezeSpeedPerUpdate = 0.25f;
+    protected float m_FreezeSpeedPerUpdate = FREEZE_SPEED_PER_UPDATE;
     protected float m_CurrentFreezeRatio;
     protected bool m_IsPressing;
     protected bool m_EndCalled = false;
@@ -49,8 +49,8 @@ public class Freezer : ApplianceTool
     /// Success band is [0.5, 0.74); these fields, not the matching constants, are what the checks
     /// read.
     /// </summary>
-    protected float m_OkStateStart = 0.5f;                          // value where it is considered OK to freeze
-    protected float m_FailStateStart = 0.74f;                       // value where it is considered too cold to freeze
+    protected float m_OkStateStart = OK_STATE_START;                          // value where it is considered OK to freeze
+    protected float m_FailStateStart = FAIL_STATE_START;                       // value where it is considered too cold to freeze
     protected bool m_FreezeUpSFXIsPlaying = false;
     protected bool m_FreezeFailSFXPlayed = false;
     protected bool m_IsCheckmarkDisappeared;

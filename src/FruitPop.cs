@@ -103,8 +103,8 @@ public class FruitPop : Dessert, IDippable
 			foreach(Renderer dipRend in dipRenderers)
 			{
 				dipRend.material.SetColor("_BaseColor", color);
-				dipRend.material.SetColor("_HighlightColor", color.Lighten(0.2f));
-				dipRend.material.SetColor("_OutlineColor", color.Darken(0.2f));
+				dipRend.material.SetColor("_HighlightColor", color.Lighten(HIGHLIGHT_OUTLINE_RATIO));
+				dipRend.material.SetColor("_OutlineColor", color.Darken(HIGHLIGHT_OUTLINE_RATIO));
 			}
 		}
 	}

@@ -259,7 +259,7 @@ public class MixingTool : ApplianceTool
         float deltaAngle = Mathf.DeltaAngle(m_LastAngle, angle);
 
         // let's lock the tool on the mixture volume boundaries, cheesy arc calculations following:
-        float rayon =  0.0174532925f * angle; // 0.0174532925f converts from degrees to radians
+        float rayon = Mathf.Deg2Rad * angle;
         Vector3 direction = new Vector3(Mathf.Cos(rayon), Mathf.Sin(rayon), 0);
             
         // The volume is fetched again on each move because the highest volume can change while

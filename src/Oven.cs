@@ -48,27 +48,27 @@ public class Oven : ApplianceTool
 	/// <summary>
 	/// Speed of the temperature inside the oven when it speeds up the heat per tap.
 	/// </summary>
-	protected float m_TemperatureSpeedUpPerTap = 0.1f;
+	protected float m_TemperatureSpeedUpPerTap = TEMPERATURE_SPEEDUP_PER_TAP;
 	
 	/// <summary>
 	/// Speed of the temperature inside the oven when it slows down the heat per update.
 	/// </summary>
-	protected float m_TemperatureSpeedDownPerUpdate = 0.17f;
+	protected float m_TemperatureSpeedDownPerUpdate = TEMPERATURE_SPEEDDOWN_PER_UPDATE;
 	
 	/// <summary>
 	/// Time in second the temperature must be in either OK or GOING_OVER state before the oven can confirm success or fail respectively.
 	/// </summary>
-	protected float m_TimeToWinOrFail = 0.7f;
+	protected float m_TimeToWinOrFail = TIME_TO_WIN_OR_FAIL;
 	
 	/// <summary>
 	/// Threshold where the oven is in OK state.
 	/// </summary>
-	protected float m_OkStateStart = 0.5f;
+	protected float m_OkStateStart = OK_STATE_START;
 	
 	/// <summary>
 	/// Threshold where the oven is in GOING_OVER state.
 	/// </summary>
-	protected float m_FailStateStart = 0.74f;
+	protected float m_FailStateStart = FAIL_STATE_START;
 	
 	/// <summary>
 	/// Minimum alpha of the filter texture. Used to keep track so it doesn't overlap and cover the whole dessert.
@@ -105,7 +105,7 @@ public class Oven : ApplianceTool
 	/// <summary>
 	/// Multiplier for the bellow animation's speed.
 	/// </summary>
-	protected float m_BellowAnimationMultiplier = 4f;
+	protected float m_BellowAnimationMultiplier = BELLOW_ANIMATION_MULTIPLIER;
 	
 	/// <summary>
 	/// Time when the oven is both in OK and GOING_OVER states for the oven to consider the step to be a success or fail respectively.

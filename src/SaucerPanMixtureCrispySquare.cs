@@ -91,7 +91,7 @@ public class SaucerPanMixtureCrispySquare : SaucerPanMixture {
 				
 			// Speeds up to 40 show no vortex and 200 or more show it fully; for example a filtered
 			// speed of 120 gives (120 - 40) / 160 = 0.5.
-			VortexOpacity = Mathf.Clamp01((Mathf.Abs(m_LowPassValue) - 40.0f) / 160.0f);
+			VortexOpacity = Mathf.Clamp01((Mathf.Abs(m_LowPassValue) - VORTEX_MIN_SPEED) / VORTEX_SPEED_RANGE);
 		} else if ( VortexOpacity != 0 ) {
             VortexOpacity = 0;
         }
