@@ -82,7 +82,7 @@ public class AddDynamicIngredientsStepListener : RecipeStepListener
                         // it sits inside the one-time guard.
                         if(parameter != null && parameter is JuiceIngredientObject)
                         {
-                            RecipeStepTelemetry.SelectJuiceTelemetry((RecipeStep)recipeStep, ((JuiceIngredientObject)parameter).ItemID);
+                            RecipeStepTelemetry.SelectJuiceTelemetry(recipeStep, ((JuiceIngredientObject)parameter).ItemID);
                         }
                     }
                 }
@@ -102,7 +102,7 @@ public class AddDynamicIngredientsStepListener : RecipeStepListener
                     // for objects that are both tiltable and juice ingredients.
                     if(parameter != null && parameter is TiltableIngredientObject && parameter is JuiceIngredientObject)
                     {
-                        RecipeStepTelemetry.PourJuiceTelemetry((RecipeStep)recipeStep);
+                        RecipeStepTelemetry.PourJuiceTelemetry(recipeStep);
                     }
                 }
                 break;

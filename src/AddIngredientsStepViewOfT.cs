@@ -122,7 +122,7 @@ public class AddIngredientsStepView<T> : RecipeStepView<T> where T : AddIngredie
                         // Subscribes at drag start so that only an ingredient actually being added
                         // can advance the hidden count.
                         ingredientObject.m_OnAnimationOver += OnIngredientAnimationOver;
-                        if (((IngredientObject)subject).TouchableObject.IsUniqueSelectable)
+                        if (ingredientObject.TouchableObject.IsUniqueSelectable)
                             OnUniqueIngredientObjectDragged(ingredientObject);
                         // Disable inactivity tips when a user drags an ingredient.
                         InactivityManager.Instance.StopAllInactivityObjects();
@@ -173,7 +173,7 @@ public class AddIngredientsStepView<T> : RecipeStepView<T> where T : AddIngredie
                 {
                     // A tiltable ingredient reports a bool; only true, the start of a tilt, counts
                     // as the start of a pour.
-                    SendEvent(EVENT_ON_INGREDIENT_START_TO_POUR, subject as TiltableIngredientObject);
+                    SendEvent(EVENT_ON_INGREDIENT_START_TO_POUR, subject);
                 }
             }
             else if (subject is IngredientEgg && args is IngredientEgg.eEggState && (IngredientEgg.eEggState)args == IngredientEgg.eEggState.CRACKED)
@@ -417,7 +417,7 @@ public class AddIngredientsStepView<T> : RecipeStepView<T> where T : AddIngredie
 
     protected virtual void SetupIngredient(IngredientObject ingredientObject)
     {
-        ingredientObject.SetIngredientParameters(m_Bowl, (AddIngredientsRecipeStep)m_RecipeStep, false);
+        ingredientObject.SetIngredientParameters(m_Bowl, m_RecipeStep, false);
         m_IngredientObjects.Add(ingredientObject);
     }
 

@@ -58,7 +58,7 @@ public class BlenderLayerController : MonoBehaviour
 	{
 		if (specialIngredient != null && specialIngredient is BlenderLayer)
 		{
-			AddLayer(specialIngredient as BlenderLayer);
+			AddLayer(specialIngredient);
 		}
 	}
 

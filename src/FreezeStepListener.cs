@@ -29,7 +29,7 @@ public class FreezeStepListener : RecipeStepListener
 			case "FREEZE_SUCCESS"://FreezeStep Only
 				AudioManager.Instance.StopSFX();
 				AudioManager.Instance.PlaySFX(m_SuccessClip);
-				RecipeStepTelemetry.BellowsActionTelemetry(recipeStep as RecipeStep);
+				RecipeStepTelemetry.BellowsActionTelemetry(recipeStep);
 				break;
 			case "OVEN_TAP":
 				// The parameter holds the freezer instance; its exact type decides between small

@@ -45,7 +45,7 @@ public class IngredientCuttingStepListener : RecipeStepListener
                     break;
 
                 case FruitPopIngredientCuttingStepView<FruitPopIngredientCuttingRecipeStep>.EVENT_ON_SLICING_COMPLETED:
-                    RecipeStepTelemetry.FruitActionCutTelemetry((RecipeStep)recipeStep);
+                    RecipeStepTelemetry.FruitActionCutTelemetry(recipeStep);
                     break;
 
                 case FruitPopIngredientCuttingStepView<FruitPopIngredientCuttingRecipeStep>.EVENT_INGREDIENT_SELECTED:
@@ -86,7 +86,7 @@ public class IngredientCuttingStepListener : RecipeStepListener
                         vos.Clear();
                         vos = null;
                     }
-                    RecipeStepTelemetry.SelectFruitTelemetry((RecipeStep) recipeStep, (string)parameter);
+                    RecipeStepTelemetry.SelectFruitTelemetry(recipeStep, (string)parameter);
                     break;
             }
         }

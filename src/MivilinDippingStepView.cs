@@ -110,7 +110,7 @@ public class MivilinDippingStepView<T> : DippingStepView<T> where T : MivilinDip
 		// renamed for reuse instead of the usual finish.
 		if (IsNextStepApplianceIsTheSame())
 		{
-			((CakePopDippingController)m_DippableObject.GetComponent<CakePopDippingController>()).MoveBackToStartAnchor();
+			m_DippableObject.GetComponent<CakePopDippingController>().MoveBackToStartAnchor();
 			m_DippableObject.transform.parent = null;
 			// The name must match the lookup in InitAppliance for the next step to find it.
 			m_DippableObject.name = NEW_TOOL_NAME;

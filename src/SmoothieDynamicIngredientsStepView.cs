@@ -19,7 +19,7 @@ public class SmoothieDynamicIngredientsStepView<T> : AddDynamicIngredientsStepVi
 
 		// Assumes the bowl content is a BlenderContentController holding a BlenderLayerController;
 		// any other type gives null and throws below.
-		BlenderLayerController layerController = ((m_Bowl.BowlContentController as BlenderContentController).m_BlenderLayerController as BlenderLayerController);
+		BlenderLayerController layerController = (m_Bowl.BowlContentController as BlenderContentController).m_BlenderLayerController;
         
 		if(layerController.IsExceedingOnAdd(DEFAULT_LAYER_HEIGHT))
         {
