@@ -262,8 +262,7 @@ public class BowlTransferStepView<T> : RecipeStepView<T> where T : BowlTransferR
             Transform bowlFromAnchor = CustomSceneSetup.m_BowlFromAnchor;
             if (bowlFromAnchor != null)
             {
-                Bowl bowlTo = m_BowlTo.GetComponent<Bowl>();
-                m_BowlFrom.InitBowlTransfer(bowlFromAnchor, bowlTo);
+                m_BowlFrom.InitBowlTransfer(bowlFromAnchor, m_BowlTo.GetComponent<Bowl>());
             }
 
             Transform bowlToAnchor = CustomSceneSetup.m_BowlToAnchor;

@@ -23,8 +23,7 @@ public class CakePopZoomIn : Dessert
 	{
 		if(!string.IsNullOrEmpty(m_CopyFromID))
 		{
-			CakePop cakePop = RecipeManager.Instance.DessertsInRecipe[m_CopyFromID] as CakePop;
-			CopyContentFromCakePop(cakePop);
+			CopyContentFromCakePop(RecipeManager.Instance.DessertsInRecipe[m_CopyFromID] as CakePop);
 		}
 	}
 

@@ -149,9 +149,7 @@ public class Ingredient
 			byte blue = byte.Parse(rgbaValuesList[2]);
 			byte alpha = byte.Parse(rgbaValuesList[3]);
 			
-			Color32 Tint = new Color32(red,green,blue,alpha);
-			
-			return Tint;
+			return new Color32(red,green,blue,alpha);
 		}
 		
 		return new Color32(255,255,255,255);

@@ -191,8 +191,7 @@ public class MixingTool : ApplianceTool
 	public virtual Vector3 ToolBottomPosition()
     {
         // Centre in x and z, lowest edge in y, taken from the sprite's world-space bounds.
-        Vector3 sizeAtTheBottom =  new Vector3(m_ToolSprite.renderer.bounds.center.x, m_ToolSprite.renderer.bounds.min.y, m_ToolSprite.renderer.bounds.center.z);
-        return sizeAtTheBottom;
+        return new Vector3(m_ToolSprite.renderer.bounds.center.x, m_ToolSprite.renderer.bounds.min.y, m_ToolSprite.renderer.bounds.center.z);
     }
 
     /// <summary>

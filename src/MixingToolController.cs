@@ -323,8 +323,7 @@ public class MixingToolController : SubjectObserver{
 	{
 		float ratio = m_Mixture.GetHighestRatioBetweenLiquidAndMixedPowder();
 		// The anchor moves from the tool bottom at ratio 0 up to m_FadingStartAnchor at ratio 1.
-		Vector3 newFadeAnchor = new Vector3(m_MixingTool.ToolBottomPosition().x, Mathf.Lerp(m_MixingTool.ToolBottomPosition().y, m_MixingTool.m_FadingStartAnchor.position.y, ratio), m_MixingTool.ToolBottomPosition().z);
-		return newFadeAnchor;
+		return new Vector3(m_MixingTool.ToolBottomPosition().x, Mathf.Lerp(m_MixingTool.ToolBottomPosition().y, m_MixingTool.m_FadingStartAnchor.position.y, ratio), m_MixingTool.ToolBottomPosition().z);
 	}
 	
     /// <summary>

@@ -185,9 +185,7 @@ public class Recipe
         { 
         
             // Steps keep document order, which is the index used by GetRecipeStep.
-            RecipeStep rStep = RecipeStepBuilder.BuildStep(stepElement);
-            
-            m_RecipeSteps.Add(rStep);
+            m_RecipeSteps.Add(RecipeStepBuilder.BuildStep(stepElement));
         }    
     }
     

@@ -468,8 +468,7 @@ public class RecipeManager : MonoBehaviour
 	/// </summary>
 	public void GoToNextStep( Dictionary<string, object> parametersStep )
 	{
-		Dictionary<string, object> parameters = parametersStep;
-		GoToStep( m_CurrentRecipeStepIndex + 1, true, parameters );
+		GoToStep( m_CurrentRecipeStepIndex + 1, true, parametersStep );
 	}
 
 	/// <summary>

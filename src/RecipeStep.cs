@@ -356,10 +356,9 @@ public class RecipeStep
         {
             if (child.Attributes.ContainsKey(SCENE_SETUP_INDEX_ATTRIBUTE_KEY))
             {
-                string sceneSetupIndexString = child.Attribute(SCENE_SETUP_INDEX_ATTRIBUTE_KEY);
                 // TryParse writes 0 when parsing fails, so a bad value falls back to setup 0. The
                 // two section indexes below also get 0 on bad input rather than keeping -1.
-                int.TryParse(sceneSetupIndexString, out m_SceneSetupIndex);
+                int.TryParse(child.Attribute(SCENE_SETUP_INDEX_ATTRIBUTE_KEY), out m_SceneSetupIndex);
             }
 
             if (child.Attributes.Contains(INSTRUCTION_SECTION_KEY_ATTRIBUTE))
@@ -602,8 +601,7 @@ public class RecipeStep
                     bool.TryParse(forcePlay, out forcePlayActual);
                 }
 
-                VOController.sVOInfo actualVO = new VOController.sVOInfo(path, animationType, addToQueueActual, forcePlayActual);
-                vos.Add(actualVO);
+                vos.Add(new VOController.sVOInfo(path, animationType, addToQueueActual, forcePlayActual));
             }
         }
         return vos;
@@ -651,8 +649,7 @@ public class RecipeStep
     {
         if (child.Attributes != null && child.Attributes.ContainsKey(VOICE_OVER_FRAMESET_ATTIBUTE))
         {
-            string frameIndex = child.Attribute(VOICE_OVER_FRAMESET_ATTIBUTE);
-            int.TryParse(frameIndex, out m_VOFrameIndex);
+            int.TryParse(child.Attribute(VOICE_OVER_FRAMESET_ATTIBUTE), out m_VOFrameIndex);
         }
     }
 

@@ -240,8 +240,7 @@ public class RecipeStepView<T> : View where T : RecipeStep
             // An appliance chosen in the appliance menu comes back through the focus parameters.
             if (m_Parameters.ContainsKey("SelectedAppliance"))
             {
-                ApplianceTool tool = LoadApplianceTool((string)m_Parameters["SelectedAppliance"]);
-                InitAppliance(tool);
+                InitAppliance(LoadApplianceTool((string)m_Parameters["SelectedAppliance"]));
             }
             
             if(!AudioManager.Instance.IsPlayingMusic)
@@ -342,9 +341,7 @@ public class RecipeStepView<T> : View where T : RecipeStep
         if(subject is ApplianceMenu)
         {
             // The appliance menu passes the chosen appliance name as args.
-            ApplianceTool tool = LoadApplianceTool((string)args);
-            
-            InitAppliance(tool);
+            InitAppliance(LoadApplianceTool((string)args));
         }
         
         if(subject is StepItemPositionner)
@@ -396,8 +393,7 @@ public class RecipeStepView<T> : View where T : RecipeStep
             }
             else if(m_RecipeStep != null && m_RecipeStep.Appliances.Count == 1)
             {
-                ApplianceTool tool = LoadApplianceTool(m_RecipeStep.Appliances[0]);
-                InitAppliance(tool);
+                InitAppliance(LoadApplianceTool(m_RecipeStep.Appliances[0]));
             }
             else
             {
@@ -646,10 +642,7 @@ public class RecipeStepView<T> : View where T : RecipeStep
         {
             if(RecipeManager.Instance.Recipe.SelectedAppliances.ContainsKey(m_RecipeStep.ApplianceType))
             {
-                string item = RecipeManager.Instance.Recipe.SelectedAppliances[m_RecipeStep.ApplianceType];
-    
-                ApplianceTool tool = LoadApplianceTool(item);
-                InitAppliance(tool);
+                InitAppliance(LoadApplianceTool(RecipeManager.Instance.Recipe.SelectedAppliances[m_RecipeStep.ApplianceType]));
             }
             else
             {
