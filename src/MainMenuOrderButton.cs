@@ -138,7 +138,7 @@ public class MainMenuOrderButton : ActionUIButton
 	}
 
 	/// <summary>
-	/// 05/03/2014 - FB:30563
+	/// Stops the running move and the bounce chain.
 	/// </summary>
 	private void StopAnimation()
 	{

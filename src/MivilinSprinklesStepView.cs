@@ -3,7 +3,6 @@ using System.Collections;
 using LandanoStudios.Extensions;
 
 /// <summary>
-/// FB:16047
 /// Generic sprinkles view class
 /// </summary>
 public class MivilinSprinklesStepView : MivilinSprinklesStepView<SprinklesRecipeStep>

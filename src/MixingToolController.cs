@@ -10,7 +10,7 @@ using System.Collections;
 public class MixingToolController : SubjectObserver{
 
     /// <summary>
-    /// Default for m_MixingToolDestinationRatio; the shown code never reads that field.
+    /// Default for m_MixingToolDestinationRatio; nothing reads that field.
     /// </summary>
     protected const float MIXING_SPOON_DESTINATION_RATIO = 0.45f;
     public const float TOOL_MOVEMENT_VELOCITY = 650f;
