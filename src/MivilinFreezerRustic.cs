@@ -12,7 +12,6 @@ public class MivilinFreezerRustic : FreezerRustic
 	public float m_EventTime;
 	public Animation m_FailureAnimation;
 	public BudgeSprite m_FailSprite;
-	private bool m_BellowEventAdded;
 
 	protected const float MIVILIN_TEMPERATURE_SPEEDDOWN_PER_UPDATE	= 0.17f;
 	protected const float MIVILIN_TIME_TO_WIN_OR_FAIL				= 0.7f;
@@ -47,19 +46,7 @@ public class MivilinFreezerRustic : FreezerRustic
 	public override void Init (RecipeItem dessert)
 	{
 		base.Init (dessert);
-
-		// The listener and clip event are added on the first Init only.
-		if( m_BellowEventAdded )
-			return;
-		m_BellowEventAdded = true;
-		AnimationEventListener animEventListener = m_BellowAnimation.gameObject.AddComponent<AnimationEventListener>();
-		animEventListener.RegisterObserver(this);
-
-		AnimationEvent newEvent = new AnimationEvent();
-		newEvent.time = m_EventTime;
-		newEvent.functionName = "OnEvent";
-		
-		m_BellowAnimation.clip.AddEvent(newEvent);
+		AddBellowEvent(m_EventTime);
 	}
 
 	public override void End(bool success)

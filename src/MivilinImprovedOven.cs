@@ -30,8 +30,6 @@ public class MivilinImprovedOven : ImprovedOven
 
     public AudioClip m_FireSFX;
 
-    private bool m_BellowEventAdded;
-
     /// <summary>
     /// Tuning values are set after the base start so they replace the base defaults.
     /// </summary>
@@ -84,17 +82,7 @@ public class MivilinImprovedOven : ImprovedOven
     public override void Init(RecipeItem dessert)
     {
         base.Init(dessert);
-
-        if(!m_BellowEventAdded)
-        {
-            m_BellowEventAdded = true;
-            AnimationEventListener eventListener = m_BellowAnimation.gameObject.AddComponent<AnimationEventListener>();
-            eventListener.RegisterObserver(this);
-            AnimationEvent animationEvent = new AnimationEvent();
-            animationEvent.time = m_EventTime;
-            animationEvent.functionName = "OnEvent";
-            m_BellowAnimation.clip.AddEvent(animationEvent);
-        }
+        AddBellowEvent(m_EventTime);
     }
 
     /// <summary>

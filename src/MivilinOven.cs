@@ -25,8 +25,6 @@ public class MivilinOven : Oven
 
     public AudioClip m_FireSFX;
 
-    private bool m_BellowEventAdded;
-
     protected override void Start()
     {
         base.Start();
@@ -70,17 +68,7 @@ public class MivilinOven : Oven
     public override void Init(RecipeItem dessert)
     {
         base.Init(dessert);
-
-        if(!m_BellowEventAdded)
-        {
-            m_BellowEventAdded = true;
-            AnimationEventListener eventListener = m_BellowAnimation.gameObject.AddComponent<AnimationEventListener>();
-            eventListener.RegisterObserver(this);
-            AnimationEvent animationEvent = new AnimationEvent();
-            animationEvent.time = m_EventTime;
-            animationEvent.functionName = "OnEvent";
-            m_BellowAnimation.clip.AddEvent(animationEvent);
-        }
+        AddBellowEvent(m_EventTime);
     }
 
     /// <summary>

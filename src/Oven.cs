@@ -207,6 +207,7 @@ public class Oven : ApplianceTool
 	protected bool m_EndCalled;
 	protected bool m_SpeedUpSFXIsPlaying;
 	protected bool m_FailSFXPlayed;
+	protected bool m_BellowEventAdded;
 	
 	protected bool m_IsCheckmarkDisappeared;
 	protected bool m_IsReactionVOCompleted;
@@ -413,6 +414,23 @@ public class Oven : ApplianceTool
 		{
 			m_State = eState.WAITING_FOR_RESET;
 		}
+	}
+	
+	/// <summary>
+	/// Adds an animation event at eventTime on the bellow clip, calling OnEvent on this observer.
+	/// The step's Reset calls Init again, so the listener and clip event are added once only.
+	/// </summary>
+	protected void AddBellowEvent(float eventTime)
+	{
+		if(m_BellowEventAdded)
+			return;
+		m_BellowEventAdded = true;
+		AnimationEventListener eventListener = m_BellowAnimation.gameObject.AddComponent<AnimationEventListener>();
+		eventListener.RegisterObserver(this);
+		AnimationEvent animationEvent = new AnimationEvent();
+		animationEvent.time = eventTime;
+		animationEvent.functionName = "OnEvent";
+		m_BellowAnimation.clip.AddEvent(animationEvent);
 	}
 	
 	#endregion
