@@ -63,21 +63,28 @@ public class ChooseIngredientStepView<T> : RecipeStepView<T> where T : ChooseIng
 
         if (m_IngredientObjects != null)
         {
-            foreach (IngredientObject ingredientObject in m_IngredientObjects)
-            {
-                // The chosen ingredient is kept because it was handed to
-                // RecipeManager.PersistantIngredients.
-                if (ingredientObject != null && ingredientObject != m_ChoosenIngredient)
-                {
-                    Destroy(ingredientObject.gameObject);
-                }
-            }
-
-            m_IngredientObjects.Clear();
+            DestroyIngredients();
             m_IngredientObjects = null;
         }
 
         m_ChoosenIngredient = null;
+    }
+
+    /// <summary>
+    /// Destroys the ingredient objects and empties their list. The chosen ingredient is kept
+    /// because it was handed to RecipeManager.PersistantIngredients.
+    /// </summary>
+    protected virtual void DestroyIngredients()
+    {
+        foreach (IngredientObject ingredientObject in m_IngredientObjects)
+        {
+            if (ingredientObject != null && ingredientObject != m_ChoosenIngredient)
+            {
+                Destroy(ingredientObject.gameObject);
+            }
+        }
+
+        m_IngredientObjects.Clear();
     }
     #endregion
 
@@ -99,15 +106,8 @@ public class ChooseIngredientStepView<T> : RecipeStepView<T> where T : ChooseIng
                 m_Bowl = RecipeManager.Instance.BowlsInRecipe[RecipeManager.Instance.GetCurrentRecipeStep().RecipeStepBowl(string.Empty)] as Bowl;
             }
 
-            // Drop the ingredients of an earlier load; the chosen one belongs to PersistantIngredients.
-            foreach (IngredientObject oldIngredient in m_IngredientObjects)
-            {
-                if (oldIngredient != null && oldIngredient != m_ChoosenIngredient)
-                {
-                    Destroy(oldIngredient.gameObject);
-                }
-            }
-            m_IngredientObjects.Clear();
+            // Drop the ingredients of an earlier load.
+            DestroyIngredients();
 
             foreach (string ingredientType in m_RecipeStep.ToChooseIngredientsList.Keys)
             {
