@@ -298,14 +298,7 @@ public class Oven : ApplianceTool
 				SpeedDown();
 				break;
 			case eState.OVER:
-				if (m_TimerLoopSFX!=null && AudioManager.Instance.IsLoopingSFXPlaying(m_TimerLoopSFX.name))
-				{
-					AudioManager.Instance.StopLoopingSFX(m_TimerLoopSFX.name);
-				}
-				if (m_SpeedDownSFX!=null && AudioManager.Instance.IsSFXPlaying(m_SpeedDownSFX))
-				{
-					AudioManager.Instance.StopSFX(m_SpeedDownSFX);
-				}
+				StopTimerAndCoolingSounds();
 				// End(false) switches to WAITING_FOR_RESET, so this branch runs for a single
 				// frame. That state does nothing until Reset.
 				End(false);
@@ -315,16 +308,7 @@ public class Oven : ApplianceTool
 				
 				// Moved to FINISHED at once, so the checkmark and reaction VO start only once.
 				m_State = eState.FINISHED;
-				// Stop playing the OK state sound since the oven has reached the SUCCESS state.
-				if (m_TimerLoopSFX!=null && AudioManager.Instance.IsLoopingSFXPlaying(m_TimerLoopSFX.name))
-				{
-					AudioManager.Instance.StopLoopingSFX(m_TimerLoopSFX.name);
-				}
-				// Stop playing the (oven) SpeedDown sound, since the oven temperature has dropped and will be put on hold for a while.
-				if (m_SpeedDownSFX!=null && AudioManager.Instance.IsSFXPlaying(m_SpeedDownSFX))
-				{
-					AudioManager.Instance.StopSFX(m_SpeedDownSFX);
-				}
+				StopTimerAndCoolingSounds();
 
 				VOController.Instance.StopVO();
 
@@ -413,6 +397,22 @@ public class Oven : ApplianceTool
 		if(!success)
 		{
 			m_State = eState.WAITING_FOR_RESET;
+		}
+	}
+	
+	/// <summary>
+	/// Stops the OK state's clock loop and the (oven) SpeedDown sound once the oven has succeeded
+	/// or failed, since the temperature is put on hold until the next step or the reset.
+	/// </summary>
+	protected void StopTimerAndCoolingSounds()
+	{
+		if (m_TimerLoopSFX!=null && AudioManager.Instance.IsLoopingSFXPlaying(m_TimerLoopSFX.name))
+		{
+			AudioManager.Instance.StopLoopingSFX(m_TimerLoopSFX.name);
+		}
+		if (m_SpeedDownSFX!=null && AudioManager.Instance.IsSFXPlaying(m_SpeedDownSFX))
+		{
+			AudioManager.Instance.StopSFX(m_SpeedDownSFX);
 		}
 	}
 	
