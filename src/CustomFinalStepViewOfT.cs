@@ -233,8 +233,8 @@ public class CustomFinalStepView<T> : FinalStepView<T>
 	}
 
 	/// <summary>
-	/// The first occurrence of a key is stored by reference, so later AddQuantity calls change the
-	/// step's own ingredient object too.
+	/// The first occurrence of a key is stored as a copy, so later AddQuantity calls leave the
+	/// step's own ingredient object as it is.
 	/// </summary>
 	protected virtual void CombineIngredients(Dictionary<string, RecipeIngredient> toAddIngredientsList, ref Dictionary<string,RecipeIngredient> addedToDateList)
 	{
@@ -243,7 +243,7 @@ public class CustomFinalStepView<T> : FinalStepView<T>
 			if ( addedToDateList.ContainsKey(toAdd.Key) )
 				addedToDateList[toAdd.Key].AddQuantity(toAdd.Value.Quantity);
 			else
-				addedToDateList.Add(toAdd.Key, toAdd.Value);
+				addedToDateList.Add(toAdd.Key, new RecipeIngredient(toAdd.Value.IngredientType, toAdd.Value.Quantity, toAdd.Value.QuantityUnit));
 		}
 	}
 

@@ -498,6 +498,26 @@ public class AfterRecipeTests : GameTest
 	}
 
 	[Fact]
+	public void FruitPopCardListsTheFruitOfBothLayersAndLeavesTheirQuantitiesAsCut()
+	{
+		Item("FruitPopMold", typeof(BoxCollider), typeof(TouchableObject), typeof(FruitPopMold));
+		Play("SmurfberryPops");
+		Recipe recipe = RecipeManager.Instance.Recipe;
+		FruitPopIngredientCuttingRecipeStep first = (FruitPopIngredientCuttingRecipeStep)recipe.GetRecipeStep("FruitPopIngredientCutting1");
+		FruitPopIngredientCuttingRecipeStep second = (FruitPopIngredientCuttingRecipeStep)recipe.GetRecipeStep("FruitPopIngredientCutting2");
+		first.AddIngredientsForStep("Strawberry", 1f, BakingEnums.eIngredientUnit.UNIT);
+		second.AddIngredientsForStep("Strawberry", 1f, BakingEnums.eIngredientUnit.UNIT);
+		Set(RecipeManager.Instance, "m_CurrentRecipeStepIndex", recipe.NbRecipeSteps - 2);
+		Next();
+		Engine.Run(1f, 0.1f);
+
+		Assert.StartsWith("• strawberries • ", Words(((CustomFinalStepView)StepView).m_IngredientListText));
+		Assert.Contains("Telemetry: InGameRecipe_SmurfberryIcePops_Complete", Log);
+		Assert.Equal(1f, first.AddedIngredients["Strawberry"].Quantity);
+		Assert.Equal(1f, second.AddedIngredients["Strawberry"].Quantity);
+	}
+
+	[Fact]
 	public void LowEndDeviceDrawsTheGelFaceSmallerAndRendersTheCardSmaller()
 	{
 		SystemInfo.DeviceModel = "iPhone3,1";
