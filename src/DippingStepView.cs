@@ -149,9 +149,8 @@ public class DippingStepView<T> : RecipeStepView<T> where T : DippingRecipeStep
       // Init resets the controller to IDLE, so this must run once the bowl is known.
       m_DippableObject.GetComponent<DippingController>().Init(m_Bowl);
       m_DippableObject.GetComponent<DippingController>().RegisterObserver(this);
+      InactivityManager.Instance.AddInactivityObject(m_DippableObject.gameObject);
     }
-
-    InactivityManager.Instance.AddInactivityObject(m_DippableObject.gameObject);
   }
 
   protected override void OnStepStarted()

@@ -412,6 +412,17 @@ public class StepsDessertTests : GameTest
 		Assert.Contains("Flow: GO_TO_DECORATING_RECIPE_STEP", Log);
 	}
 
+	[Fact]
+	public void DippingAnAppleThatTakesNoCoatingOpensTheStepWithoutADippableItem()
+	{
+		RegisterKitchen();
+		RegisterPrincessCake();
+		Dessert("CandyApple");
+		Open("SmurfettePrincessCake");
+		GoTo(typeof(DippingStepView));
+		Assert.Null(Field(StepView, "m_DippableObject"));
+	}
+
 	/// <summary>The princess cake's desserts (the cake with its layers to assemble, its frosting and gel canvases and its
 	/// pattern anchor; the candy apple with its glaze, leaf and stick anchor, dipped by dragging it), the tools, the
 	/// trays of patterns and sticks, and the scenes of its steps.</summary>
