@@ -161,6 +161,12 @@ public class OvenSmoke : MonoBehaviour
     {
         if (m_UpdateColor == true)
         {
+            // t rises by frame time over the duration before it is applied, so the last frame of
+            // the fade blends fully (Lerp clamps t to 1); with changeTime 2 and 60 fps it takes
+            // about 120 frames. A zero changeTime makes the step infinite and the fade ends after
+            // one frame at the new colour.
+            m_CurrentLerpT += Time.deltaTime / m_ColorChangeTime;
+
             foreach (BudgeSprite smoke in m_Smokes)
             {
                 Color col = smoke.renderer.material.color;
@@ -170,11 +176,6 @@ public class OvenSmoke : MonoBehaviour
                                                           Mathf.Lerp(m_CurrentColor.b, m_NewColor.b, m_CurrentLerpT),
                                                           col.a);
             }
-
-            // t rises by frame time over the duration; with changeTime 2 and 60 fps it takes about
-            // 120 frames to reach 1. A zero changeTime makes the step infinite and the fade ends
-            // after one frame at the start colour.
-            m_CurrentLerpT += Time.deltaTime / m_ColorChangeTime;
 
             if (m_CurrentLerpT >= 1.0f)
             {

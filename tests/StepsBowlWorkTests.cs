@@ -611,6 +611,34 @@ public class StepsBowlWorkTests : GameTest
 	}
 
 	[Fact]
+	public void BakeOverheatedByTheBellowsExplodesAndTurnsTheSmokeFullyToTheFailureColour()
+	{
+		OpenCakeAtTransfer(() =>
+		{
+			TransferView(typeof(BowlTransferStepView));
+			Oven(typeof(MivilinOven));
+			MivilinOven prefab = ((GameObject)Resources.Load(Prefabs.GAME_SCENE + "MivilinOven")).GetComponent<MivilinOven>();
+			prefab.m_FailureExplosionAnimation = Child(prefab.gameObject, "Explosion", 0f, 0f, typeof(MeshRenderer), typeof(LandanoAnimatedSprite)).GetComponent<LandanoAnimatedSprite>();
+			prefab.m_FailureSmokeColor = new Color(1f, 0f, 0f, 1f);
+			prefab.m_OvenSmoke.m_SmokeCenterAnchor = prefab.m_OvenSmoke.transform;
+			prefab.m_OvenSmoke.m_Smokes.Add(Child(prefab.m_OvenSmoke.gameObject, "Puff", 0f, 0f, typeof(MeshRenderer), typeof(BudgeSprite)).GetComponent<BudgeSprite>());
+		});
+		Next();
+		TapAt(-100f, 0f);
+		Oven oven = ((BakeStepView)StepView).SelectedOven;
+		Vector2 bellows = new Vector2(oven.m_Tool.transform.position.x + 512f, oven.m_Tool.transform.position.y + 384f);
+		for (int i = 0; i < 40; i++)
+		{
+			Engine.SetTouch(bellows, i % 2 == 0);
+			Engine.Step(0.02f);
+		}
+		Engine.Run(1.5f, 0.1f);
+		Color smoke = oven.m_OvenSmoke.m_Smokes[0].renderer.material.color;
+		Assert.Equal(new[] { 1f, 0f, 0f }, new[] { smoke.r, smoke.g, smoke.b });
+		Assert.DoesNotContain("Flow: GO_TO_SLICING_RECIPE_STEP", Log);
+	}
+
+	[Fact]
 	public void SlicingCutsThePanAlongEachSliceWithTheKnife()
 	{
 		OpenCakeAtTransfer(() =>
